@@ -1,0 +1,6 @@
+using Acars.Models.Client;
+using MediatR;
+
+namespace Acars.Mediators.Api;
+
+public record SendPirepUpdate(Pirep pirep) : IRequest;

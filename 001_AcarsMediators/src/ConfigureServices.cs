@@ -1,0 +1,17 @@
+using Acars.Mediators.Interfaces;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Acars.Mediators;
+
+public static class ConfigureServices
+{
+    public static void AddMediators(this IServiceCollection services)
+    {
+        services.AddMediator();
+        services.AddScoped<IMediatorBackground, MediatorBackground>();
+
+        // Singleton, so every scoped MediatorBackground writes into one shared queue holding at
+        // most 100 waiting items.
+        services.AddSingleton<IBackgroundTaskQueue>(_ => new BackgroundTaskQueue(100));
+    }
+}

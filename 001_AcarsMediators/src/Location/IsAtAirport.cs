@@ -1,0 +1,6 @@
+namespace Acars.Mediators.Location;
+
+public class IsAtAirport
+{
+    
+}

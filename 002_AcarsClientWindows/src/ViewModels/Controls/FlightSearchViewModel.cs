@@ -1,0 +1,235 @@
+using System.Collections.ObjectModel;
+using System.Diagnostics.CodeAnalysis;
+using System.Reactive;
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
+using Acars.Client.Windows.Notifications;
+using Acars.ApiClient.Clients;
+using Acars.ApiClient.Dto;
+using Acars.Managers.Interfaces;
+using Acars.Models.Client;
+using Acars.Models.Enums;
+using Acars.Models.Remote;
+using Acars.Services.Interfaces;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using DynamicData.Binding;
+using Flurl.Http;
+using ReactiveUI;
+using Serilog;
+using Wpf.Ui;
+
+namespace Acars.Client.Windows.ViewModels.Controls;
+
+public partial class FlightSearchViewModel : ObservableRecipient, IActivatableViewModel
+{
+    private readonly IAppManager _appManager;
+    private readonly INavigationService NavigationService;
+    private readonly IPhpvmsClient _phpvmsClient;
+    private readonly IUIStateService _uiStateService;
+
+    public ViewModelActivator Activator { get; } = new();
+
+    public FlightSearchViewModel(
+        IAppManager appManager,
+        INavigationService navigationService,
+        IPhpvmsClient phpvmsClient,
+        IUIStateService uiStateService
+    )
+    {
+        _appManager = appManager;
+        NavigationService = navigationService;
+        _phpvmsClient = phpvmsClient;
+        _uiStateService = uiStateService;
+        Flights = [];
+
+        this.WhenActivated(RegisterListeners);
+    }
+
+    [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(ArrivalIcao))]
+    [property: ExcludeFromCodeCoverage]
+    private string arrivalIcao;
+
+    [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(BidsOnly))]
+    [property: ExcludeFromCodeCoverage]
+    private bool bidsOnly;
+
+    [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(DepartureIcao))]
+    [property: ExcludeFromCodeCoverage]
+    private string departureIcao;
+
+    [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(Flights))]
+    [property: ExcludeFromCodeCoverage]
+    private ObservableCollection<Flight> flights = [];
+
+    [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(PageLabel))]
+    [property: ExcludeFromCodeCoverage]
+    private string pageLabel;
+
+    [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(Pagination))]
+    [property: ExcludeFromCodeCoverage]
+    private MetaDto? pagination;
+
+    [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(Query))]
+    [property: ExcludeFromCodeCoverage]
+    private FlightQueryDto? query;
+
+    [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(ShowFlightSearch))]
+    [property: ExcludeFromCodeCoverage]
+    private bool showFlightSearch;
+
+    private void RegisterListeners(CompositeDisposable disposable)
+    {
+        AppConfig.Instance
+            .WhenAnyValue(a => a.AirlineConfig)
+            .SelectMany(async o =>
+            {
+                if (o == null)
+                {
+                    return Unit.Default;
+                }
+
+                BidsOnly = o.BidsOnly;
+                ShowFlightSearch = !o.BidsOnly;
+                await FindFlights(new FlightQueryDto { GetBids = BidsOnly });
+                return Unit.Default;
+            })
+            .Subscribe()
+            .DisposeWith(disposable);
+    }
+
+    [RelayCommand]
+    private Task LoadFlight(Flight flight)
+    {
+        Log.Information("Flight selected: {Flight}", flight.Ident);
+        _appManager.LoadFlight = flight;
+        NavigationService.Navigate(SelectedTab.Dashboard.ToStringFast());
+
+        return Task.CompletedTask;
+    }
+
+    [RelayCommand]
+    private async Task SearchFlights()
+    {
+        Query = new FlightQueryDto { DepartureIcao = DepartureIcao, ArrivalIcao = ArrivalIcao };
+
+        if (BidsOnly)
+        {
+            Query.GetBids = true;
+        }
+
+        await FindFlights(Query);
+    }
+
+    [RelayCommand]
+    private async Task GetBids()
+    {
+        Query = new FlightQueryDto { GetBids = true };
+        Log.Information("Retrieving bids");
+
+        await FindFlights(Query);
+    }
+
+    [RelayCommand]
+    private void ClearSearch()
+    {
+        DepartureIcao = "";
+        ArrivalIcao = "";
+        Query = null;
+        Pagination = null;
+        PageLabel = "";
+        Flights.Clear();
+    }
+
+    private async Task FindFlights(FlightQueryDto query)
+    {
+        _uiStateService.ShowProgressBox("Searching for flights...");
+
+        if (query.GetBids)
+        {
+            var response = await _phpvmsClient.GetUserBids(query);
+            if (!response.IsSuccessStatusCode || response.Content == null || response.Error != null)
+            {
+                Flights = [];
+                if (response.Error != null)
+                {
+                    Log.Error(response.Error, "API Error");
+                }
+                _uiStateService.CloseProgressBox();
+                return;
+            }
+
+            var userBids = response.Content;
+            if (userBids == null)
+            {
+                Flights = [];
+            }
+            else
+            {
+                Flights = new ObservableCollection<Flight>(userBids.Flights);
+            }
+        }
+        else
+        {
+            var response = await _phpvmsClient.GetFlights(query);
+            if (!response.IsSuccessStatusCode || response.Content == null)
+            {
+                _uiStateService.CloseProgressBox();
+                return;
+            }
+
+            var flightInfo = response.Content;
+            Pagination = flightInfo.MetaDto ?? new MetaDto();
+            Flights = new ObservableCollection<Flight>(flightInfo.Data ?? []);
+        }
+
+        if (Pagination != null)
+        {
+            PageLabel = Pagination.LastPage != 0 ? $"page {Pagination.CurrentPage}/{Pagination.LastPage}" : "";
+        }
+
+        _uiStateService.CloseProgressBox();
+    }
+
+    [RelayCommand]
+    private async Task PreviousPage()
+    {
+        if (Query == null || Pagination == null)
+        {
+            return;
+        }
+
+        if (!Pagination.HasPreviousPage)
+        {
+            return;
+        }
+
+        Query.Page = Pagination.CurrentPage - 1;
+        await FindFlights(Query);
+    }
+
+    [RelayCommand]
+    private async Task NextPage()
+    {
+        if (Query == null || Pagination == null)
+        {
+            return;
+        }
+
+        if (!Pagination.HasNextPage)
+        {
+            return;
+        }
+
+        Query.Page = Pagination.CurrentPage + 1;
+        await FindFlights(Query);
+    }
+}

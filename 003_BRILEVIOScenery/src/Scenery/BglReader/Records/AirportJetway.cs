@@ -1,0 +1,92 @@
+using Serilog;
+using System;
+using BRILEVIO.Scenery.Scenery.BglReader.Utils;
+
+namespace BRILEVIO.Scenery.Scenery.BglReader.Records
+{
+    public class AirportJetway : BglNode
+    {
+        public string SimObjectContainerTitle { get; set; } = "";
+        public string SimObjectContainerPath { get; set; } = "";
+        private long _lastNullPosition;
+
+        public AirportJetway(BglFile bglFile, BglNode parentNode) : base(bglFile)
+        {
+            ParentNode = parentNode;
+            DisplayLabel = "Jetway";
+            _lastNullPosition = 0;
+        }
+
+        public ushort Id { get; set; }
+
+        public int Size { get; set; }
+        public int ParkingNumber { get; set; }  // 16-bit value
+
+        public AirportParkingSpot.TaxiParkingNameSpecifier ParkingName { get; set; }
+
+        public AirportParkingSpot.TaxiParkingSuffixSpecifier Suffix { get; set; }
+
+        public double Longitude { get; set; }
+        public double Latitude { get; set; }
+        public double Altitude { get; set; }
+        public bool AltitudeIsAgl { get; set; }
+        public float Pitch { get; set; }
+        public float Bank { get; set; }
+        public float Heading { get; set; }
+        public SceneryObjectRecord.ImageComplexitySpecifier ImageComplexity { get; set; }
+
+        public Guid Guid { get; set; }
+
+        public Guid InstanceId { get; set; }
+
+        public float Scale { get; set; }
+
+        public override void Read()
+        {
+            var bgFile = _bglFile.FileReader;
+            if (bgFile == null)
+            {
+                Log.Warning("Error reading bgl file: {file}", _bglFile.FilePath);
+                return;
+            }
+
+            FilePosition = bgFile.BaseStream.Position;
+
+            Id = bgFile.ReadUInt16();
+            NodeSize = Size = bgFile.ReadInt32();
+            var nextRecordPosition = bgFile.BaseStream.Position + Size - 6;
+
+            ParkingNumber = bgFile.ReadUInt16();
+            ParkingName = (AirportParkingSpot.TaxiParkingNameSpecifier)bgFile.ReadUInt16();
+            Suffix = (AirportParkingSpot.TaxiParkingSuffixSpecifier)bgFile.ReadUInt16();
+
+            if (ParkingName != AirportParkingSpot.TaxiParkingNameSpecifier.NONE)
+                DisplayLabel = ParkingName.ToStringFast() ?? "";
+            else if(Suffix != AirportParkingSpot.TaxiParkingSuffixSpecifier.NONE)
+                DisplayLabel += Suffix.ToStringFast();
+            if (ParkingNumber > 0)
+            {
+                if(!string.IsNullOrEmpty(DisplayLabel)) DisplayLabel += " ";
+                DisplayLabel += $"{ParkingNumber}";
+            }
+
+            bgFile.ReadBytes(6);
+
+            while (bgFile.BaseStream.Position < nextRecordPosition)
+            {
+                var bglNode = SceneryObjectRecord.GetRecord(_bglFile, this);
+
+                if (bglNode == null)
+                {
+                    _lastNullPosition = bgFile.BaseStream.Position;
+                    break;
+                }
+                bglNode.Read();
+
+                ChildNodes.Add(bglNode);
+            }
+
+            bgFile.BaseStream.Position = nextRecordPosition;
+        }
+    }
+}

@@ -1,0 +1,309 @@
+using Serilog;
+using System;
+using System.Collections.Generic;
+using BRILEVIO.Scenery.Scenery.BglReader.Utils;
+
+namespace BRILEVIO.Scenery.Scenery.BglReader.Records
+{
+    // <summary>
+    // Represents the Airport sectionof a scenery bgl file
+    // </summary>
+    public class AirportRecord : BglNode
+    {
+        public string Icao { get; private set; } = "";
+        public string RegionIdent { get; private set; } = "";
+        public string AirportName { get; set; } = "";
+
+        public AirportRecord(BglFile bglFile) : base(bglFile)
+        {
+            Fuel = new List<string>();
+        }
+
+        #region Properties
+        public UInt16 Id { get; set; }
+        public int Size { get; set; }
+        public int NbRunways { get; set; }
+        public int NbComs { get; set; }
+        public int NbStarts { get; set; }
+        public int NbApproaches { get; set; }
+        public int NbAprons { get; set; }
+        public int NbHelipads { get; set; }
+        public double Longitude { get; private set; }
+        public double Latitude { get; private set; }
+        public double Altitude { get; private set; }
+        public double TowerLongitude { get; set; }
+        public double TowerLatitude { get; set; }
+        public double TowerAltitude { get; set; }
+        public float TrafficScalar { get; private set; }
+        public float MagneticVariation { get; private set; }
+        public bool HasJetFuel { get; private set; }
+        public bool HasAvGas { get; private set; }
+        public bool Closed { get; set; }
+        public bool StarAirport { get; set; }
+        public bool IsOnTIN { get; set; }
+        public bool OnlyAddIfReplace { get; set; }
+        public List<string> Fuel { get; set; }
+
+        public AirportJetway? Jetways { get; set; }
+        public AirportTaxiWayParkings? Gates { get; set; }
+        #endregion
+
+        public override void Read()
+        {
+            var bgFile = _bglFile.FileReader;
+            if (bgFile == null)
+            {
+                Log.Warning("Error reading bgl file: {file}", _bglFile.FilePath);
+                return;
+            }
+
+            FilePosition = bgFile.BaseStream.Position;
+
+            Id = bgFile.ReadUInt16();
+            Size = bgFile.ReadInt32();
+            var nextAirportPosition = bgFile.BaseStream.Position + Size - 6;
+
+            NbRunways = bgFile.ReadByte();
+            NbComs = bgFile.ReadByte();
+            NbStarts = bgFile.ReadByte();
+            NbApproaches = bgFile.ReadByte();
+            NbAprons = bgFile.ReadByte();
+            NbHelipads = bgFile.ReadByte();
+            Longitude = Utility.LongitudeFromDword(bgFile.ReadUInt32());
+            Latitude = Utility.LatitudeFromDword(bgFile.ReadUInt32());
+            Altitude = bgFile.ReadInt32() / 1000.0;
+            bgFile.ReadBytes(12);
+
+            MagneticVariation = bgFile.ReadSingle();
+            if(MagneticVariation > 180)
+                MagneticVariation -= 360;
+
+            Icao = Utility.DwordToICAO(bgFile.ReadUInt32(), true);
+            DisplayLabel = Icao;
+
+            RegionIdent = Utility.DwordToICAO(bgFile.ReadUInt32(), true);
+
+            getFuelData(bgFile.ReadBytes(4));
+
+            bgFile.ReadByte();
+
+            TrafficScalar = bgFile.ReadByte() / 255.0f;
+
+            var flags = bgFile.ReadByte();
+            Closed = (flags & 0x4) == 4;
+            StarAirport = (flags & 0x1) == 1;
+            IsOnTIN = (flags & 0x2) == 2;
+
+            bgFile.ReadBytes(2);
+
+            //0 = normal, 1 = Only-Add-If-Replace
+            OnlyAddIfReplace = (bgFile.ReadByte() & 0x1) == 1;
+
+            bgFile.ReadBytes(10);
+
+            NodeSize = bgFile.BaseStream.Position - FilePosition;
+
+            int nbRunways = 0;
+            int nbJetways = 0;
+            int nbTaxi = 0;
+
+            try
+            {
+                while (bgFile.BaseStream.Position < nextAirportPosition)
+                {
+                    var subRecordId2 = bgFile.ReadUInt16();
+                    bgFile.BaseStream.Position -= 2;
+
+                    BglNode? subNode = null;
+                    switch (subRecordId2)
+                    {
+                        case 0x11:
+                            {
+                                var r = new AirportRwyStart(_bglFile, this);
+                                subNode = r;
+                                subNode.SectionId = subRecordId2;
+                                subNode.Read();
+                                nbRunways++;
+                                break;
+                            }
+
+                        case 0x19:
+                            {
+                                var r = new Records.AirportName(_bglFile, this);
+                                subNode = r;
+                                subNode.SectionId = subRecordId2;
+                                subNode.Read();
+                                break;
+                            }
+
+                        case 0x33:
+                            {
+                                var r = new AirportDelete(_bglFile, this);
+                                subNode = r;
+                                subNode.SectionId = subRecordId2;
+                                subNode.Read();
+                                break;
+                            }
+
+                        case 0x66:
+                            {
+                                var r = new AirportTower(_bglFile, this);
+                                subNode = r;
+                                subNode.SectionId = subRecordId2;
+                                subNode.Read();
+                                break;
+                            }
+
+                        case 0xCE:
+                            {
+                                var r = new AirportRunway(_bglFile, this);
+                                subNode = r;
+                                subNode.SectionId = subRecordId2;
+                                subNode.Read();
+                                break;
+                            }
+
+                        case 0xDE:
+                            {
+                                var r = new AirportJetway(_bglFile, this);
+                                subNode = r;
+                                subNode.SectionId = subRecordId2;
+                                subNode.Read();
+                                nbJetways++;
+                                break;
+                            }
+                        case 0xE7:
+                            {
+                                var r = new AirportTaxiWayParkings(_bglFile, this);
+                                subNode = r;
+                                subNode.SectionId = subRecordId2;
+                                subNode.Read();
+                                nbTaxi++;
+                                break;
+                            }
+
+                        default:
+                            {
+                                var n = new BglNode(_bglFile)
+                                {
+                                    ParentNode = this,
+                                    FilePosition = bgFile.BaseStream.Position,
+                                    SectionId = subRecordId2,
+                                };
+                                var recId = bgFile.ReadUInt16();
+                                n.DisplayLabel = $"Airport_SubNode_{recId:X2}";
+                                n.NodeSize = bgFile.ReadInt32();
+                                bgFile.BaseStream.Position += n.NodeSize - 6;
+                                break;
+                            }
+                    }
+
+                    if (subNode != null)
+                        ChildNodes.Add(subNode);
+                }
+            }
+            catch (Exception)
+            {
+            }
+            finally
+            {
+                bgFile.BaseStream.Position = nextAirportPosition;
+            }
+        }
+
+        private static string GetFuelAvailability(byte flag)
+        {
+            switch (flag)
+            {
+                case 0:
+                    return "No";
+                case 1:
+                case 4:
+                    return "Unknown";
+                case 2:
+                case 8:
+                    return "Prior Request";
+                case 3:
+                case 12:
+                    return "Yes";
+                default:
+                    return "";
+            }
+        }
+
+        private void getFuelData(byte[] flags)
+        {
+            if (flags[0] == 48 && flags[1] == 192 
+                                 && flags[2] == 0 && flags[3] == 192)
+            {
+                HasJetFuel = false;
+                HasAvGas = false;
+                Fuel.Add("Unkwown : Yes");
+                return;
+            }
+
+            if((flags[3] & 0x80) == 0x80)           //has fuel jet type
+            {
+                if (flags[1] == 0 &&
+                    flags[2] == 0 &&
+                    flags[3] <= 0x80)
+                {
+                    Fuel.Add("No Jet Fuel");
+                    HasJetFuel = false;
+                }
+                else
+                {
+                    HasJetFuel = true;
+                    if ((flags[3] & 0xF) > 0)
+                        Fuel.Add("JET5 : " + GetFuelAvailability((byte)(flags[3] & 0xF)));
+
+                    if ((flags[2] & 0xC0) >= 0x40)
+                        Fuel.Add("JET4 : " + GetFuelAvailability((byte)((flags[2] & 0xC0) >> 4)));
+
+                    if ((flags[2] & 0x30) > 0)
+                        Fuel.Add("JETB : " + GetFuelAvailability((byte)((flags[2] & 0x30) >> 4)));
+
+                    if ((flags[2] & 0xC) >= 0x4)
+                        Fuel.Add("JETAP : " + GetFuelAvailability((byte)(flags[2] & 0xC)));
+
+                    if ((flags[2] & 0x3) > 0)
+                        Fuel.Add("JETA1 : " + GetFuelAvailability((byte)(flags[2] & 0x3)));
+
+                    if ((flags[1] & 0xC0) >= 0x40)
+                        Fuel.Add("JETA : " + GetFuelAvailability((byte)((flags[1] & 0xC0) >> 4)));
+
+                    if ((flags[1] & 0x30) > 0)
+                        Fuel.Add("JET : " + GetFuelAvailability((byte)((flags[1] & 0x30) >> 4)));
+                }
+            }
+
+            if ((flags[3] & 0x40) != 0x40) // has fuel avgas type
+                return;
+
+            if (flags[0] == 0 && flags[1] == 0)
+            {
+                Fuel.Add("No Avgas");
+                HasAvGas = false;
+                return;
+            }
+
+            if ((flags[1] & 0xC) >= 0x4)
+                Fuel.Add("MOGAS : " + GetFuelAvailability((byte)(flags[1] & 0xC)));
+
+            if ((flags[1] & 0x3) > 0)
+                Fuel.Add("Octane 145 : " + GetFuelAvailability((byte)(flags[1] & 0x3)));
+
+            if ((flags[0] & 0xC0) >= 0x40)
+                Fuel.Add("Octane 130 : " + GetFuelAvailability((byte)((flags[0] & 0xC0) >> 4)));
+
+            if ((flags[0] & 0x30) > 0)
+                Fuel.Add("Octane 100 : " + GetFuelAvailability((byte)((flags[0] & 0x30) >> 4)));
+
+            if ((flags[0] & 0xC) >= 0x4)
+                Fuel.Add("Octane 87 : " + GetFuelAvailability((byte)(flags[0] & 0xC)));
+
+            if ((flags[0] & 0x3) > 0)
+                Fuel.Add("Octane 73 : " + GetFuelAvailability((byte)(flags[0] & 0x3)));
+        }
+    }
+}
