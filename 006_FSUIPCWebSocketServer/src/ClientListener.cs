@@ -21,6 +21,7 @@ namespace FSUIPCWebSocketServer
         private AboutProcessor aboutProcessor;
         private PayloadProcessor payloadProcessor;
         private VarsProcessor varsProcessor;
+        private int stopped = 0;
 
         public event EventHandler SocketClosed;
 
@@ -181,14 +182,32 @@ namespace FSUIPCWebSocketServer
         
         public async void Stop()
         {
+            //the receive loop and a failed send can both get here; only the first one closes
+            if (Interlocked.Exchange(ref stopped, 1) == 1)
+            {
+                return;
+            }
+
             //tell any processors to cleanup since the client is closing
             offsetsProcessor.ClientListenerClosing();
+            payloadProcessor.ClientListenerClosing();
+            varsProcessor.ClientListenerClosing();
 
             //cancel the token
             cancelTokenSource.Cancel();
 
-            //and close the socket
-            await webSocket.CloseAsync(WebSocketCloseStatus.EndpointUnavailable, "Connection Closed", CancellationToken.None);
+            //and close the socket, unless the client has already closed it
+            if (webSocket.State == WebSocketState.Open || webSocket.State == WebSocketState.CloseReceived)
+            {
+                try
+                {
+                    await webSocket.CloseAsync(WebSocketCloseStatus.EndpointUnavailable, "Connection Closed", CancellationToken.None);
+                }
+                catch (Exception)
+                {
+                    //the connection is gone already
+                }
+            }
             
             //and notify whoever is listening that this client is no longer active
             SocketClosed?.Invoke(this, new EventArgs());

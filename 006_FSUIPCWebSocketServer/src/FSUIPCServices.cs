@@ -247,6 +247,7 @@ namespace FSUIPCWebSocketServer
             lock(lockObject)
             {
                 JSONResponseBase response = new JSONResponseBase(request.command, request.name);
+                response.success = true;
                 string fullGroupName = clientID + "~" + request.name;
                 foreach (OffsetDefinition offsetValue in request.offsets)
                 {
@@ -359,13 +360,15 @@ namespace FSUIPCWebSocketServer
                         catch (Exception)
                         {
                             //tada, they send the wrong type of value for the conversion
+                            response.success = false;
                             response.errorCode = "TypeMismatch";
-                            response.errorMessage = "The data given for offset '" + offsetValue.name + "' could not be converted to a " + offsetValue.size.ToString() + " byte " + offsetValue.type;
+                            response.errorMessage = "The data given for offset '" + offsetValue.name + "' could not be converted to a " + registeredOffsetValue.size.ToString() + " byte " + registeredOffsetValue.type;
                         }
                     }
                     else
                     {
                         //error
+                        response.success = false;
                         response.errorCode = "UnknownName";
                         response.errorMessage = "No offset named '" + offsetValue.name + "' found in request '" + request.name + "'";
                     }

@@ -2,7 +2,10 @@ using System.IO;
 using System;
 using System.Threading;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
+using System.Net.Sockets;
+using System.Net.WebSockets;
 using System.Threading.Tasks;
 using System.Security.Cryptography;
 using System.Text;
@@ -15,6 +18,7 @@ namespace FSUIPCWebSocketServer
         private bool serviceRunning = false;
         private FSUIPCServices fsuipc;
         private HttpListener httpListener;
+        private TcpListener tcpListener;
         private System.Exception serviceException;
         private FSUIPCWebSocketServer.Properties.Settings settings;
         private CancellationTokenSource cancelTokenSource;
@@ -49,7 +53,15 @@ namespace FSUIPCWebSocketServer
 
             Task.Run(() =>
             {
-                listen();
+                // Mono's HttpListener cannot accept WebSockets (IsWebSocketRequest is always false)
+                if (Type.GetType("Mono.Runtime") == null)
+                {
+                    listen();
+                }
+                else
+                {
+                    listenTcp();
+                }
             }, cancelToken);
         }
 
@@ -126,6 +138,140 @@ namespace FSUIPCWebSocketServer
             }
         }
 
+        /// <summary>
+        /// Serves the same URL as listen() on a TcpListener, doing the WebSocket handshake itself.
+        /// </summary>
+        private async void listenTcp()
+        {
+            try
+            {
+                this.serviceException = null;
+                this.tcpListener = new TcpListener(getListenAddress(settings.ListenIP), settings.ListenPort);
+                this.tcpListener.Start();
+
+                this.serviceRunning = true;
+                this.StatusChanged?.Invoke(this, new EventArgs());
+
+                while (!this.cancelToken.IsCancellationRequested)
+                {
+                    TcpClient tcpClient;
+                    try
+                    {
+                        tcpClient = await this.tcpListener.AcceptTcpClientAsync();
+                    }
+                    catch (Exception) when (this.cancelToken.IsCancellationRequested)
+                    {
+                        break;
+                    }
+                    _ = acceptTcpClient(tcpClient);
+                }
+            }
+            catch (System.Exception e)
+            {
+                this.serviceException = e;
+                serviceRunning = false;
+                this.StatusChanged?.Invoke(this, new EventArgs());
+            }
+        }
+
+        private static IPAddress getListenAddress(string listenIP)
+        {
+            IPAddress address;
+            if (listenIP == "+" || listenIP == "*")
+            {
+                return IPAddress.Any;
+            }
+            if (IPAddress.TryParse(listenIP, out address))
+            {
+                return address;
+            }
+            IPAddress[] addresses = Dns.GetHostAddresses(listenIP);
+            return addresses.FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork) ?? addresses[0];
+        }
+
+        /// <summary>
+        /// Reads the HTTP request and either upgrades it to a WebSocket (RFC 6455) handed to a
+        /// ClientListener, or answers it as listen() answers a plain request.
+        /// </summary>
+        private async Task acceptTcpClient(TcpClient tcpClient)
+        {
+            try
+            {
+                NetworkStream stream = tcpClient.GetStream();
+
+                // the request line and headers, read byte by byte so no frame data is consumed
+                List<byte> head = new List<byte>();
+                byte[] one = new byte[1];
+                while (head.Count < 4 || head[head.Count - 1] != '\n' || head[head.Count - 3] != '\n')
+                {
+                    if (head.Count > 16384 || await stream.ReadAsync(one, 0, 1) == 0)
+                    {
+                        tcpClient.Close();
+                        return;
+                    }
+                    head.Add(one[0]);
+                }
+                string[] lines = Encoding.ASCII.GetString(head.ToArray()).Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+                Dictionary<string, string> headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                foreach (string line in lines.Skip(1))
+                {
+                    int colon = line.IndexOf(':');
+                    if (colon > 0)
+                    {
+                        headers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
+                    }
+                }
+                string[] requestLine = lines[0].Split(' ');
+                string path = requestLine.Length > 1 ? requestLine[1].Split('?')[0].Trim('/') : "";
+                string upgrade, key, protocols;
+                headers.TryGetValue("Upgrade", out upgrade);
+                headers.TryGetValue("Sec-WebSocket-Key", out key);
+                headers.TryGetValue("Sec-WebSocket-Protocol", out protocols);
+
+                string reply;
+                if (path != settings.BaseRoute && !path.StartsWith(settings.BaseRoute + "/"))
+                {
+                    reply = "HTTP/1.1 404 Not Found\r\nContent-Length: 0\r\nConnection: close\r\n\r\n";
+                }
+                else if ("websocket".Equals(upgrade, StringComparison.OrdinalIgnoreCase) && key != null)
+                {
+                    if (protocols == null || !protocols.Split(',').Select(p => p.Trim()).Contains("fsuipc"))
+                    {
+                        reply = "HTTP/1.1 400 Bad Request\r\nContent-Length: 0\r\nConnection: close\r\n\r\n";
+                    }
+                    else
+                    {
+                        byte[] accept = Encoding.ASCII.GetBytes("HTTP/1.1 101 Switching Protocols\r\nUpgrade: websocket\r\nConnection: Upgrade\r\n"
+                            + "Sec-WebSocket-Accept: " + Hash(key + "258EAFA5-E914-47DA-95CA-C5AB0DC85B11") + "\r\n"
+                            + "Sec-WebSocket-Protocol: fsuipc\r\n\r\n");
+                        await stream.WriteAsync(accept, 0, accept.Length);
+
+                        WebSocket webSocket = WebSocketProtocol.CreateFromStream(stream, true, "fsuipc", TimeSpan.FromSeconds(30));
+                        ClientListener client = new ClientListener(webSocket);
+                        client.SocketClosed += client_SocketClosed;
+                        client.SocketClosed += (s, e) => tcpClient.Close();
+                        clients.Add(client);
+                        client.Start();
+                        return;
+                    }
+                }
+                else
+                {
+                    string msg = "FSUIPC WebServices only accepts WebSocket requests.";
+                    reply = "HTTP/1.1 200 OK\r\nContent-Type: text/plain; charset=utf-8\r\nContent-Length: " + Encoding.UTF8.GetByteCount(msg) + "\r\n"
+                        + (requestLine[0] == "OPTIONS" ? "Access-Control-Allow-Headers: *\r\n" : "")
+                        + "Access-Control-Allow-Origin: *\r\nConnection: close\r\n\r\n" + msg;
+                }
+                byte[] bytes = Encoding.UTF8.GetBytes(reply);
+                await stream.WriteAsync(bytes, 0, bytes.Length);
+                tcpClient.Close();
+            }
+            catch (Exception)
+            {
+                tcpClient.Close();
+            }
+        }
+
         private void client_SocketClosed(object sender, EventArgs e)
         {
             clients.Remove((ClientListener)sender);
@@ -147,7 +293,7 @@ namespace FSUIPCWebSocketServer
 
         public void Stop()
         {
-            cancelTokenSource.Cancel(false);
+            cancelTokenSource?.Cancel(false);
 
             if (this.httpListener != null && this.httpListener.IsListening)
             {
@@ -159,6 +305,17 @@ namespace FSUIPCWebSocketServer
 
                 this.httpListener.Stop();
                 this.httpListener.Close();
+            }
+            if (this.tcpListener != null)
+            {
+                // Disconnect all clients
+                foreach (ClientListener client in this.clients.ToArray())
+                {
+                    client.Stop();
+                }
+
+                this.tcpListener.Stop();
+                this.tcpListener = null;
             }
             this.serviceRunning = false;
             this.StatusChanged?.Invoke(this, new EventArgs());
