@@ -29,7 +29,7 @@ public class GlobalCodeGenerator : InterfaceCodeGenerator
         
         var @namespace = "Acars";
         var attr = element.GetCustomAttribute<TsGlobalNamespaceAttribute>();
-        if (attr != null)
+        if (attr?.Namespace != null)
         {
             @namespace = attr.Namespace;
         }
@@ -53,7 +53,7 @@ public class GlobalCodeGenerator : InterfaceCodeGenerator
                 // Four spaces of indent sit inside the two braces opened above.
                 rtFunction.Identifier = new RtIdentifier($"    function {rtFunction.Identifier.IdentifierName}");
                 
-                rtFunction.Body = new RtRaw(" ");
+                rtFunction.Body = null;
 
                 Context.Location.CurrentNamespace.CompilationUnits.Add(rtFunction);
             }

@@ -46,7 +46,7 @@ public class StringEnumGenerator : EnumGenerator
             {
                 var desc = attribute.Description;
                 // A member marked [Description("red")] gets "red" as its value in TypeScript.
-                value.EnumValue = desc;
+                value.EnumValue = $"\"{desc}\"";
             }
         }
 

@@ -1,0 +1,24 @@
+// Stand-in for the Reinforced.Typings generator, written from the callers in 005_TypescriptGenerator:
+// the attributes that mark the types Exporter writes.
+namespace Reinforced.Typings.Attributes;
+
+public abstract class TsAttributeBase : Attribute
+{
+    /// <summary>The generator that writes the marked element; null takes the default one.</summary>
+    public virtual Type CodeGeneratorType { get; set; }
+}
+
+public abstract class TsDeclarationAttributeBase : TsAttributeBase
+{
+    public virtual string Namespace { get; set; }
+}
+
+[AttributeUsage(AttributeTargets.Enum)]
+public class TsEnumAttribute : TsDeclarationAttributeBase
+{
+}
+
+[AttributeUsage(AttributeTargets.Interface)]
+public class TsInterfaceAttribute : TsDeclarationAttributeBase
+{
+}
