@@ -342,10 +342,8 @@ namespace FSUIPC
 			private set;
 		}
 
-		/// <summary>
-		/// This constructor is internal, so only this library creates these event arguments.
-		/// </summary>
-		internal LogEventArgs(string LogEntry)
+		/// <summary>Creates the event arguments for one log entry</summary>
+		public LogEventArgs(string LogEntry)
 			: base()
 		{
 			this.LogEntry = LogEntry;
