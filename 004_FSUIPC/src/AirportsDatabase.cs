@@ -157,6 +157,7 @@ namespace FSUIPC
 
                 makeRunwaysFilesExist = File.Exists(makerunwaysFolder + runwaysFile);
                 makeRunwaysFilesExist &= File.Exists(makerunwaysFolder + commsFile);
+                makeRunwaysFilesExist &= File.Exists(makerunwaysFolder + extraRunwaysFile);
                 makeRunwaysFilesExist &= File.Exists(makerunwaysFolder + gatesFile);
                 makeRunwaysFilesExist &= File.Exists(makerunwaysFolder + taxiwaysFile);
                 makeRunwaysFilesExist &= File.Exists(makerunwaysFolder + helipadsFile);
@@ -411,7 +412,7 @@ namespace FSUIPC
                     string id = vals[0] + "_" + vals[1].Substring(1, 3);
                     double width = double.Parse(vals[8], CultureInfo.InvariantCulture);
 
-                    csvWidths.Add(id, width);
+                    csvWidths[id] = width;
 
                     double percent = ((double)bytesProcessed / (double)totalBytes) * 100;
                     if (percent >= progTriggerPercent)
@@ -691,28 +692,28 @@ namespace FSUIPC
                                             currPattern.AltitudeMetres = double.Parse(tagValue, CultureInfo.InvariantCulture);
                                             break;
                                         case "LeftVASIbiasX":
-                                            currLights.LeftVASI.BiasX = double.Parse(tagValue, CultureInfo.InvariantCulture);
+                                            currLights.LeftVASI?.BiasX = double.Parse(tagValue, CultureInfo.InvariantCulture);
                                             break;
                                         case "LeftVASIbiasZ":
-                                            currLights.LeftVASI.BiasZ = double.Parse(tagValue, CultureInfo.InvariantCulture);
+                                            currLights.LeftVASI?.BiasZ = double.Parse(tagValue, CultureInfo.InvariantCulture);
                                             break;
                                         case "LeftVASIspacing":
-                                            currLights.LeftVASI.Spacing = double.Parse(tagValue, CultureInfo.InvariantCulture);
+                                            currLights.LeftVASI?.Spacing = double.Parse(tagValue, CultureInfo.InvariantCulture);
                                             break;
                                         case "LeftVASIpitch":
-                                            currLights.LeftVASI.Pitch = double.Parse(tagValue, CultureInfo.InvariantCulture);
+                                            currLights.LeftVASI?.Pitch = double.Parse(tagValue, CultureInfo.InvariantCulture);
                                             break;
                                         case "RightVASIbiasX":
-                                            currLights.RightVASI.BiasX = double.Parse(tagValue, CultureInfo.InvariantCulture);
+                                            currLights.RightVASI?.BiasX = double.Parse(tagValue, CultureInfo.InvariantCulture);
                                             break;
                                         case "RightVASIbiasZ":
-                                            currLights.RightVASI.BiasZ = double.Parse(tagValue, CultureInfo.InvariantCulture);
+                                            currLights.RightVASI?.BiasZ = double.Parse(tagValue, CultureInfo.InvariantCulture);
                                             break;
                                         case "RightVASIspacing":
-                                            currLights.RightVASI.Spacing = double.Parse(tagValue, CultureInfo.InvariantCulture);
+                                            currLights.RightVASI?.Spacing = double.Parse(tagValue, CultureInfo.InvariantCulture);
                                             break;
                                         case "RightVASIpitch":
-                                            currLights.RightVASI.Pitch = double.Parse(tagValue, CultureInfo.InvariantCulture);
+                                            currLights.RightVASI?.Pitch = double.Parse(tagValue, CultureInfo.InvariantCulture);
                                             break;
                                         default:
                                             break;
