@@ -1,3 +1,4 @@
+using Acars.Mediators.Hosted;
 using Acars.Mediators.Interfaces;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -7,11 +8,12 @@ public static class ConfigureServices
 {
     public static void AddMediators(this IServiceCollection services)
     {
-        services.AddMediator();
+        services.AddMediatR(cfg => cfg.RegisterServicesFromAssemblyContaining<MediatorBackground>());
         services.AddScoped<IMediatorBackground, MediatorBackground>();
 
         // Singleton, so every scoped MediatorBackground writes into one shared queue holding at
         // most 100 waiting items.
         services.AddSingleton<IBackgroundTaskQueue>(_ => new BackgroundTaskQueue(100));
+        services.AddHostedService<QueuedHostedService>();
     }
 }

@@ -1,5 +1,5 @@
 using Acars.Mediators.Interfaces;
-using Mediator;
+using MediatR;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Acars.Mediators;
@@ -22,4 +22,14 @@ public class MediatorBackground(
             await mediator.Send(request, cancellationToken);
         });
     }
+
+    /// <summary>
+    /// The same for a request without a response.
+    /// </summary>
+    public ValueTask Send(IRequest request, CancellationToken cancellationToken = default) =>
+        backgroundTaskQueue.QueueBackgroundWorkItemAsync(async _ =>
+        {
+            using var scope = serviceScopeFactory.CreateScope();
+            await scope.ServiceProvider.GetRequiredService<IMediator>().Send(request, cancellationToken);
+        });
 }

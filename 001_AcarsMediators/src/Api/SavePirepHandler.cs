@@ -1,4 +1,5 @@
 using Acars.ApiClient.Clients;
+using Acars.ApiClient.Dto;
 using MediatR;
 
 namespace Acars.Mediators.Api;
@@ -10,5 +11,33 @@ public sealed partial class SavePirepHandler : IRequestHandler<SendPirepUpdate>
     public SavePirepHandler(IPhpvmsClient apiClient)
     {
         this.apiClient = apiClient;
+    }
+
+    /// <summary>
+    /// Sends the report's distance and flight time, then its telemetry points not sent yet, which are then marked
+    /// as exported. A failed call throws the API error.
+    /// </summary>
+    public async Task Handle(SendPirepUpdate request, CancellationToken cancellationToken)
+    {
+        var pirep = request.pirep;
+        var update = await apiClient.UpdatePirep(pirep.RemoteId, new PirepUpdateDto
+        {
+            Distance = pirep.ActualDistance,
+            FlightTime = (int)pirep.ElapsedTime.TotalMinutes
+        });
+        if (!update.IsSuccessStatusCode)
+            throw update.Error!;
+
+        var points = pirep.Acars.Where(p => !p.Exported).OrderBy(p => p.Order).ToList();
+        if (points.Count == 0)
+            return;
+
+        var positions = await apiClient.SendPositions(pirep.RemoteId, new PositionsDto
+        {
+            Positions = points.Select(p => new PositionDto(p.AcarsData, p.CreatedAt, p.Distance)).ToList()
+        });
+        if (!positions.IsSuccessStatusCode)
+            throw positions.Error!;
+        points.ForEach(p => p.Exported = true);
     }
 }

@@ -1,4 +1,4 @@
-using Mediator;
+using MediatR;
 
 namespace Acars.Mediators.Interfaces;
 
@@ -7,4 +7,6 @@ public interface IMediatorBackground
     ValueTask Send<TResponse>(
         IRequest<TResponse> request,
         CancellationToken cancellationToken = default);
+
+    ValueTask Send(IRequest request, CancellationToken cancellationToken = default);
 }

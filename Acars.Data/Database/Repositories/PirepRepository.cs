@@ -1,0 +1,5 @@
+using Acars.Database.Interfaces;
+
+namespace Acars.Database.Repositories;
+
+public class PirepRepository : IPirepRepository;
