@@ -29,8 +29,8 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
             var status=ServerContext.fsuipcServices.GetStatus();
             data.isConnectionOpen = status.IsConnected;
             // Uses the entry assembly's full four-part version, unlike the "V" major.minor.build
-            // string of the version checker.
-            data.FSUIPCWebSocketServerVersion = Assembly.GetEntryAssembly().GetName().Version.ToString();
+            // string of the version checker (this assembly when a host without one loads the server).
+            data.FSUIPCWebSocketServerVersion = (Assembly.GetEntryAssembly() ?? typeof(AboutProcessor).Assembly).GetName().Version.ToString();
             if (data.isConnectionOpen) {
                 data.flightSim = status.FlightSimVersion.Simulator.ToString();
                 data.flightSimVersionCode = status.FlightSimVersion.VersionCode;
