@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.Globalization;
 using Acars.Models.SimClient.Enums;
+using Acars.Models.SimClient.Extensions;
 using Acars.Models.SimObjects;
 using Acars.Models.SimObjects.Enums;
 using Nuke.Common.IO;
@@ -43,7 +44,7 @@ public class MakeRwysReader : ISceneryReader
         if (!File.Exists(runwaysXmlPath))
         {
             var exceptionString = $"{runwaysXmlPath} missing, re-run MakeRwys";
-            if (SimType == SimType.MSFS)
+            if (SimType.IsFlightSimulator())
             {
                 exceptionString += ". Please place the files in the Community folder";
             }
@@ -53,7 +54,7 @@ public class MakeRwysReader : ISceneryReader
         if (!File.Exists(runwaysPath))
         {
             var exceptionString = $"{runwaysPath} missing, re-run MakeRwys";
-            if (SimType == SimType.MSFS)
+            if (SimType.IsFlightSimulator())
             {
                 exceptionString += ". Please place the files in the Community folder";
             }
@@ -63,7 +64,7 @@ public class MakeRwysReader : ISceneryReader
         if (!File.Exists(gatesPath))
         {
             var exceptionString = $"{gatesPath} missing, re-run MakeRwys";
-            if (SimType == SimType.MSFS)
+            if (SimType.IsFlightSimulator())
             {
                 exceptionString += ". Please place the files in the Community folder";
             }
@@ -265,8 +266,8 @@ public class MakeRwysReader : ISceneryReader
                             continue;
                         }
 
-                        currentRunway.SetLocation(iLat, iLon);
-                        currentRunway.ThresholdLocation = new LatLonPoint(fsLat, fsLon);
+                        currentRunway.StartLocation = new LatLonPoint(fsLat, fsLon);
+                        currentRunway.ThresholdLocation = new LatLonPoint(iLat, iLon);
 
                         continue;
                     }
@@ -398,6 +399,7 @@ public class MakeRwysReader : ISceneryReader
             case "SceneryName":
                 airport.SceneryName = tagValue;
                 break;
+            case "State":
             case "StateView":
                 airport.State = tagValue;
                 break;

@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using System.Diagnostics.CodeAnalysis;
-using Acars.Models.Records;
 using Acars.Models.SimClient.Enums;
 using Acars.Models.SimObjects;
 using Nuke.Common.IO;
@@ -14,7 +13,7 @@ namespace BRILEVIO.Scenery.Sources;
 
 public class MsFs2024SceneryReader : MsFsSceneryReader
 {
-    protected SimType SimType = SimType.Msfs2024;
+    protected SimType SimType = SimType.MsFs2024;
 
     public ConcurrentDictionary<string, Airport> MsFsAirports { get; set; } = [];
     public LocalizedStrings LocalizedStrings { get; set; } = new();

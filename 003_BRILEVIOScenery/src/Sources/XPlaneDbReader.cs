@@ -88,13 +88,14 @@ public partial class XPlaneDbReader : ISceneryReader
             return new List<Airport>(Airports.Values);
         }
 
-        Parallel.ForEach(xPlaneRows, file =>
+        // Packs are read in turn, lowest priority first, so a higher pack's airport replaces a lower one's.
+        foreach (var file in xPlaneRows)
         {
             AbsolutePath fullFilename = Path.IsPathRooted(file) ? file : RootPath / file;
 
             if (!File.Exists(fullFilename))
             {
-                return;
+                continue;
             }
 
             Log.Debug($"Parsing {file}");
@@ -107,7 +108,7 @@ public partial class XPlaneDbReader : ISceneryReader
             {
                 Log.Error(e, $"Error parsing {fullFilename}");
             }
-        });
+        }
 
         return Airports.Values;
     }
@@ -684,26 +685,21 @@ public partial class XPlaneDbReader : ISceneryReader
             airport.ICAO = airportIds.Id;
         }
 
+        // Without a datum from the 1302 rows, the airport lies at its first gate, runway or helipad.
         if (airport.Location.Latitude != 0 || airport.Location.Longitude != 0)
         {
-            return;
         }
-
-        if (airport.Gates.Count > 0)
+        else if (airport.Gates.Count > 0)
         {
             airport.SetLocation(airport.Gates[0].Location.Latitude, airport.Gates[0].Location.Longitude);
-            return;
         }
-
-        if (airport.Runways.Count > 0)
+        else if (airport.Runways.Count > 0)
         {
             airport.SetLocation(airport.Runways[0].StartLocation.Latitude, airport.Runways[0].StartLocation.Longitude);
         }
-
-        if (airport.Helipads.Count > 0)
+        else if (airport.Helipads.Count > 0)
         {
             airport.SetLocation(airport.Helipads[0].Location.Latitude, airport.Helipads[0].Location.Longitude);
-            return;
         }
 
         airport.MagVar = GetMagVar(airport, airport.Location.Latitude, airport.Location.Longitude);

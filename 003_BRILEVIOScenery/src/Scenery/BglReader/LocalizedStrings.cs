@@ -16,6 +16,10 @@ public class LocalizedStrings
     /// An empty folder, a missing file or empty JSON all leave json null, and every lookup then
     /// returns the key unchanged.
     /// </summary>
+    public LocalizedStrings()
+    {
+    }
+
     public LocalizedStrings(AbsolutePath fsBaseFolder)
     {
         if (string.IsNullOrEmpty(fsBaseFolder))

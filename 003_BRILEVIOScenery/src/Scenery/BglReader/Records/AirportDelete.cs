@@ -110,6 +110,8 @@ public class AirportDelete : BglNode
         DeleteLightSupports = (deletePaths & (1 << 3)) == 1 << 3;
         DeleteTaxiwaySigns = (deletePaths & (1 << 4)) == 1 << 4;
 
+        // The lists of single runways, starts and frequencies to delete follow; skip them.
+        fileReader.BaseStream.Position = FilePosition + Size;
         NodeSize = fileReader.BaseStream.Position - FilePosition;
     }
 }

@@ -1,0 +1,6 @@
+namespace BRILEVIO.Scenery.Scenery.BglReader.Utils;
+
+/// <summary>
+/// A sub-section that holds records.
+/// </summary>
+public interface ISubSection;

@@ -1,0 +1,23 @@
+using Nuke.Common.IO;
+
+namespace BRILEVIO.Scenery.Tests;
+
+/// <summary>
+/// A scratch folder under the temp path, deleted on dispose.
+/// </summary>
+public sealed class TempFolder : IDisposable
+{
+    public AbsolutePath Path { get; } = (AbsolutePath)System.IO.Path.Combine(System.IO.Path.GetTempPath(), "scenery-" + Guid.NewGuid().ToString("N"));
+
+    public TempFolder() => Directory.CreateDirectory(Path);
+
+    public AbsolutePath Write(string relativePath, string text)
+    {
+        var file = Path / relativePath;
+        Directory.CreateDirectory(file.Parent);
+        File.WriteAllText(file, text);
+        return file;
+    }
+
+    public void Dispose() => Directory.Delete(Path, true);
+}
