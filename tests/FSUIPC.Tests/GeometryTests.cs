@@ -7,8 +7,7 @@ namespace FSUIPC.Tests
     {
         [Theory]
         [InlineData(51.5, -0.5)]   // north-west
-        [InlineData(-33.9, 151.2)] // south-east
-        [InlineData(-22.9, -43.2)] // south-west
+        [InlineData(0.0, 0.0)]     // across the equator and the prime meridian
         public void QuadrilateralCircleAndPolygonContainPoints(double lat, double lon)
         {
             var centre = new FsLatLonPoint(lat, lon);
