@@ -133,7 +133,7 @@ namespace FSUIPCWebSocketServer
 
         public void CreateLVar(string Name, double Value)
         {
-            VS.CreateLVar(Name, (int) Value);
+            VS.CreateLVar(Name, Value);
         }
 
         public void ExecuteCalculatorCode(string Code)
