@@ -45,7 +45,7 @@ public static class BglBuilder
 
     public static byte[] Name(string name) => Record(0x19, System.Text.Encoding.UTF8.GetBytes(name + "\0"));
 
-    public static byte[] Delete() => Record(0x33, [0x20 | 0x40, 0, 0, 0, 0, 0]);
+    public static byte[] DeleteRunwaysAndTaxiways() => Record(0x33, [0x20 | 0x80, 0, 0, 0, 0, 0]);
 
     public static byte[] Runway(int primary, int secondary, double lat, double lon, float lengthM, float widthM, float headingTrue)
     {

@@ -11,11 +11,13 @@ public sealed class TempFolder : IDisposable
 
     public TempFolder() => Directory.CreateDirectory(Path);
 
-    public AbsolutePath Write(string relativePath, string text)
+    public AbsolutePath Write(string relativePath, string text) => Write(relativePath, System.Text.Encoding.UTF8.GetBytes(text));
+
+    public AbsolutePath Write(string relativePath, byte[] bytes)
     {
         var file = Path / relativePath;
         Directory.CreateDirectory(file.Parent);
-        File.WriteAllText(file, text);
+        File.WriteAllBytes(file, bytes);
         return file;
     }
 

@@ -45,7 +45,10 @@ public class MakeRwysXmlReader : ISceneryReader
             throw new SceneryFileMissingException($"{gatesPath} missing, re-run MakeRwys");
         }
 
-        yield break;
+        foreach (var airport in new MakeRwysReader { SimType = SimType, RootDirectory = RootDirectory }.GetAllAirports(false))
+        {
+            yield return airport;
+        }
     }
 }
 
