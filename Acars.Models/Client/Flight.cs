@@ -30,6 +30,7 @@ public class Flight
     public double LoadFactor { get; set; }
     public double LoadFactorVariance { get; set; }
     public List<Subfleet> Subfleets { get; set; } = [];
+    public SimBrief? SimBrief { get; set; }
 }
 
 public class Airline
