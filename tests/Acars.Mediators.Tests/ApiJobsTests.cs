@@ -1,6 +1,7 @@
 using Acars.ApiClient;
 using Acars.ApiClient.Clients;
 using Acars.ApiClient.Dto;
+using Acars.ApiClient.Errors;
 using Acars.Mediators.Api;
 using Acars.Models.Client;
 using Acars.Models.SimClient;
@@ -60,8 +61,8 @@ public class ApiJobsTests(ClientHost host)
         Assert.Equal(["fl-1001", "fl-2001"], search.Content!.Data!.Select(f => f.RemoteId));
         Assert.Equal((1, 1), (search.Content.MetaDto!.CurrentPage, search.Content.MetaDto.LastPage));
         var flight = search.Content.Data![0];
-        Assert.Equal(("EDDM", "Example Air"), (flight.ArrivalICAO, flight.Airline!.Name));
-        Assert.Equal(["150", "12"], flight.Subfleets[0].Fares.Select(f => f.Capacity.ToString()));
+        Assert.Equal(("EDDM", "1", "Example Air"), (flight.ArrivalICAO, flight.Airline!.RemoteId, flight.Airline.Name));
+        Assert.Equal([("1", 150), ("2", 12)], flight.Subfleets[0].Fares.Select(f => (f.RemoteId, f.Capacity)));
         Assert.Equal(["D-AEXA", "D-AEXB"], flight.Subfleets[0].Aircraft!.Select(a => a.Ident));
 
         var bids = await client.GetUserBids(new FlightQueryDto { GetBids = true });
@@ -73,13 +74,15 @@ public class ApiJobsTests(ClientHost host)
     }
 
     [Fact]
-    public async Task The_refit_client_is_refused_when_the_active_profile_has_a_wrong_key()
+    public async Task The_clients_are_refused_when_the_active_profile_has_a_wrong_key()
     {
         host.Profile.ApiKey = "wrong";
         try
         {
             var response = await host.Get<IPhpvmsClient>().GetAirlineConfig();
             Assert.Equal(401, (int)response.StatusCode);
+            var error = await Assert.ThrowsAsync<RequestErrorException>(() => host.Get<IApiClient>().GetRemoteFlights());
+            Assert.Contains("/api/acars -> 401", error.ToString());
         }
         finally
         {
