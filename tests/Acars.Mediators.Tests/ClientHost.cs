@@ -4,6 +4,7 @@ using Acars.Database;
 using Acars.Mediators;
 using AirlineServer;
 using MediatR;
+using Microsoft.Data.Sqlite;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
@@ -63,6 +64,8 @@ public sealed class ClientHost : IAsyncLifetime
     {
         await Host.StopAsync();
         await _server.StopAsync();
+        SqliteConnection.ClearAllPools();
+        Directory.Delete(Files.DataPath, true);
     }
 }
 
