@@ -15,7 +15,7 @@ public class PhpvmsRequestHandler() : DelegatingHandler(new HttpClientHandler())
         request.RequestUri = new Uri(profile.Url.TrimEnd('/') + request.RequestUri!.PathAndQuery);
         request.Headers.Remove("x-api-key");
         request.Headers.Add("x-api-key", profile.ApiKey);
-        request.Headers.UserAgent.ParseAdd($"Acars/{AppVersion}");
+        request.Headers.TryAddWithoutValidation("User-Agent", $"Acars/{AppVersion}");
         return base.SendAsync(request, cancellationToken);
     }
 }
