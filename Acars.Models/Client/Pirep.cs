@@ -7,7 +7,7 @@ namespace Acars.Models.Client;
 /// A flight report: stored in the local database while it is flown and sent to the airline server, where it is
 /// known by <see cref="RemoteId"/>.
 /// </summary>
-public class Pirep : INotifyPropertyChanged
+public partial class Pirep : INotifyPropertyChanged
 {
     private PirepState _state;
 

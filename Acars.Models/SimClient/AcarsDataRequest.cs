@@ -1,4 +1,5 @@
 using System.Text.Json;
+using Acars.Models.SimClient.Enums;
 using BRILEVIO.Utilities.GeoUtils;
 
 namespace Acars.Models.SimClient;
@@ -40,6 +41,12 @@ public record AcarsDataRequest
     public bool TaxiLights { get; set; }
     public bool WingLights { get; set; }
     public bool NavigationLights { get; set; }
+    public bool EnginesRunning { get; set; }
+
+    /// <summary>
+    /// Each switch as the simulator reports it; null where the aircraft has none the simulator reports.
+    /// </summary>
+    public Dictionary<AircraftFeature, bool?> Features { get; set; } = new();
 
     /// <summary>
     /// Equal data counts as a repeat, whatever the sample number.

@@ -26,4 +26,16 @@ public interface IPhpvmsClient
 
     [Post("/api/pireps/{pirepId}/acars/position")]
     Task<IApiResponse> SendPositions(string pirepId, [Body] PositionsDto positions);
+
+    [Post("/api/pireps/prefile")]
+    Task<IApiResponse<DataContainer<RemotePirep>>> PrefilePirep([Body] PrefileDto prefile);
+
+    [Post("/api/pireps/{pirepId}/file")]
+    Task<IApiResponse<DataContainer<RemotePirep>>> FilePirep(string pirepId, [Body] FileDto file);
+
+    [Delete("/api/pireps/{pirepId}/cancel")]
+    Task<IApiResponse> CancelPirep(string pirepId);
+
+    [Get("/api/pireps/{pirepId}")]
+    Task<IApiResponse<DataContainer<RemotePirep>>> GetPirep(string pirepId);
 }
