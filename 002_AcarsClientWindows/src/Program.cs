@@ -67,7 +67,7 @@ namespace Acars.Client.Windows
             Log.Information("Settings Path: {path}", Files.SettingsFilePath);
             
             Velopack.VelopackApp.Build()
-                .WithFirstRun(v =>
+                .OnFirstRun(v =>
                 {
                     Log.Debug("Install first run");
                     try
@@ -280,7 +280,7 @@ namespace Acars.Client.Windows
 
         internal static void ConfigureCache(IServiceCollection s)
         {
-            Registrations.Start("vmsacars");
+            Akavache.Registrations.Start("vmsacars");
             s.AddMessagePipe(options =>
             {
                 options.DefaultAsyncPublishStrategy = AsyncPublishStrategy.Parallel;

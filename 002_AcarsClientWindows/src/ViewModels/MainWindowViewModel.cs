@@ -37,6 +37,9 @@ using Visibility = System.Windows.Visibility;
 
 namespace Acars.Client.Windows.ViewModels;
 
+/// <summary>
+/// MVVM ViewModel for the MainWindow.
+/// </summary>
 public partial class MainWindowViewModel : ObservableRecipient, IActivatableViewModel {
 	private readonly IAppManager _appManager;
 	private readonly IAudioService _audioService;
@@ -174,7 +177,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 			else {
 				MessageIcon = new SymbolIcon(SymbolRegular.AlertOn16, 14);
 				MessageBadge = new InfoBadge { Value = $"{UnreadMessagesCount}", Severity = InfoBadgeSeverity.Critical };
-				_audioService.PlayAppNotification(Services.AudioService.AudioType.NotificationIn);
+				_audioService.PlayAppNotification(Acars.Services.AudioService.AudioType.NotificationIn);
 			}
 
 			var item =
@@ -210,7 +213,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 				Content = SelectedTab.FlightSearch.ToStringFast(),
 				ToolTip = SelectedTab.FlightSearch.ToStringFast(),
 				Icon = new SymbolIcon {
-					Symbol = SymbolRegular.PlaneArrowRight24
+					Symbol = SymbolRegular.GlobeLocation24
 				},
 				TargetPageType = typeof(FlightSearch),
 				Tag = SelectedTab.FlightSearch
@@ -257,7 +260,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 			Content = UiStateService.CurrentActionButton.ToStringFast(),
 			ToolTip = UiStateService.CurrentActionButton.ToStringFast(),
 			Icon = new SymbolIcon {
-				Symbol = UiStateService.ActionButtonIcon
+				Symbol = (SymbolRegular)UiStateService.ActionButtonIcon
 			},
 			Command = ActionButtonEventCommand,
 			Tag = SelectedTab.ActionButton,
@@ -273,7 +276,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 			Content = SelectedTab.Summary.ToStringFast(),
 			ToolTip = SelectedTab.Summary.ToStringFast(),
 			Icon = new SymbolIcon {
-				Symbol = SymbolRegular.DocumentBulletList32
+				Symbol = SymbolRegular.DocumentOnePage24
 			},
 			TargetPageType = typeof(Summary),
 			Tag = SelectedTab.Summary,
@@ -285,7 +288,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 		var items = new List<Control> {
 			new NavigationViewItem {
 				Name = "User",
-				Icon = new SymbolIcon(SymbolRegular.PersonCircle16, 14),
+				Icon = new SymbolIcon(SymbolRegular.HatGraduation28, 14),
 				Tag = SelectedTab.User,
 				IsActive = false
 			},
@@ -311,7 +314,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 		button.Content = UiStateService.CurrentActionButton.ToStringFast();
 		button.ToolTip = UiStateService.CurrentActionButton.ToStringFast();
 		button.Icon = new SymbolIcon {
-			Symbol = UiStateService.ActionButtonIcon
+			Symbol = (SymbolRegular)UiStateService.ActionButtonIcon
 		};
 		button.Visibility = UiStateService.CurrentActionButton == ActionButton.None ? Visibility.Hidden : Visibility.Visible;
 		button.IsEnabled = UiStateService.CurrentActionButton != ActionButton.None;
@@ -340,7 +343,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 		var avatarImage = AvatarImageSource(user);
 
 		iconElement = avatarImage == null
-			? new SymbolIcon(SymbolRegular.PersonCircle16, 14)
+			? new SymbolIcon(SymbolRegular.HatGraduation28, 14)
 			: new ImageIcon {
 				MaxHeight = 20,
 				MaxWidth = 20,

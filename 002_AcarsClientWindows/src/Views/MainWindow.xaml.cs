@@ -34,6 +34,7 @@ using Wpf.Ui.Controls;
 using Application = System.Windows.Application;
 using ContentPresenter = System.Windows.Controls.ContentPresenter;
 using Forms = System.Windows.Forms;
+using ISnackbarService = Acars.Client.Windows.ViewComponents.Snackbar.ISnackbarService;
 using Pirep = Acars.Models.Client.Pirep;
 using UserTheme = Acars.Models.Client.Enums.UserTheme;
 
@@ -481,7 +482,6 @@ public partial class MainWindow : INavigationWindow, IDisposable
         UpdateManager mgr = new UpdateManager(
             _appConfig.App.OriginUrl,
             new UpdateOptions { ExplicitChannel = channel.ToStringFast() },
-            _logger,
             locator
         );
 

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using Acars.BusinessLogic.Profiles;
 using Acars.Configuration;
 using Acars.Managers.Interfaces;
 using Acars.Models.Enums;

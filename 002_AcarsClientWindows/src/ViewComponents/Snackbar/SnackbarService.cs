@@ -46,7 +46,7 @@ public class SnackbarService : ISnackbarService
         DispatcherHelper.RunOnMainThread(() => {
             _snackbar ??= new Wpf.Ui.Controls.Snackbar(_presenter);
 
-            icon ??= new SymbolIcon(SymbolRegular.InfoCircle24);
+            icon ??= new SymbolIcon(SymbolRegular.AlertOn16);
             timeout ??= DefaultTimeOut;
 
             _snackbar.SetCurrentValue(Wpf.Ui.Controls.Snackbar.TitleProperty, title);
@@ -59,13 +59,13 @@ public class SnackbarService : ISnackbarService
 
             if (!string.IsNullOrEmpty(details))
             {
-                _snackbar.SetCurrentValue(Wpf.Ui.Controls.Snackbar.DetailsProperty, details);
-                _snackbar.SetCurrentValue(Wpf.Ui.Controls.Snackbar.HasDetailsProperty, true);
+                _snackbar.SetCurrentValue(SnackbarPresenter.DetailsProperty, details);
+                _snackbar.SetCurrentValue(SnackbarPresenter.HasDetailsProperty, true);
             }
             else
             {
-                _snackbar.SetCurrentValue(Wpf.Ui.Controls.Snackbar.DetailsProperty, "");
-                _snackbar.SetCurrentValue(Wpf.Ui.Controls.Snackbar.HasDetailsProperty, false);
+                _snackbar.SetCurrentValue(SnackbarPresenter.DetailsProperty, "");
+                _snackbar.SetCurrentValue(SnackbarPresenter.HasDetailsProperty, false);
             }
 
             _snackbar.Show(true);

@@ -281,7 +281,7 @@ public sealed partial class AcarsFormViewModel : ObservableValidator, IActivatab
         {
             _snackbarService.Show("Scenery Scan Required", "An update required rescanning the scenery",
                 ControlAppearance.Info,
-                new SymbolIcon(SymbolRegular.FolderMoveTo24), TimeSpan.FromSeconds(5));
+                new SymbolIcon(SymbolRegular.ArrowClockwise20), TimeSpan.FromSeconds(5));
             return;
         }
 
@@ -570,7 +570,7 @@ public sealed partial class AcarsFormViewModel : ObservableValidator, IActivatab
         ShowPirepFields = AcarsForm.PirepFields.Count > 0;
 
         LoadAircraftFaresFromFlight();
-        _snackbarService.Show($"Flight {flight.Ident} Loaded", "");
+        _snackbarService.ShowSuccess($"Flight {flight.Ident} Loaded", "");
     }
 
     private async Task ResetForm()

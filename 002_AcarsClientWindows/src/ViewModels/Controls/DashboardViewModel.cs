@@ -35,15 +35,12 @@ public partial class DashboardViewModel : ObservableRecipient, IActivatableViewM
     #region Observable properties
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private string _bodyMarkdownToHtml = "";
     
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private News? _news;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private User? _user;
 
     #endregion

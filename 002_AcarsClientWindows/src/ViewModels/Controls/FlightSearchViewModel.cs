@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
-using Acars.Client.Windows.Notifications;
 using Acars.ApiClient.Clients;
 using Acars.ApiClient.Dto;
 using Acars.Managers.Interfaces;
@@ -47,43 +46,27 @@ public partial class FlightSearchViewModel : ObservableRecipient, IActivatableVi
     }
 
     [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(ArrivalIcao))]
-    [property: ExcludeFromCodeCoverage]
     private string arrivalIcao;
 
     [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(BidsOnly))]
-    [property: ExcludeFromCodeCoverage]
     private bool bidsOnly;
 
     [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(DepartureIcao))]
-    [property: ExcludeFromCodeCoverage]
     private string departureIcao;
 
     [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(Flights))]
-    [property: ExcludeFromCodeCoverage]
     private ObservableCollection<Flight> flights = [];
 
     [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(PageLabel))]
-    [property: ExcludeFromCodeCoverage]
     private string pageLabel;
 
     [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(Pagination))]
-    [property: ExcludeFromCodeCoverage]
     private MetaDto? pagination;
 
     [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(Query))]
-    [property: ExcludeFromCodeCoverage]
     private FlightQueryDto? query;
 
     [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(ShowFlightSearch))]
-    [property: ExcludeFromCodeCoverage]
     private bool showFlightSearch;
 
     private void RegisterListeners(CompositeDisposable disposable)

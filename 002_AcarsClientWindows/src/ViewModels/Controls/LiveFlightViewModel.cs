@@ -23,18 +23,12 @@ public partial class LiveFlightViewModel : ObservableRecipient, IActivatableView
     public ViewModelActivator Activator { get; } = new();
 
     [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(FlightState))]
-    [property: ExcludeFromCodeCoverage]
     private string flightState = "Waiting";
 
     [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(Logs))]
-    [property: ExcludeFromCodeCoverage]
     private ObservableCollection<LogItem> logs = [];
 
     [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(Pirep))]
-    [property: ExcludeFromCodeCoverage]
     private Pirep pirep;
 
     public LiveFlightViewModel(IAsyncSubscriber<AddLogEvent> eventLogSubscriber, IAppManager appManager)

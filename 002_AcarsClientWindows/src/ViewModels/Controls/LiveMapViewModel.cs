@@ -260,7 +260,7 @@ public sealed partial class LiveMapViewModel : ObservableRecipient, IActivatable
     private void MapControlOnViewportInitialized(object? sender, EventArgs eventArgs)
     {
         // ref https://github.com/Mapsui/Mapsui/blob/fd7f8e97330bd927318eaa79987987c12b037f26/Mapsui.Rendering.Skia/MapRenderer.cs#L116-L119
-        MapControl.Map.Home(MapControl.Map.Navigator);
+        MapControl.Map.Navigator.ZoomToPanBounds();
     }
 
     /// <summary>

@@ -31,6 +31,7 @@ using BRILEVIO.Scenery.Sources;
 using BRILEVIO.Utilities;
 using BRILEVIO.Utilities.Extensions;
 using Wpf.Ui.Controls;
+using Scenery = BRILEVIO.Scenery.Scenery;
 
 namespace Acars.Client.Windows.ViewModels.Controls;
 

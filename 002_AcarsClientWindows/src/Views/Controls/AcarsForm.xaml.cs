@@ -1,5 +1,4 @@
 using Acars.Client.Windows.ViewModels.Controls;
-using Acars.Localization;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using ReactiveUI;
 using System;

@@ -6,7 +6,7 @@ namespace Acars.Client.Windows.ViewModels.Controls.Forms;
 
 [WinRTRuntimeClassName("Microsoft.UI.Xaml.Data.INotifyPropertyChanged")]
 [WinRTExposedType(typeof(FormWinRTTypeDetails))]
-public class Form : ObservableValidator
+public partial class Form : ObservableValidator
 {
     public new void ValidateAllProperties()
     {

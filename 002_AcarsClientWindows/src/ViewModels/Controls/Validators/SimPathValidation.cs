@@ -20,7 +20,7 @@ public sealed class SimPathValidation : ValidationAttribute
 		var model = (SettingsViewModel)validationContext.ObjectInstance;
 		var simType = model.SimType;
 
-		if (simType == SimType.NONE || simType != _simType || simType.IsFlightSimulator())
+		if (simType == SimType.None || simType != _simType || simType.IsFlightSimulator())
 		{
 			return ValidationResult.Success;
 		}
@@ -29,10 +29,10 @@ public sealed class SimPathValidation : ValidationAttribute
 
 		return simType switch
 		{
-			SimType.XPLANE => ValidateXPlanePath(pathValue),
-			SimType.MSFS2020 => ValidateRunwaysXml(pathValue),
-			SimType.MSFS2024 => ValidateRunwaysXml(pathValue),
-			SimType.PREPAR3D => ValidateRunwaysXml(pathValue),
+			SimType.XPlane => ValidateXPlanePath(pathValue),
+			SimType.MsFs2020 => ValidateRunwaysXml(pathValue),
+			SimType.MsFs2024 => ValidateRunwaysXml(pathValue),
+			SimType.Prepar3d => ValidateRunwaysXml(pathValue),
 			_ => new ValidationResult("The current value is smaller than the other one")
 		};
 	}
