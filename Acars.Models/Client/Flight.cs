@@ -46,6 +46,7 @@ public class Airline
 /// </summary>
 public class Subfleet
 {
+    public string Name { get; set; } = "";
     public List<Aircraft>? Aircraft { get; set; }
     public List<Fare> Fares { get; set; } = [];
 }
@@ -53,6 +54,12 @@ public class Subfleet
 public class Aircraft
 {
     public string Ident { get; set; } = "";
+
+    /// <summary>
+    /// The name of the aircraft's subfleet, by which the aircraft are grouped.
+    /// </summary>
+    public string SubfleetName { get; set; } = "";
+
     public string AirlineId { get; set; } = "";
     public List<Fare>? Fares { get; set; }
 }

@@ -1,4 +1,5 @@
 using System.Text.Json.Serialization;
+using Acars.Models.Client;
 
 namespace Acars.Models.Remote;
 
@@ -23,7 +24,26 @@ public class Position
     public double Longitude { get; set; }
 }
 
+/// <summary>
+/// A pilot of the airline; for the signed-in user also their airline and the aircraft they may fly.
+/// </summary>
 public class User
 {
     public string Ident { get; set; } = "";
+
+    [JsonPropertyName("name")]
+    public string DisplayName { get; set; } = "";
+
+    /// <summary>
+    /// The address of the user's picture; empty when they have none.
+    /// </summary>
+    public string Avatar { get; set; } = "";
+
+    public Airline? Airline { get; set; }
+
+    /// <summary>
+    /// The aircraft of the subfleets the user may fly.
+    /// </summary>
+    [JsonIgnore]
+    public List<Aircraft> Aircraft { get; set; } = [];
 }

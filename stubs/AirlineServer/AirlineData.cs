@@ -44,7 +44,7 @@ public sealed class AirlineData(JsonObject root)
         return result;
     }
 
-    private JsonObject Subfleet(JsonObject subfleet)
+    public JsonObject Subfleet(JsonObject subfleet)
     {
         var result = subfleet.DeepClone().AsObject();
         result["fares"] = new JsonArray(subfleet["fares"]!.AsArray().Select(f =>

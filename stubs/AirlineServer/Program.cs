@@ -3,4 +3,5 @@
 var app = AirlineServer.AirlineServerApp.Build(args);
 AirlineServer.RealtimeRoutes.Map(app);
 AirlineServer.PirepFilingRoutes.Map(app);
+AirlineServer.ProfileRoutes.Map(app);
 await app.RunAsync();

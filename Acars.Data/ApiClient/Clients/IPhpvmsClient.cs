@@ -1,4 +1,5 @@
 using Acars.ApiClient.Dto;
+using Acars.Models.Client;
 using Acars.Models.Remote;
 using Refit;
 
@@ -11,6 +12,33 @@ public interface IPhpvmsClient
 {
     [Get("/api/acars/config")]
     Task<IApiResponse<DataContainer<AirlineConfig>>> GetAirlineConfig();
+
+    [Get("/api/user")]
+    Task<IApiResponse<DataContainer<User>>> GetUser();
+
+    /// <summary>
+    /// The subfleets the user may fly, with their aircraft and fares.
+    /// </summary>
+    [Get("/api/user/fleet")]
+    Task<IApiResponse<DataContainer<List<Subfleet>>>> GetUserFleet();
+
+    [Get("/api/airlines")]
+    Task<IApiResponse<DataContainer<List<Airline>>>> GetAirlines();
+
+    /// <summary>
+    /// The airline's news, newest first.
+    /// </summary>
+    [Get("/api/news")]
+    Task<IApiResponse<DataContainer<List<News>>>> GetNews();
+
+    [Get("/api/airports/{icao}")]
+    Task<IApiResponse<DataContainer<AirportDto>>> GetAirport(string icao);
+
+    /// <summary>
+    /// One of the airline's images for the client (splash, splash_logo, dashboard_banner, dashboard_banner_dark).
+    /// </summary>
+    [Get("/api/acars/images/{name}")]
+    Task<HttpResponseMessage> GetImage(string name);
 
     [Get("/api/flights/search")]
     Task<IApiResponse<FlightSearchResponseDto>> GetFlights([Query] FlightQueryDto query);

@@ -1,0 +1,5 @@
+using Acars.Domain.Rules.Interfaces;
+
+namespace Acars.Services;
+
+public class RulesService : IRulesService;
