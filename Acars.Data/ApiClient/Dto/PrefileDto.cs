@@ -31,7 +31,6 @@ public class PrefileDto
     public string? AltIcao { get; set; }
 
     public string? Route { get; set; }
-    public string? Source { get; set; }
     public List<FareDto> Fares { get; set; } = [];
 }
 

@@ -1,0 +1,9 @@
+using Riok.Mapperly.Abstractions;
+
+namespace Acars.Models.Client.Mappers;
+
+/// <summary>
+/// Registered by the client for its telemetry mappings; no caller maps through it yet.
+/// </summary>
+[Mapper]
+public partial class AcarsMapper;
