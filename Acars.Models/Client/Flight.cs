@@ -31,6 +31,17 @@ public class Flight
     public double LoadFactorVariance { get; set; }
     public List<Subfleet> Subfleets { get; set; } = [];
     public SimBrief? SimBrief { get; set; }
+
+    /// <summary>
+    /// The values of report fields the airline fixed for this flight, by field name.
+    /// </summary>
+    public Dictionary<string, string>? Fields { get; set; }
+
+    /// <summary>
+    /// The aircraft of all the flight's subfleets.
+    /// </summary>
+    [JsonIgnore]
+    public List<Aircraft> Aircraft => Subfleets.SelectMany(s => s.Aircraft ?? []).ToList();
 }
 
 public class Airline

@@ -19,4 +19,9 @@ public class AirlineConfig
     public bool DisableTodPause { get; set; }
     public bool UseRealTime { get; set; }
     public bool RequireFaresEntry { get; set; }
+
+    /// <summary>
+    /// The airline's custom report fields the pilot fills in.
+    /// </summary>
+    public List<Acars.Models.Client.PirepField>? Fields { get; set; }
 }
