@@ -16,7 +16,7 @@ public interface IUIStateService : INotifyPropertyChanged
     Visibility CancelButtonVisible { get; }
     bool BottomBarVisible { get; }
     string? ActionButtonText { get; }
-    int ActionButtonIcon { get; }
+    SymbolRegular ActionButtonIcon { get; }
     System.Windows.Media.Color? AppThemeColor { get; }
     ContentPresenter? ContentPresenter { get; set; }
     ActionButton CurrentActionButton { get; set; }

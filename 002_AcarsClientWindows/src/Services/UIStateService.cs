@@ -59,7 +59,7 @@ public partial class UIStateService : ObservableObject, IUIStateService
     private string? _actionButtonText;
 
     [ObservableProperty]
-    private int _actionButtonIcon;
+    private SymbolRegular _actionButtonIcon;
 
     [ObservableProperty]
     private Color? _appThemeColor;
@@ -68,7 +68,7 @@ public partial class UIStateService : ObservableObject, IUIStateService
     private ContentPresenter? _contentPresenter;
 
     [ObservableProperty]
-    private ActionButton _currentActionButton = ActionButton.Connect;
+    private ActionButton _currentActionButton = ActionButton.New;
 
     [ObservableProperty]
     public partial SelectedTab CurrentTab { get; private set; }
@@ -203,6 +203,7 @@ public partial class UIStateService : ObservableObject, IUIStateService
         }
 
         navigationControl.Navigate(tab.ToStringFast());
+        CurrentTab = tab;
 
         // Tabs not listed keep the current bottom bar visibility.
         BottomBarVisible = tab switch
@@ -221,6 +222,7 @@ public partial class UIStateService : ObservableObject, IUIStateService
 
     public void SetActionButton(ActionButton action)
     {
+        CurrentActionButton = action;
     }
 
     public void ShowProgressBox(string message = "")
@@ -286,21 +288,21 @@ public partial class UIStateService : ObservableObject, IUIStateService
 
     private void RegisterListeners()
     {
-        // WhenAnyValue also emits the current value on subscribe, so the initial Connect state is
+        // WhenAnyValue also emits the current value on subscribe, so the initial New state is
         // applied at construction.
         this.WhenAnyValue(x => x.CurrentActionButton)
             .Do(action =>
             {
                 ActionButtonText = action.ToStringFast();
                 // Actions without a mapped icon get 0.
-                ActionButtonIcon = action switch
+                ActionButtonIcon = (SymbolRegular)(action switch
                 {
                     ActionButton.Connect => 0xF113,
                     ActionButton.FlightLoad => 0xE481,
                     ActionButton.Cancel => 0xE0EF,
                     ActionButton.File => 0xF69B,
                     _ => 0
-                };
+                });
                 // The cancel button shows only for Cancel and File. Other actions collapse it,
                 // replacing the initial Hidden.
                 CancelButtonVisible =

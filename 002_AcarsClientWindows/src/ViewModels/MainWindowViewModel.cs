@@ -260,7 +260,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 			Content = UiStateService.CurrentActionButton.ToStringFast(),
 			ToolTip = UiStateService.CurrentActionButton.ToStringFast(),
 			Icon = new SymbolIcon {
-				Symbol = (SymbolRegular)UiStateService.ActionButtonIcon
+				Symbol = UiStateService.ActionButtonIcon
 			},
 			Command = ActionButtonEventCommand,
 			Tag = SelectedTab.ActionButton,
@@ -314,7 +314,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 		button.Content = UiStateService.CurrentActionButton.ToStringFast();
 		button.ToolTip = UiStateService.CurrentActionButton.ToStringFast();
 		button.Icon = new SymbolIcon {
-			Symbol = (SymbolRegular)UiStateService.ActionButtonIcon
+			Symbol = UiStateService.ActionButtonIcon
 		};
 		button.Visibility = UiStateService.CurrentActionButton == ActionButton.None ? Visibility.Hidden : Visibility.Visible;
 		button.IsEnabled = UiStateService.CurrentActionButton != ActionButton.None;

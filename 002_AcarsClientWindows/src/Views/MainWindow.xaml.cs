@@ -629,6 +629,11 @@ public partial class MainWindow : INavigationWindow, IDisposable
         }
     }
 
+    private void AppNavigation_OnSelectionChanged(NavigationView sender, RoutedEventArgs args)
+    {
+        ((MainWindowViewModel)DataContext).TabChangedCommand.Execute(sender.SelectedItem);
+    }
+
     private void WindowVisibiltyChanged(object sender, DependencyPropertyChangedEventArgs e)
     {
     }

@@ -573,6 +573,11 @@ public sealed partial class AcarsFormViewModel : ObservableValidator, IActivatab
         _snackbarService.ShowSuccess($"Flight {flight.Ident} Loaded", "");
     }
 
+    /// <summary>
+    /// The form's "clear flight" button: drops the loaded flight and its plan, unless a flight is under way.
+    /// </summary>
+    public Task ClearFlight() => _appManager.Session == null ? ResetForm() : Task.CompletedTask;
+
     private async Task ResetForm()
     {
         AcarsForm.Flight = null;

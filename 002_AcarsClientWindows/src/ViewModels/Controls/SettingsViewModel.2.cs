@@ -75,9 +75,19 @@ public sealed partial class SettingsViewModel : ObservableRecipientWithValidatio
     [ObservableProperty] private string? _xPlaneConnectionAddress;
     [ObservableProperty] [NotifyDataErrorInfo] [SimPathValidation(SimType.XPlane)] private string? _xPlanePath;
 
-    public SettingsViewModel()
+    public SettingsViewModel(IAirportRepository airportRepository, IAppManager appManager, IAppService appService,
+        IConfigService configSvc, IMediator mediator, ISnackbarService snackbarService, IUIStateService uiStateService)
     {
+        _airportRepository = airportRepository;
+        _appManager = appManager;
+        _appService = appService;
+        _configSvc = configSvc;
+        _mediator = mediator;
+        _snackbarService = snackbarService;
+        _uiStateService = uiStateService;
+
         ProfileList = [];
+        ProfileListView = new ListCollectionView(ProfileList);
 
         Simulators = EnumHelper<SimType>.GetAllValuesAndDescriptions()
             .Where(x => x.Key != SimType.None)
@@ -92,6 +102,7 @@ public sealed partial class SettingsViewModel : ObservableRecipientWithValidatio
         {
             Log.Verbose("Settings VM activated");
             RegisterListeners(disposable);
+            _ = LoadProfiles();
         });
     }
 
@@ -409,9 +420,9 @@ public sealed partial class SettingsViewModel : ObservableRecipientWithValidatio
         await _appService.LoadApplicationFromProfile(profile);
         await _appManager.LoadSceneryDb(profile.SimType);
 
-        if ((Settings != null) && (Settings.Profile != profile.Id))
+        if ((Settings != null) && (Settings.Profile != profile.Domain))
         {
-            Settings.Profile = profile.Id;
+            Settings.Profile = profile.Domain;
             await AppConfig.Instance.SaveSettings(Settings);
         }
 

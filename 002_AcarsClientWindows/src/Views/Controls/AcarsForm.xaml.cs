@@ -21,8 +21,9 @@ public sealed partial class AcarsForm : UserControl, IActivatableViewModel
         InitializeComponent();
     }
 
-    private void btnClearFlight_Click(object sender, RoutedEventArgs e)
+    private async void btnClearFlight_Click(object sender, RoutedEventArgs e)
     {
+        await ((AcarsFormViewModel)DataContext).ClearFlight();
     }
 
     private void DataGrid_OnGotFocus(object sender, RoutedEventArgs e)
