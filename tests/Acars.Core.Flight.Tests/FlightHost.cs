@@ -1,0 +1,147 @@
+using System.Net;
+using Acars.ApiClient;
+using Acars.Configuration;
+using Acars.Database;
+using Acars.Database.Interfaces;
+using Acars.Database.Repositories;
+using Acars.Managers;
+using Acars.Managers.Interfaces;
+using Acars.Mediators;
+using Acars.Models.Client;
+using Acars.Models.Client.Mappers;
+using Acars.Services;
+using Acars.Services.Interfaces;
+using Acars.StateMachine;
+using AirlineServer;
+using FlightSimulator;
+using MessagePipe;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Data.Sqlite;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using System.Text.Json.Nodes;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Acars.Core.Flight.Tests;
+
+/// <summary>
+/// The stand-in airline server (as its Program starts it) and the stand-in simulator on free 127.0.0.1 ports, a temp
+/// data folder with the test pilot's profile active, and the flight services registered as the client registers them.
+/// </summary>
+public sealed class FlightHost : IAsyncLifetime
+{
+    private WebApplication _server = null!;
+
+    public SimulatorHost Simulator { get; private set; } = null!;
+    public IHost Host { get; private set; } = null!;
+
+    public T Get<T>() where T : notnull => Host.Services.GetRequiredService<T>();
+    public SessionManager Sessions => (SessionManager)Get<ISessionManager>();
+
+    public JsonObject ServerPirep(string id)
+    {
+        var data = _server.Services.GetRequiredService<AirlineData>();
+        lock (data) return data.Find("pireps", id)!.DeepClone().AsObject();
+    }
+
+    public async Task InitializeAsync()
+    {
+        Files.DataPath = Path.Combine(Path.GetTempPath(), "acars-flight-tests-" + Guid.NewGuid().ToString("N"));
+        _server = AirlineServerApp.Build(["--urls", "http://127.0.0.1:0"]);
+        RealtimeRoutes.Map(_server);
+        PirepFilingRoutes.Map(_server);
+        await _server.StartAsync();
+        AppConfig.Instance.Profile = new Profile
+            { Id = "example-air", Domain = "example-air", Url = _server.Urls.First(), ApiKey = "test-api-key" };
+        NewSimulator();
+        await RestartServices();
+    }
+
+    /// <summary>
+    /// A simulator at the gate, as the stand-in's scenario sets it up.
+    /// </summary>
+    public void NewSimulator()
+    {
+        Simulator?.Dispose();
+        Simulator = new SimulatorHost(SimulatorState.Load(Path.Combine(AppContext.BaseDirectory, "scenario.txt")),
+            IPAddress.Loopback, 0);
+        Environment.SetEnvironmentVariable("FSUIPC_SIMULATOR", Simulator.EndPoint.ToString());
+    }
+
+    /// <summary>
+    /// Plays the stand-in's flight script, 10 times faster than written (2.5 s).
+    /// </summary>
+    public Task Fly() =>
+        FlightScript.Load(Path.Combine(AppContext.BaseDirectory, "flight.txt")).Play(Simulator.State, 10);
+
+    /// <summary>
+    /// Services as after a start of the client; the previous ones are stopped as when the client is closed.
+    /// </summary>
+    public async Task RestartServices()
+    {
+        if (Host != null)
+        {
+            Get<IAppManager>().SimManager?.Stop();
+            await Host.StopAsync();
+            Host.Dispose();
+        }
+
+        Host = new HostBuilder()
+            .ConfigureServices((ctx, services) =>
+            {
+                services.AddMessagePipe(o => o.DefaultAsyncPublishStrategy = AsyncPublishStrategy.Parallel);
+                services.AddApiClients(ctx);
+                services.AddMediators();
+                services.AddAcarsDatabases();
+                // As the client's ConfigureContainers registers them.
+                services.AddSingleton<IAirportRepository, AirportRepository>();
+                services.AddSingleton<IPirepService, PirepService>();
+                services.AddSingleton<ISessionManager, SessionManager>();
+                services.AddSingleton<IAppManager, AppManager>();
+                services.AddTransient<PirepMapper>();
+                services.AddTransient<IStateMachine, StateMachine.StateMachine>();
+            })
+            .Build();
+        await Host.StartAsync();
+        Sessions.TelemetryInterval = TimeSpan.FromMilliseconds(50);
+    }
+
+    /// <summary>
+    /// A report filled as the flight form fills it for the test pilot's bid on flight fl-1001.
+    /// </summary>
+    public static Pirep NewPirep()
+    {
+        var pirep = new Pirep
+        {
+            Airline = new Airline { RemoteId = "1", Name = "Example Air" },
+            Aircraft = new Aircraft { Ident = "D-AEXA", AirlineId = "1" },
+            DepartureIcao = "EGLL", ArrivalIcao = "EGCC", AltIcao = "EGGP", RemoteFlightId = "fl-1001",
+            FlightNumber = 1001, FlightType = "J", Route = "DCT", Notes = "test flight"
+        };
+        pirep.Fares.Add(new Fare { RemoteId = "1", Name = "Economy", Count = 120 });
+        return pirep;
+    }
+
+    public static async Task WaitFor(Func<bool> condition, string what)
+    {
+        for (var waited = 0; !condition(); waited += 20)
+        {
+            Assert.True(waited < 15000, "timed out waiting for " + what);
+            await Task.Delay(20);
+        }
+    }
+
+    public async Task DisposeAsync()
+    {
+        Get<IAppManager>().SimManager?.Stop();
+        await Host.StopAsync();
+        await _server.StopAsync();
+        Simulator.Dispose();
+        SqliteConnection.ClearAllPools();
+        Directory.Delete(Files.DataPath, true);
+    }
+}
+
+[CollectionDefinition("flight")]
+public class FlightCollection : ICollectionFixture<FlightHost>;
