@@ -1,4 +1,5 @@
 using Acars.Database.Context;
+using Acars.Events;
 using Acars.Managers;
 using Acars.Managers.Interfaces;
 using Acars.Models.Client;
@@ -6,6 +7,7 @@ using Acars.Models.Client.Enums;
 using Acars.Models.Remote.Enums;
 using Acars.Services.Interfaces;
 using Acars.SimClient.Events;
+using MessagePipe;
 using Microsoft.EntityFrameworkCore;
 
 namespace Acars.Core.Flight.Tests;
@@ -61,6 +63,12 @@ public class FlightJobsTests(FlightHost host)
         var pirep = session.Pirep!;
         var states = new List<PirepState> { pirep.State };
         pirep.PropertyChanged += (_, _) => states.Add(pirep.State);
+        var logged = new List<string>();
+        using var log = host.Get<IAsyncSubscriber<AddLogEvent>>().Subscribe((e, _) =>
+        {
+            lock (logged) logged.Add(e.LogItem.Message);
+            return ValueTask.CompletedTask;
+        });
         var samples = 0;
         host.Get<IAppManager>().SimManager!.TelemetryEvent += (_, e) =>
         {
@@ -78,7 +86,11 @@ public class FlightJobsTests(FlightHost host)
         var points = await db.Acars.Where(a => a.PirepId == pirep.Id).ToListAsync();
         Assert.True(points.Count > 10, $"{points.Count} points saved");
         Assert.Contains(points, p => p.LogType == AcarsLogType.Info && p.Log.Contains("EnRoute -> Arrived"));
+        Assert.InRange(points.Max(p => p.AcarsData.Altitude), 29000, 30000);
+        Assert.InRange(points.Max(p => p.AcarsData.GroundSpeed), 415, 425);
         Assert.InRange(pirep.ActualDistance, 120, 200);
+        Assert.Contains("Arrived -> Stopped", logged);
+        Assert.Contains(pirep.DisplayLogs, l => l.Message == "Arrived -> Stopped");
         var remote = host.ServerPirep(pirep.RemoteId);
         Assert.True(remote["positions"]!.AsArray().Count > 5);
         Assert.InRange((double)remote["distance"]!, 100, 200);
