@@ -9,14 +9,14 @@ namespace SimBrief;
 public static class SimBriefServer
 {
     /// <summary>
-    /// The server, listening where --urls says (127.0.0.1:5090 by default), with the plans of --plans (the plans
+    /// The server, listening where --urls says (127.0.0.1:5100 by default), with the plans of --plans (the plans
     /// folder beside the program by default).
     /// </summary>
     public static WebApplication Build(string[] args)
     {
         var builder = WebApplication.CreateSlimBuilder(args);
         if (builder.Configuration["urls"] is null)
-            builder.WebHost.UseUrls("http://127.0.0.1:5090");
+            builder.WebHost.UseUrls("http://127.0.0.1:5100");
         var folder = builder.Configuration["plans"] ?? Path.Combine(AppContext.BaseDirectory, "plans");
 
         var app = builder.Build();
