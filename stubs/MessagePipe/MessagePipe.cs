@@ -130,16 +130,11 @@ public static class ServiceCollectionExtensions
 }
 
 /// <summary>
-/// The service provider that the static accessors resolve from.
+/// The service provider of the application's message brokers, kept for code that is not built by the container.
 /// </summary>
 public static class GlobalMessagePipe
 {
-    private static IServiceProvider? _provider;
+    public static IServiceProvider? Provider { get; private set; }
 
-    public static void SetProvider(IServiceProvider provider) => _provider = provider;
-
-    public static IAsyncPublisher<T> GetAsyncPublisher<T>() => Provider.GetRequiredService<IAsyncPublisher<T>>();
-
-    private static IServiceProvider Provider =>
-        _provider ?? throw new InvalidOperationException("GlobalMessagePipe.SetProvider has not been called");
+    public static void SetProvider(IServiceProvider provider) => Provider = provider;
 }
