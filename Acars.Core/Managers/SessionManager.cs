@@ -145,6 +145,7 @@ public class SessionManager(
     private async Task LinkSimulator(Session session)
     {
         await mediator.Send(new SavePirep(session.Pirep!));
+        StopSimulator();
         var simManager = new SimManager { Interval = TelemetryInterval };
         simManager.TelemetryEvent += (_, args) => OnTelemetry(session, args);
         appManager.SimManager = simManager;
