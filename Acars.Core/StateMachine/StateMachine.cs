@@ -9,7 +9,7 @@ namespace Acars.StateMachine;
 /// The flight phases of a report, kept in <see cref="Pirep.State"/>: Prefiled, Boarding (the simulator answers),
 /// Departing (engines running and moving on the ground), EnRoute (airborne), Arrived (on the ground again), Stopped
 /// (parked with the engines off, or the pilot stops on the ground), PIREP_ENDED while filing, Filed; Cancelled from
-/// any phase before filing.
+/// any phase until the report is filed.
 /// </summary>
 public class StateMachine : IStateMachine
 {
@@ -37,7 +37,7 @@ public class StateMachine : IStateMachine
         foreach (var open in new[]
                  {
                      PirepState.Initialized, PirepState.Prefiled, PirepState.Boarding, PirepState.Departing,
-                     PirepState.EnRoute, PirepState.Arrived, PirepState.Stopped
+                     PirepState.EnRoute, PirepState.Arrived, PirepState.Stopped, PirepState.PIREP_ENDED
                  })
             _machine.Configure(open).Permit(Triggers.Cancelled, PirepState.Cancelled);
         _machine.OnTransitionedAsync(t => Transitioned?.Invoke(t.Source, t.Destination) ?? Task.CompletedTask);
