@@ -76,24 +76,75 @@ public class FlightPlanTests : IDisposable
         Assert.Null(await Service().LoadFlightPlanFromFile(Write("notes.txt", "EDDF ANEKI Y163 NATOR EDDM")));
     }
 
-    [Fact]
-    public async Task The_SimBrief_plan_of_a_flight_loads_with_its_briefing()
+    private static async Task WithSimBrief(Func<string, Task> test)
     {
         var simBrief = SimBrief.SimBriefServer.Build(["--urls", "http://127.0.0.1:0"]);
         await simBrief.StartAsync();
         try
         {
-            var plan = await Service(simBrief.Urls.First()).LoadFromSimbrief(new Models.Client.SimBrief { Id = "1001" });
-
-            Assert.NotNull(plan);
-            Assert.Equal(("EDDF", "EDDM", "EDDN", "ANEKI Y163 NATOR", 164.0),
-                (plan.DepartureAirportICAO, plan.ArrivalAirportICAO, plan.AltICAO, plan.Route, plan.Distance));
-            Assert.Contains("EXA1001  EDDF-EDDM", plan.Briefing);
+            await test(simBrief.Urls.First());
         }
         finally
         {
             await simBrief.StopAsync();
         }
+    }
+
+    [Fact]
+    public Task The_SimBrief_plan_of_a_flight_loads_with_its_briefing() => WithSimBrief(async url =>
+    {
+        var plan = await Service(url).LoadFromSimbrief(new Models.Client.SimBrief { Id = "1001" });
+
+        Assert.NotNull(plan);
+        Assert.Equal(("EDDF", "EDDM", "EDDN", "ANEKI Y163 NATOR", 164.0),
+            (plan.DepartureAirportICAO, plan.ArrivalAirportICAO, plan.AltICAO, plan.Route, plan.Distance));
+        Assert.Contains("EXA1001  EDDF-EDDM", plan.Briefing);
+    });
+
+    [Fact]
+    public Task Without_an_id_the_latest_plan_of_the_users_SimBrief_name_loads_and_SimBriefs_errors_are_thrown() =>
+        WithSimBrief(async url =>
+        {
+            var service = Service(url);
+            AppConfig.Instance.Settings = new Models.Settings { SimBriefUsername = "testpilot" };
+            Assert.Contains("EXA1001  EDDF-EDDM", (await service.LoadFromSimbrief(new Models.Client.SimBrief()))?.Briefing);
+
+            AppConfig.Instance.Settings.SimBriefUsername = "nobody";
+            var error = await Assert.ThrowsAsync<InvalidOperationException>(() => service.LoadFromSimbrief(new Models.Client.SimBrief()));
+            Assert.Equal("SimBrief: Error: Unknown UserID", error.Message);
+            await Assert.ThrowsAsync<InvalidOperationException>(() => service.LoadFromSimbrief(new Models.Client.SimBrief { Id = "999" }));
+
+            AppConfig.Instance.Settings.SimBriefUsername = "";
+            await Assert.ThrowsAsync<InvalidOperationException>(() => service.LoadFromSimbrief(new Models.Client.SimBrief()));
+        });
+
+    [Theory]
+    [InlineData("plan.pln", "EDDF ANEKI Y163 NATOR EDDM")]
+    [InlineData("plan.pln", "<SimBase.Document><Title>no plan</Title></SimBase.Document>")]
+    [InlineData("ofp.xml", "<FlightPlan><Route>ANEKI</Route></FlightPlan>")]
+    [InlineData("plan.fms", "1 EDDF ADEP 0 50.03 8.57\n1 EDDM ADES 0 48.35 11.78")]
+    public async Task Broken_or_foreign_plan_files_give_null(string name, string text)
+    {
+        Assert.Null(await Service().LoadFlightPlanFromFile(Write(name, text.Replace("\\n", "\n"))));
+    }
+
+    [Fact]
+    public async Task A_version_3_fms_plan_takes_its_first_and_last_waypoints_as_airports()
+    {
+        var plan = await Service().LoadFlightPlanFromFile(Write("v3.fms",
+            "I\n3 version\n1\n3\n1 EDDF 0.000000 50.033333 8.570556\n11 ANEKI 24000.000000 49.731111 9.376389\n1 EDDM 0.000000 48.353783 11.786086\n"));
+
+        Assert.Equal(("EDDF", "EDDM", "ANEKI", 3), (plan?.DepartureAirportICAO, plan?.ArrivalAirportICAO, plan?.Route, plan?.Waypoints.Count));
+    }
+
+    [Fact]
+    public void The_generic_plan_is_the_great_circle_between_the_airports()
+    {
+        var plan = new FlightPlan(new Models.SimObjects.Airport { ICAO = "EDDF", Location = new(50.033333, 8.570556) },
+            new Models.SimObjects.Airport { ICAO = "EDDM", Location = new(48.353783, 11.786086) });
+
+        Assert.Equal((FlightPlanType.Generic, "EDDF", "EDDM"), (plan.FlightPlanType, plan.DepartureAirportICAO, plan.ArrivalAirportICAO));
+        Assert.Equal(161.49, plan.Distance, 0.01);
     }
 
     public void Dispose() => Directory.Delete(_folder, true);

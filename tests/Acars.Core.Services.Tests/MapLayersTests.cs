@@ -50,6 +50,26 @@ public class MapLayersTests(Servers servers)
     }
 
     [Fact]
+    public void The_track_of_a_loaded_report_runs_through_its_points_in_order_and_grows_with_new_samples()
+    {
+        var layers = new PlayerLayers(_map, _map.Navigator);
+        var points = new[] { (3, 49.0), (1, 50.0), (2, 49.5) }.Select(p => new AcarsTelemetryPoint
+            { Order = p.Item1, AcarsData = new AcarsDataRequest { LatLon = new LatLonPoint(p.Item2, 9) } }).ToList();
+
+        layers.LoadPirep(new Pirep { Acars = points });
+        layers.UpdatePlayerLocation(new TelemetryEventArgs { Data = points[0].AcarsData });
+        layers.UpdatePlayerLocation(new TelemetryEventArgs { Data = new AcarsDataRequest { LatLon = new LatLonPoint(48.5, 9) } });
+
+        var track = ((Mapsui.Nts.GeometryFeature)Assert.Single(Features("TrackLayer"))).Geometry!.Coordinates;
+        Assert.Equal([50.0, 49.5, 49.0, 48.5], track.Select(c => Math.Round(Mapsui.Projections.SphericalMercator.ToLonLat(c.X, c.Y).lat, 6)));
+        Assert.Equal(60.04, points.GetDistance().NauticalMiles, 0.01);
+
+        layers.ClearAll();
+        Assert.Empty(Features("TrackLayer").Concat(Features("PlayerLayer")));
+        Assert.Null(layers.PlayerPosition);
+    }
+
+    [Fact]
     public void SceneryLayers_show_the_bounds_runways_and_gates_of_an_airport()
     {
         var layers = new SceneryLayers(_map, _map.Navigator);

@@ -26,4 +26,16 @@ public class RealtimeTests(Servers servers)
 
         await manager.Unsubscribe();
     }
+
+    [Fact]
+    public async Task A_refused_subscription_leaves_the_manager_unsubscribed()
+    {
+        var client = new RealtimeClient();
+        var manager = new RealtimeManager(client);
+
+        await manager.Subscribe(new User { Ident = "EXA0001" }, servers.Profile("wrong-key"));
+
+        Assert.False(client.IsConnected);
+        Assert.Empty(manager.Messages!);
+    }
 }
