@@ -1,9 +1,11 @@
+using Acars.ApiClient.Clients;
 using Acars.Managers;
 using Acars.Models.Client;
 using Acars.Models.Client.Enums;
 using Acars.Models.SimClient;
 using Acars.Services.Interfaces;
 using Acars.SimClient.Events;
+using Refit;
 
 namespace Acars.Core.Flight.Tests;
 
@@ -72,6 +74,25 @@ public class SessionRulesTests(FlightHost host)
         Assert.Equal(0, (int)host.ServerPirep(session.Pirep.RemoteId)["state"]!);
         Assert.Same(session, host.Sessions.Session);
         await host.Sessions.CancelSession(session);
+    }
+
+    [Fact]
+    public async Task A_report_the_server_refuses_to_file_stays_filing_and_can_be_cancelled()
+    {
+        host.NewSimulator();
+        await host.Sessions.StartPirep(FlightHost.NewPirep(), false);
+        var session = host.Sessions.Session!;
+        var pirep = session.Pirep!;
+        await FlightHost.WaitFor(() => pirep.State == PirepState.Boarding, "boarding");
+        await session.StateMachine.Fire(Triggers.Stopped);
+        await host.Get<IPhpvmsClient>().CancelPirep(pirep.RemoteId);
+
+        await Assert.ThrowsAsync<ApiException>(() => host.Sessions.FileReport(session));
+        Assert.Equal(PirepState.PIREP_ENDED, pirep.State);
+        Assert.Same(session, host.Sessions.Session);
+
+        await host.Sessions.CancelSession(session);
+        Assert.Equal(PirepState.Cancelled, pirep.State);
     }
 
     [Fact]
