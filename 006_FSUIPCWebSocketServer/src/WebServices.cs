@@ -145,21 +145,24 @@ namespace FSUIPCWebSocketServer
         {
             try
             {
+                // a Start right after a Stop replaces the fields, so this loop keeps its own
+                CancellationToken token = this.cancelToken;
+                TcpListener listener = new TcpListener(getListenAddress(settings.ListenIP), settings.ListenPort);
                 this.serviceException = null;
-                this.tcpListener = new TcpListener(getListenAddress(settings.ListenIP), settings.ListenPort);
-                this.tcpListener.Start();
+                this.tcpListener = listener;
+                listener.Start();
 
                 this.serviceRunning = true;
                 this.StatusChanged?.Invoke(this, new EventArgs());
 
-                while (!this.cancelToken.IsCancellationRequested)
+                while (!token.IsCancellationRequested)
                 {
                     TcpClient tcpClient;
                     try
                     {
-                        tcpClient = await this.tcpListener.AcceptTcpClientAsync();
+                        tcpClient = await listener.AcceptTcpClientAsync();
                     }
-                    catch (Exception) when (this.cancelToken.IsCancellationRequested)
+                    catch (Exception) when (token.IsCancellationRequested)
                     {
                         break;
                     }
