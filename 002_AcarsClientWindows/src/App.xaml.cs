@@ -64,7 +64,8 @@ public sealed partial class App : Application, IDisposable
         try {
             await _host.StartAsync();
 
-            CheckAlreadyRunning();
+            if (!CheckAlreadyRunning())
+                return;
 
             Files.ConfigureDataPaths();
             Migrate.Run();
@@ -92,7 +93,7 @@ public sealed partial class App : Application, IDisposable
         _host.Dispose();
     }
 
-    private void CheckAlreadyRunning() {
+    private bool CheckAlreadyRunning() {
         mutex = new Mutex(true, UniqueMutexName, out var createdNew);
         eventWaitHandle = new EventWaitHandle(false, EventResetMode.AutoReset, UniqueEventName);
         GC.KeepAlive(mutex);
@@ -115,7 +116,7 @@ public sealed partial class App : Application, IDisposable
             }) { IsBackground = true }.Start();
 
             registerThread.Start();
-            return;
+            return true;
         }
 
         var args = Environment.GetCommandLineArgs();
@@ -123,6 +124,7 @@ public sealed partial class App : Application, IDisposable
         eventWaitHandle.Set();
         uriHandler.GetHandler(args);
         Shutdown();
+        return false;
     }
 
     private void InitializeCultures() {

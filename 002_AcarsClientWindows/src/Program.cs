@@ -14,7 +14,6 @@ using Acars.Database.Repositories;
 using Acars.Domain.Rules.Interfaces;
 using Acars.Managers;
 using Acars.Managers.Interfaces;
-using Acars.Map.Layers.Interfaces;
 using Acars.Mediators;
 using Acars.Mediators.Pireps;
 using Acars.Models.Client.Mappers;

@@ -48,7 +48,7 @@ public class UriHandler : IUriHandler, IDisposable
                 Log.Information("Launching with URI: {@args}", args);
                 if (args == null)
                 {
-                    return;
+                    continue;
                 }
 
                 HandleUri(args);

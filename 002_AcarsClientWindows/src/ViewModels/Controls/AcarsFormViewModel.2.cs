@@ -242,7 +242,7 @@ public sealed partial class AcarsFormViewModel : ObservableValidator, IActivatab
         var config = AppConfig.Instance.AirlineConfig;
         if (config is { FreeFlightsAirlineAircraftOnly: true } && AcarsForm.Flight == null &&
             AcarsForm.Airline != null)
-            filterAirline = Pirep.Airline?.RemoteId == aircraft.AirlineId;
+            filterAirline = AcarsForm.Airline.RemoteId == aircraft.AirlineId;
 
         // Filter by text
         if (string.IsNullOrEmpty(AircraftFilterText)) return filterAirline;

@@ -94,7 +94,7 @@ public partial class FlightSearchViewModel : ObservableRecipient, IActivatableVi
     {
         Log.Information("Flight selected: {Flight}", flight.Ident);
         _appManager.LoadFlight = flight;
-        NavigationService.Navigate(SelectedTab.Dashboard.ToStringFast());
+        NavigationService.Navigate(SelectedTab.AcarsForm.ToStringFast());
 
         return Task.CompletedTask;
     }

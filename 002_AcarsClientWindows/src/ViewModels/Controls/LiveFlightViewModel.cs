@@ -74,6 +74,10 @@ public partial class LiveFlightViewModel : ObservableRecipient, IActivatableView
             })
             .DisposeWith(disposable);
 
+        this.WhenAnyValue(x => x._appManager.Session.Pirep.State)
+            .Subscribe(SetFlightPhase)
+            .DisposeWith(disposable);
+
         _eventLogSubscriber
             .Subscribe((ev, _) =>
             {

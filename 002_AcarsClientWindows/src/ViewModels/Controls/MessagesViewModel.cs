@@ -16,5 +16,5 @@ namespace Acars.Client.Windows.ViewModels.Controls;
 
 public class MessagesViewModel(IRealtimeManager realtimeManager) : ObservableRecipient
 {
-    public ObservableCollection<MessageEvent> Messages { get; } = realtimeManager.Messages ?? [];
+    public ObservableCollection<MessageEvent> Messages => realtimeManager.Messages ?? [];
 }

@@ -90,7 +90,7 @@ public sealed partial class SettingsViewModel : ObservableRecipientWithValidatio
         ProfileListView = new ListCollectionView(ProfileList);
 
         Simulators = EnumHelper<SimType>.GetAllValuesAndDescriptions()
-            .Where(x => x.Key != SimType.None)
+            .Where(x => x.Value != SimType.None)
             .ToDictionary();
 
         UserThemes = EnumHelper<UserTheme>.GetAllValuesAndDescriptions().ToDictionary();

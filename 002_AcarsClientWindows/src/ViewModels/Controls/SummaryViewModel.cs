@@ -53,12 +53,12 @@ public partial class SummaryViewModel : ObservableObject, IActivatableViewModel
 			})
 			.DisposeWith(disposable);
 
-		this.WhenAnyValue(x => x._appManager.Session.Pirep)
+		this.WhenAnyValue(x => x._appManager.Session.Pirep.State)
 			.WhereNotNull()
 			.ObserveOn(RxApp.MainThreadScheduler)
-			.SelectMany(async pirep =>
+			.SelectMany(async state =>
 			{
-				if (pirep.State == PirepState.PIREP_ENDED)
+				if (state == PirepState.PIREP_ENDED)
 				{
 					await FlightComplete();
 				}
