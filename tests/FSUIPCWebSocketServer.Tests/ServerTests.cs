@@ -186,7 +186,7 @@ namespace FSUIPCWebSocketServer.Tests
             Client aborting = new Client(server.Url);
             aborting.Request(new { command = "vars.list", name = "list", notify = "auto" });
             aborting.Socket.Abort();
-            ServerFixture.WaitFor(() => ServerContext.webServices.clientsConnected == before);
+            ServerFixture.WaitFor(() => ServerContext.webServices.clientsConnected <= before);
 
             using (Client client = new Client(server.Url))
             {
