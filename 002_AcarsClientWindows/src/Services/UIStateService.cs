@@ -202,7 +202,8 @@ public partial class UIStateService : ObservableObject, IUIStateService
             return;
         }
 
-        navigationControl.Navigate(tab.ToStringFast());
+        // The bids are listed on the flight search page.
+        navigationControl.Navigate((tab == SelectedTab.Bids ? SelectedTab.FlightSearch : tab).ToStringFast());
         CurrentTab = tab;
 
         // Tabs not listed keep the current bottom bar visibility.

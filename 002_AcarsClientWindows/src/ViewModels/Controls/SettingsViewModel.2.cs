@@ -786,7 +786,8 @@ public sealed partial class SettingsViewModel : ObservableRecipientWithValidatio
             Content = $"Are you sure you want to delete the {Profile.Name} profile?",
             PrimaryButtonText = "Yes",
             SecondaryButtonText = "No",
-            DefaultButton = ContentDialogButton.Secondary
+            DefaultButton = ContentDialogButton.Secondary,
+            DialogHost = _uiStateService.ContentPresenter
         };
 
         var result = await dialog.ShowAsync();
