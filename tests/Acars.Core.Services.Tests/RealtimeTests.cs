@@ -16,8 +16,14 @@ public class RealtimeTests(Servers servers)
 
         using var other = new HttpClient { BaseAddress = new Uri(servers.AirlineUrl) };
         other.DefaultRequestHeaders.Add("x-api-key", "other-api-key");
-        var sent = await other.PostAsJsonAsync("/api/acars/messages", new { to = "EXA0001", message = "Gate changed to A12" });
-        sent.EnsureSuccessStatusCode();
+        // The stand-in knows the subscriber once it has accepted the socket, a moment after the client connected.
+        HttpResponseMessage? sent = null;
+        for (var i = 0; i < 20 && sent?.IsSuccessStatusCode != true; i++)
+        {
+            await Task.Delay(i * 50);
+            sent = await other.PostAsJsonAsync("/api/acars/messages", new { to = "EXA0001", message = "Gate changed to A12" });
+        }
+        Assert.True(sent!.IsSuccessStatusCode);
 
         for (var i = 0; i < 50 && manager.Messages!.Count == 0; i++)
             await Task.Delay(100);
