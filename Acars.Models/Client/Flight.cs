@@ -30,6 +30,7 @@ public class Flight
     public double LoadFactor { get; set; }
     public double LoadFactorVariance { get; set; }
     public List<Subfleet> Subfleets { get; set; } = [];
+    [JsonPropertyName("simbrief")]
     public SimBrief? SimBrief { get; set; }
 
     /// <summary>

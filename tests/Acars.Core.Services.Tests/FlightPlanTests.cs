@@ -4,7 +4,8 @@ using Microsoft.Extensions.Configuration;
 
 namespace Acars.Core.Services.Tests;
 
-public class FlightPlanTests : IDisposable
+[Collection("servers")]
+public class FlightPlanTests(Servers servers) : IDisposable
 {
     // EDDF, ANEKI, then KOPAG and NATOR on airway Y163, EDDM: 164.37 nm along the legs.
     private static readonly (string Ident, string Via, double Lat, double Lon)[] Points =
@@ -93,7 +94,10 @@ public class FlightPlanTests : IDisposable
     [Fact]
     public Task The_SimBrief_plan_of_a_flight_loads_with_its_briefing() => WithSimBrief(async url =>
     {
-        var plan = await Service(url).LoadFromSimbrief(new Models.Client.SimBrief { Id = "1001" });
+        AppConfig.Instance.Profile = servers.Profile();
+        var flight = await new ApiClient.Flurl.ApiClient().GetFlight("fl-1001");
+
+        var plan = await Service(url).LoadFromSimbrief(flight!.SimBrief!);
 
         Assert.NotNull(plan);
         Assert.Equal(("EDDF", "EDDM", "EDDN", "ANEKI Y163 NATOR", 164.0),
