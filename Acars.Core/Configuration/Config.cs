@@ -22,6 +22,11 @@ public class AppOptions
     /// Ask before closing the client while a flight is active.
     /// </summary>
     public bool ConfirmExit { get; set; }
+
+    /// <summary>
+    /// The Discord application whose status shows the flight; without one no Discord status is shown.
+    /// </summary>
+    public string DiscordApplicationId { get; set; } = "";
 }
 
 public class LicenseOptions

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Acars.Configuration;
+using Acars.Configuration.App;
 using Acars.Database.Context;
 using Acars.Database.Interfaces;
 using Acars.Managers.Interfaces;
@@ -10,6 +11,7 @@ using Acars.Models.Enums;
 using Acars.Models.Remote;
 using Acars.Models.SimClient.Enums;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Options;
 using Serilog;
 
 namespace Acars.Managers;
@@ -21,6 +23,7 @@ namespace Acars.Managers;
 public class AppManager : IAppManager
 {
     private readonly IAirportRepository _airportRepository;
+    private readonly string _discordApplicationId;
     private User? _user;
     private List<Airline>? _airlines;
     private News? _news;
@@ -31,14 +34,18 @@ public class AppManager : IAppManager
     private nint _windowHandle;
     private SelectedTab _startupTab;
 
-    public AppManager(IAirportRepository airportRepository)
+    public AppManager(IAirportRepository airportRepository, IOptions<Config> config)
     {
         _airportRepository = airportRepository;
+        _discordApplicationId = config.Value.App.DiscordApplicationId;
         AppConfig.Instance.PropertyChanged += (_, e) =>
         {
             if (e.PropertyName is nameof(Settings) or nameof(Profile))
                 OnPropertyChanged(e.PropertyName);
+            if (e.PropertyName == nameof(Settings))
+                UpdateDiscordClient();
         };
+        UpdateDiscordClient();
     }
 
     public event PropertyChangedEventHandler? PropertyChanged;
@@ -54,12 +61,28 @@ public class AppManager : IAppManager
     public SelectedTab StartupTab { get => _startupTab; set => Set(ref _startupTab, value); }
     public Settings? Settings => AppConfig.Instance.Settings;
     public Profile? Profile => AppConfig.Instance.Profile;
+    public DiscordClient? DiscordClient { get; private set; }
 
     public async Task LoadSceneryDb(SimType simType)
     {
         _airportRepository.SimType = simType;
         await using var db = new SceneryDbContext(simType);
         Log.Information("Scenery database of {simType}: {count} airports", simType, await db.Airports.CountAsync());
+    }
+
+    /// <summary>
+    /// Starts the Discord status when the settings ask for it and a Discord application is configured, and stops it
+    /// when they no longer do.
+    /// </summary>
+    private void UpdateDiscordClient()
+    {
+        if (Settings?.DiscordStatusUpdate == true && !string.IsNullOrEmpty(_discordApplicationId))
+            DiscordClient ??= new DiscordClient(_discordApplicationId, this);
+        else
+        {
+            DiscordClient?.Stop();
+            DiscordClient = null;
+        }
     }
 
     private void Set<T>(ref T field, T value, [CallerMemberName] string name = "")

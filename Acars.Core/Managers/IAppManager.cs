@@ -37,6 +37,11 @@ public interface IAppManager : INotifyPropertyChanged
     SelectedTab StartupTab { get; set; }
 
     /// <summary>
+    /// The flight shown as the pilot's Discord status; null while that is off.
+    /// </summary>
+    DiscordClient? DiscordClient { get; }
+
+    /// <summary>
     /// Opens the simulator's airport database and makes it the one airports are read from.
     /// </summary>
     Task LoadSceneryDb(SimType simType);

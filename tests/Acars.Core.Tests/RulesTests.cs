@@ -1,10 +1,14 @@
 using Acars.Configuration.App;
 using Acars.Database.Context;
 using Acars.Database.Entities;
+using Acars.Database.Interfaces;
+using Acars.Managers;
+using Acars.Managers.Interfaces;
 using Acars.Models.SimClient.Enums;
 using Acars.Models.SimObjects;
 using Acars.Services.Interfaces;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.Options;
 using Refit;
 
 namespace Acars.Core.Tests;
@@ -75,5 +79,24 @@ public class RulesTests : ClientTest
 
         Assert.False(string.IsNullOrEmpty(config.License.ServerUrl));
         Assert.True(AppValues.Load(file).Logger.TraceSampleRate > 0);
+    }
+
+    [Fact]
+    public async Task The_discord_status_runs_only_while_the_setting_is_on_and_an_application_is_configured()
+    {
+        var settings = AppConfig.Instance.Settings!;
+        Assert.Null(Get<IAppManager>().DiscordClient);
+        var manager = new AppManager(Get<IAirportRepository>(),
+            Options.Create(new Config { App = { DiscordApplicationId = "1" } }));
+        Assert.Null(manager.DiscordClient);
+
+        settings.DiscordStatusUpdate = true;
+        await AppConfig.Instance.SaveSettings(settings);
+        Assert.Null(Get<IAppManager>().DiscordClient);
+        Assert.NotNull(manager.DiscordClient);
+
+        settings.DiscordStatusUpdate = false;
+        await AppConfig.Instance.SaveSettings(settings);
+        Assert.Null(manager.DiscordClient);
     }
 }
