@@ -71,14 +71,14 @@ public class SessionManager(
         var session = CreateSession(pirep);
         await session.StateMachine.Fire(Triggers.Prefiled);
         await AddLog(pirep, $"Report {pirep.RemoteId} prefiled, {pirep.DepartureIcao} to {pirep.ArrivalIcao}");
-        await LinkSimulator(session);
+        await LinkSimulator(session, Triggers.Connecting);
     }
 
     public async Task ResumePirep(Pirep pirep)
     {
         var session = CreateSession(pirep);
         await AddLog(pirep, $"Report {pirep.RemoteId} resumed, {pirep.State}");
-        await LinkSimulator(session);
+        await LinkSimulator(session, Triggers.Resumed);
     }
 
     public async Task FileReport(Session session)
@@ -134,6 +134,9 @@ public class SessionManager(
         stateMachine.Transitioned = async (from, to) =>
         {
             await AddLog(pirep, $"{from} -> {to}");
+            // The stored report keeps its flight phase, the one a resume returns to.
+            if (StateMachine.StateMachine.IsLink(to))
+                return;
             await mediator.Send(new SavePirep(pirep));
             if (to is not (PirepState.Prefiled or PirepState.PIREP_ENDED or PirepState.Filed or PirepState.Cancelled))
                 await SendUpdate(pirep);
@@ -142,9 +145,10 @@ public class SessionManager(
         return session;
     }
 
-    private async Task LinkSimulator(Session session)
+    private async Task LinkSimulator(Session session, Triggers trigger)
     {
         await mediator.Send(new SavePirep(session.Pirep!));
+        await session.StateMachine.Fire(trigger);
         StopSimulator();
         var simManager = new SimManager { Interval = TelemetryInterval };
         simManager.TelemetryEvent += (_, args) => OnTelemetry(session, args);

@@ -35,6 +35,7 @@ public class SimManager : ISimManager
     private Offset<FsBitArray> _lights = null!;
     private Offset<short> _engine1 = null!;
     private Offset<short> _engine2 = null!;
+    private Offset<short> _paused = null!;
 
     public event AsyncEventHandler<TelemetryEventArgs>? TelemetryEvent;
 
@@ -55,6 +56,7 @@ public class SimManager : ISimManager
         _lights = new(Group, 0x0D0C, 2);
         _engine1 = new(Group, 0x0894);
         _engine2 = new(Group, 0x092C);
+        _paused = new(Group, 0x0264);
         FSUIPCConnection.Open(0);
 
         var stop = _stop = new CancellationTokenSource();
@@ -122,7 +124,8 @@ public class SimManager : ISimManager
                 StrobeLights = lights[4],
                 WingLights = lights[7],
                 LogoLights = lights[8],
-                EnginesRunning = _engine1.Value != 0 || _engine2.Value != 0
+                EnginesRunning = _engine1.Value != 0 || _engine2.Value != 0,
+                Paused = _paused.Value != 0
             };
             data.Features = new Dictionary<AircraftFeature, bool?>
             {

@@ -6,6 +6,7 @@ namespace Acars.Models.Client.Enums;
 public enum Triggers
 {
     Prefiled,
+    Connecting,
     Boarding,
     Departing,
     TakeOff,
@@ -13,5 +14,12 @@ public enum Triggers
     Stopped,
     Filing,
     Filed,
-    Cancelled
+    Cancelled,
+    Resumed,
+    Paused,
+
+    /// <summary>
+    /// Back from Resumed or Paused to the flight phase the report was in.
+    /// </summary>
+    Continued
 }

@@ -42,6 +42,7 @@ public record AcarsDataRequest
     public bool WingLights { get; set; }
     public bool NavigationLights { get; set; }
     public bool EnginesRunning { get; set; }
+    public bool Paused { get; set; }
 
     /// <summary>
     /// Each switch as the simulator reports it; null where the aircraft has none the simulator reports.

@@ -15,7 +15,7 @@ namespace Acars.Core.Flight.Tests;
 [Collection("flight")]
 public class FlightJobsTests(FlightHost host)
 {
-    private const int OnGround = 0x0366, GroundSpeed = 0x02B4, Engine1 = 0x0894;
+    private const int OnGround = 0x0366, Pause = 0x0264;
 
     private async Task<Session> Start()
     {
@@ -48,7 +48,6 @@ public class FlightJobsTests(FlightHost host)
         Assert.Same(session, host.Get<IAppManager>().Session);
         var remote = host.ServerPirep(pirep.RemoteId);
         Assert.Equal(0, (int)remote["state"]!);
-        Assert.Equal("INI", (string)remote["status"]!);
         Assert.Equal("fl-1001", (string)remote["flight_id"]!);
         Assert.Equal("1", remote["airline_id"]!.ToString());
         Assert.Equal("EGCC", (string)remote["arr_airport_id"]!);
@@ -94,23 +93,26 @@ public class FlightJobsTests(FlightHost host)
         var remote = host.ServerPirep(pirep.RemoteId);
         Assert.True(remote["positions"]!.AsArray().Count > 5);
         Assert.InRange((double)remote["distance"]!, 100, 200);
+        await FlightHost.WaitFor(() => (string)host.ServerPirep(pirep.RemoteId)["status"]! == "ONB", "arrived sent");
         await host.Sessions.CancelSession(session);
     }
 
     [Fact]
-    public async Task Stop_is_refused_in_the_air_and_stops_the_flight_on_the_ground()
+    public async Task Stop_is_refused_in_the_air_and_stops_the_paused_flight_on_the_ground()
     {
         var session = await Start();
         var pirep = session.Pirep!;
         Write(OnGround, 0, 0);
         await FlightHost.WaitFor(() => pirep.State == PirepState.EnRoute, "airborne");
+        Write(Pause, 1, 0);
+        await FlightHost.WaitFor(() => pirep.State == PirepState.Paused, "paused");
+        Assert.Equal(PirepState.EnRoute, (await host.Get<IPirepService>().LoadLastPirep())!.State);
 
         await session.StateMachine.Fire(Triggers.Stopped);
-        Assert.Equal(PirepState.EnRoute, pirep.State);
+        Assert.Equal(PirepState.Paused, pirep.State);
 
-        Write(Engine1, 1, 0);
         Write(OnGround, 1, 0);
-        await FlightHost.WaitFor(() => pirep.State == PirepState.Arrived, "landed");
+        await FlightHost.WaitFor(() => pirep.AcarsData!.OnGround, "on the ground");
         await session.StateMachine.Fire(Triggers.Stopped);
         Assert.Equal(PirepState.Stopped, pirep.State);
         await host.Sessions.CancelSession(session);
@@ -161,25 +163,27 @@ public class FlightJobsTests(FlightHost host)
     [Fact]
     public async Task An_interrupted_flight_is_loaded_and_resumed_after_a_restart()
     {
-        var session = await Start();
-        var first = session.Pirep!;
-        Write(OnGround, 0, 0);
-        await FlightHost.WaitFor(() => first.State == PirepState.EnRoute, "airborne");
+        var first = (await Start()).Pirep!;
+        await FlightHost.WaitFor(() => (string)host.ServerPirep(first.RemoteId)["status"]! == "BST", "boarding sent");
 
         await host.RestartServices();
         var pireps = host.Get<IPirepService>();
         var pirep = (await pireps.LoadLastPirep())!;
         Assert.Equal(first.RemoteId, pirep.RemoteId);
-        Assert.Equal(PirepState.EnRoute, pirep.State);
-        Assert.Equal(PirepStatus.InitiatedFlight, (await pireps.GetPirepFromApi(pirep.RemoteId))!.PirepStatus);
+        Assert.Equal(PirepState.Boarding, pirep.State);
+        Assert.Equal(PirepStatus.Boarding, (await pireps.GetPirepFromApi(pirep.RemoteId))!.PirepStatus);
         var counter = pirep.TelemetryCounter;
+        var states = new List<PirepState>();
+        pirep.PropertyChanged += (_, _) => states.Add(pirep.State);
 
         await host.Sessions.ResumePirep(pirep);
+        Write(OnGround, 0, 0);
+        await FlightHost.WaitFor(() => pirep.State == PirepState.EnRoute, "airborne after the restart");
         Write(OnGround, 1, 0);
-        Write(GroundSpeed, 0, 0, 0, 0);
-        Write(Engine1, 0, 0);
         await FlightHost.WaitFor(() => pirep.State == PirepState.Stopped, "stopped after the restart");
 
+        Assert.Equal([PirepState.Resumed, PirepState.Boarding, PirepState.Departing, PirepState.EnRoute,
+            PirepState.Arrived, PirepState.Stopped], states);
         Assert.Same(host.Sessions.Session, host.Get<IAppManager>().Session);
         await using var db = new MainDbContext();
         Assert.Contains(await db.Acars.Where(a => a.PirepId == pirep.Id).ToListAsync(), p => p.Order > counter);

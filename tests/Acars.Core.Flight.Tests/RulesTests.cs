@@ -19,9 +19,11 @@ public class StateMachineRulesTests
         return (machine, pirep);
     }
 
-    private static Task Sample(StateMachine.StateMachine machine, Pirep pirep, bool onGround, double groundSpeed, bool engines)
+    private static Task Sample(StateMachine.StateMachine machine, Pirep pirep, bool onGround, double groundSpeed, bool engines,
+        bool paused = false)
     {
-        pirep.AcarsData = new AcarsDataRequest { OnGround = onGround, GroundSpeed = groundSpeed, EnginesRunning = engines };
+        pirep.AcarsData = new AcarsDataRequest
+            { OnGround = onGround, GroundSpeed = groundSpeed, EnginesRunning = engines, Paused = paused };
         return machine.Update(pirep.AcarsData);
     }
 
@@ -42,6 +44,24 @@ public class StateMachineRulesTests
         Assert.Equal(PirepState.Arrived, pirep.State);
         await Sample(machine, pirep, true, 0, false);
         Assert.Equal(PirepState.Stopped, pirep.State);
+    }
+
+    [Fact]
+    public async Task Connecting_and_resumed_last_until_a_sample_paused_while_the_simulator_is_and_each_returns_to_the_phase()
+    {
+        var (machine, pirep) = Machine(PirepState.Prefiled);
+        await machine.Fire(Triggers.Connecting);
+        Assert.Equal(PirepState.Connecting, pirep.State);
+        await Sample(machine, pirep, true, 0, false);
+        Assert.Equal(PirepState.Boarding, pirep.State);
+
+        (machine, pirep) = Machine(PirepState.EnRoute);
+        await machine.Fire(Triggers.Resumed);
+        Assert.Equal(PirepState.Resumed, pirep.State);
+        await Sample(machine, pirep, false, 400, true, paused: true);
+        Assert.Equal(PirepState.Paused, pirep.State);
+        await Sample(machine, pirep, true, 0, true);
+        Assert.Equal(PirepState.Arrived, pirep.State);
     }
 
     [Fact]

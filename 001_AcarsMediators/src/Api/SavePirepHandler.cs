@@ -1,5 +1,7 @@
 using Acars.ApiClient.Clients;
 using Acars.ApiClient.Dto;
+using Acars.Models.Client.Enums;
+using Acars.Models.Remote.Enums;
 using MediatR;
 
 namespace Acars.Mediators.Api;
@@ -14,7 +16,7 @@ public sealed partial class SavePirepHandler : IRequestHandler<SendPirepUpdate>
     }
 
     /// <summary>
-    /// Sends the report's distance and flight time, then its telemetry points not sent yet, which are then marked
+    /// Sends the report's distance, flight time and phase (as the server's status), then its telemetry points not sent yet, which are then marked
     /// as exported. A failed call throws the API error.
     /// </summary>
     public async Task Handle(SendPirepUpdate request, CancellationToken cancellationToken)
@@ -23,7 +25,16 @@ public sealed partial class SavePirepHandler : IRequestHandler<SendPirepUpdate>
         var update = await apiClient.UpdatePirep(pirep.RemoteId, new PirepUpdateDto
         {
             Distance = pirep.ActualDistance,
-            FlightTime = (int)pirep.ElapsedTime.TotalMinutes
+            FlightTime = (int)pirep.ElapsedTime.TotalMinutes,
+            Status = pirep.State switch
+            {
+                PirepState.Boarding => PirepStatus.Boarding,
+                PirepState.Departing => PirepStatus.Departed,
+                PirepState.EnRoute => PirepStatus.EnRoute,
+                PirepState.Arrived => PirepStatus.Landed,
+                PirepState.Stopped or PirepState.PIREP_ENDED => PirepStatus.Arrived,
+                _ => null
+            }
         });
         if (!update.IsSuccessStatusCode)
             throw update.Error!;

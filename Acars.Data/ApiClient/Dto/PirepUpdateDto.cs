@@ -1,14 +1,20 @@
+using System.Text.Json.Serialization;
+using Acars.Models.Remote.Enums;
 using Acars.Models.SimClient;
 
 namespace Acars.ApiClient.Dto;
 
 /// <summary>
-/// What a report update tells the airline server: distance in nautical miles, flight time in minutes.
+/// What a report update tells the airline server: distance in nautical miles, flight time in minutes, and the flight's
+/// phase as the report's status (left as it is when not sent).
 /// </summary>
 public class PirepUpdateDto
 {
     public double Distance { get; set; }
     public int FlightTime { get; set; }
+
+    [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
+    public PirepStatus? Status { get; set; }
 }
 
 /// <summary>
