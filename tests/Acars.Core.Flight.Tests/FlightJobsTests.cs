@@ -93,7 +93,6 @@ public class FlightJobsTests(FlightHost host)
         var remote = host.ServerPirep(pirep.RemoteId);
         Assert.True(remote["positions"]!.AsArray().Count > 5);
         Assert.InRange((double)remote["distance"]!, 100, 200);
-        await FlightHost.WaitFor(() => (string)host.ServerPirep(pirep.RemoteId)["status"]! == "ONB", "arrived sent");
         await host.Sessions.CancelSession(session);
     }
 

@@ -16,7 +16,7 @@ public sealed partial class SavePirepHandler : IRequestHandler<SendPirepUpdate>
     }
 
     /// <summary>
-    /// Sends the report's distance, flight time and phase (as the server's status), then its telemetry points not sent yet, which are then marked
+    /// Sends the report's distance, flight time and boarding (as the server's status), then its telemetry points not sent yet, which are then marked
     /// as exported. A failed call throws the API error.
     /// </summary>
     public async Task Handle(SendPirepUpdate request, CancellationToken cancellationToken)
@@ -26,15 +26,8 @@ public sealed partial class SavePirepHandler : IRequestHandler<SendPirepUpdate>
         {
             Distance = pirep.ActualDistance,
             FlightTime = (int)pirep.ElapsedTime.TotalMinutes,
-            Status = pirep.State switch
-            {
-                PirepState.Boarding => PirepStatus.Boarding,
-                PirepState.Departing => PirepStatus.Departed,
-                PirepState.EnRoute => PirepStatus.EnRoute,
-                PirepState.Arrived => PirepStatus.Landed,
-                PirepState.Stopped or PirepState.PIREP_ENDED => PirepStatus.Arrived,
-                _ => null
-            }
+            // only the phases MainWindow's resume check counts as in progress: a later status would stop a resume
+            Status = pirep.State == PirepState.Boarding ? PirepStatus.Boarding : null
         });
         if (!update.IsSuccessStatusCode)
             throw update.Error!;
