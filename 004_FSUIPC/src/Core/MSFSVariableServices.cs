@@ -145,7 +145,7 @@ namespace FSUIPC
                 seen.Add(name);
                 if (!LVars.Exists(name))
                 {
-                    LVars.add(new FsLVar(this, name, value));
+                    LVars.add(name, new FsLVar(this, name, value));
                     listChanged = true;
                 }
                 else if (LVars[name].Value != value && !(double.IsNaN(value) && double.IsNaN(LVars[name].Value)))
@@ -159,7 +159,7 @@ namespace FSUIPC
             {
                 var names = link.Request("HVARS").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (string name in names)
-                    if (!HVars.Exists(name)) { HVars.add(new FsHVar(this, name)); listChanged = true; }
+                    if (!HVars.Exists(name)) { HVars.add(name, new FsHVar(this, name)); listChanged = true; }
                 listChanged |= HVars.removeAllExcept(new HashSet<string>(names)) > 0;
             }
             if (listChanged)
@@ -186,18 +186,21 @@ namespace FSUIPC
         }
     }
 
-    /// <summary>The L: variables by name (an "L:" prefix is accepted)</summary>
-    public class LVarCollection
+    /// <summary>Variables by name (an "L:" or "H:" prefix is accepted)</summary>
+    public class VarCollection<T> where T : class
     {
-        private readonly Dictionary<string, FsLVar> vars = new Dictionary<string, FsLVar>();
+        private readonly Dictionary<string, T> vars = new Dictionary<string, T>();
+        private readonly string prefix;
 
-        private static string key(string name) => name != null && name.StartsWith("L:") ? name.Substring(2) : name;
+        internal VarCollection(string prefix) { this.prefix = prefix; }
+
+        private string key(string name) => name != null && name.StartsWith(prefix) ? name.Substring(prefix.Length) : name;
 
         public bool Exists(string Name) { lock (vars) return Name != null && vars.ContainsKey(key(Name)); }
-        public FsLVar this[string Name] { get { lock (vars) return vars.TryGetValue(key(Name), out FsLVar v) ? v : null; } }
+        public T this[string Name] { get { lock (vars) return vars.TryGetValue(key(Name), out T v) ? v : null; } }
         public List<string> Names { get { lock (vars) return vars.Keys.ToList(); } }
-        internal List<FsLVar> Values { get { lock (vars) return vars.Values.ToList(); } }
-        internal void add(FsLVar v) { lock (vars) vars[v.Name] = v; }
+        internal List<T> Values { get { lock (vars) return vars.Values.ToList(); } }
+        internal void add(string name, T v) { lock (vars) vars[name] = v; }
         internal int removeAllExcept(HashSet<string> names)
         {
             lock (vars)
@@ -209,27 +212,11 @@ namespace FSUIPC
         }
     }
 
-    /// <summary>The H: variables by name (an "H:" prefix is accepted)</summary>
-    public class HVarCollection
-    {
-        private readonly Dictionary<string, FsHVar> vars = new Dictionary<string, FsHVar>();
+    /// <summary>The L: variables by name</summary>
+    public class LVarCollection : VarCollection<FsLVar> { internal LVarCollection() : base("L:") { } }
 
-        private static string key(string name) => name != null && name.StartsWith("H:") ? name.Substring(2) : name;
-
-        public bool Exists(string Name) { lock (vars) return Name != null && vars.ContainsKey(key(Name)); }
-        public FsHVar this[string Name] { get { lock (vars) return vars.TryGetValue(key(Name), out FsHVar v) ? v : null; } }
-        public List<string> Names { get { lock (vars) return vars.Keys.ToList(); } }
-        internal void add(FsHVar v) { lock (vars) vars[v.Name] = v; }
-        internal int removeAllExcept(HashSet<string> names)
-        {
-            lock (vars)
-            {
-                var gone = vars.Keys.Where(n => !names.Contains(n)).ToList();
-                gone.ForEach(n => vars.Remove(n));
-                return gone.Count;
-            }
-        }
-    }
+    /// <summary>The H: variables by name</summary>
+    public class HVarCollection : VarCollection<FsHVar> { internal HVarCollection() : base("H:") { } }
 
     public class FsLVar
     {
