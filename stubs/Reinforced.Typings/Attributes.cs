@@ -1,5 +1,5 @@
 // Stand-in for the Reinforced.Typings generator, written from the callers in 005_TypescriptGenerator:
-// the attributes that mark the types Exporter writes.
+// the attributes that mark the types Exporter writes and the methods that name their own generator.
 namespace Reinforced.Typings.Attributes;
 
 public abstract class TsAttributeBase : Attribute
@@ -20,5 +20,11 @@ public class TsEnumAttribute : TsDeclarationAttributeBase
 
 [AttributeUsage(AttributeTargets.Interface)]
 public class TsInterfaceAttribute : TsDeclarationAttributeBase
+{
+}
+
+/// <summary>Marks a method of an exported type; its CodeGeneratorType writes that method.</summary>
+[AttributeUsage(AttributeTargets.Method)]
+public class TsFunctionAttribute : TsAttributeBase
 {
 }

@@ -3,6 +3,7 @@
 using System.Globalization;
 using System.Reflection;
 using Reinforced.Typings.Ast;
+using Reinforced.Typings.Attributes;
 
 namespace Reinforced.Typings.Generators;
 
@@ -37,10 +38,13 @@ public class InterfaceCodeGenerator : TsCodeGeneratorBase<Type, RtInterface>
     public override RtInterface GenerateNode(Type element, RtInterface result, TypeResolver resolver)
     {
         result.Name = element.Name;
-        var methods = new MethodCodeGenerator { Context = Context };
         foreach (var method in element.GetMethods().Where(m => !m.IsSpecialName))
         {
-            result.Members.Add(methods.GenerateNode(method, new RtFunction(), resolver));
+            // [TsFunction(CodeGeneratorType = ...)] names the generator of one method.
+            var generator = (TsCodeGeneratorBase<MethodInfo, RtFunction>)Activator.CreateInstance(
+                method.GetCustomAttribute<TsFunctionAttribute>()?.CodeGeneratorType ?? typeof(MethodCodeGenerator))!;
+            generator.Context = Context;
+            result.Members.Add(generator.GenerateNode(method, new RtFunction(), resolver));
         }
         return result;
     }

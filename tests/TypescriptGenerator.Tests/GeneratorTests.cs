@@ -1,5 +1,4 @@
 using Reinforced.Typings;
-using Reinforced.Typings.Ast;
 using Xunit;
 
 namespace TypescriptGenerator.Tests;
@@ -35,16 +34,17 @@ public class GeneratorTests
               namespace Fms {
                 function LoadRoute(route: string): void;
             """, Exported);
-        Assert.DoesNotContain("interface", Exported);
+        Assert.DoesNotContain("Bridge {", Exported);
     }
 
     [Fact]
     public void FunctionMethodGeneratorWritesAFunction()
     {
-        var @namespace = new RtNamespace();
-        @namespace.CompilationUnits.Add(new FunctionMethodGenerator { Context = new ExportContext() }
-            .GenerateNode(typeof(IFmsBridge).GetMethod(nameof(IFmsBridge.LoadRoute)), new RtFunction(), new TypeResolver()));
-
-        Assert.StartsWith("function LoadRoute(route: string): void;", TypeScriptWriter.Write(@namespace));
+        // IFlightLog.Record names FunctionMethodGenerator through [TsFunction].
+        Assert.Contains("""
+            interface IFlightLog {
+              function Record(message: string): void;
+            }
+            """, Exported);
     }
 }

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Reinforced.Typings.Attributes;
 using TypescriptGenerator;
 
 namespace TypescriptGenerator.Tests;
@@ -24,4 +25,11 @@ public interface IAcarsBridge
 public interface IFmsBridge
 {
     void LoadRoute(string route);
+}
+
+[TsInterface]
+public interface IFlightLog
+{
+    [TsFunction(CodeGeneratorType = typeof(FunctionMethodGenerator))]
+    void Record(string message);
 }
