@@ -45,6 +45,7 @@ namespace FlightSimulator
                 while (true)
                 {
                     TcpClient client = listener.AcceptTcpClient();
+                    client.NoDelay = true;
                     lock (clients) clients.Add(client);
                     new Thread(() => serve(client)) { IsBackground = true, Name = "FlightSimulator client" }.Start();
                 }
@@ -62,14 +63,15 @@ namespace FlightSimulator
                 {
                     NetworkStream stream = client.GetStream();
                     var reader = new StreamReader(stream, new UTF8Encoding(false));
-                    var writer = new StreamWriter(stream, new UTF8Encoding(false)) { NewLine = "\n", AutoFlush = true };
                     string line;
                     while ((line = reader.ReadLine()) != null)
                     {
                         string reply;
                         try { reply = "OK" + Answer(line); }
                         catch (Exception ex) when (!(ex is IOException)) { reply = "ERR " + ex.Message.Replace('\n', ' '); }
-                        writer.WriteLine(reply);
+                        // the whole line in one write, so the reply leaves at once (no Nagle wait for a last small piece)
+                        byte[] bytes = Encoding.UTF8.GetBytes(reply + "\n");
+                        stream.Write(bytes, 0, bytes.Length);
                     }
                 }
             }

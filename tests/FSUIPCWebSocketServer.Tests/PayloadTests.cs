@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using FlightSimulator;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -120,15 +122,27 @@ namespace FSUIPCWebSocketServer.Tests
         public void PayloadReadWithIntervalUntilStop()
         {
             using (Client client = new Client(server.Url))
+            using (Client other = new Client(server.Url))
             {
                 client.Request(new { command = "payload.read", name = "p", interval = 50, weightUnit = "lbs", volumeUnit = "gal", lengthUnit = "ft" });
+                client.Request(new { command = "payload.read", name = "q", interval = 50, weightUnit = "lbs", volumeUnit = "gal", lengthUnit = "ft" });
                 server.Simulator.State.Write(0x1400, BitConverter.GetBytes(200.0));
                 JObject pushed = client.Receive();
                 Assert.Equal("payload.read", (string)pushed["command"]);
                 while ((double)pushed["data"]["payloadStations"][0]["weight"] != 200) pushed = client.Receive();
 
-                Assert.True((bool)client.Request(new { command = "payload.stop", name = "p" })["success"]);
-                while (client.Receive(300) != null) { }
+                // two reads at 50 ms leave the server free for other clients
+                Thread.Sleep(1000);
+                Stopwatch watch = Stopwatch.StartNew();
+                Assert.Equal(200, (double)read(other)["payloadStations"][0]["weight"]);
+                Assert.True(watch.ElapsedMilliseconds < 500, watch.ElapsedMilliseconds + " ms");
+
+                client.Send(new { command = "payload.stop", name = "p" });
+                client.Send(new { command = "payload.stop", name = "q" });
+                int stopped = 0;
+                for (JObject message; (message = client.Receive(300)) != null; )
+                    if ((string)message["command"] == "payload.stop" && (bool)message["success"]) stopped++;
+                Assert.Equal(2, stopped);
                 Assert.Equal("UnknownName", (string)client.Request(new { command = "payload.stop", name = "other" })["errorCode"]);
             }
         }

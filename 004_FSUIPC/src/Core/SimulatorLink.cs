@@ -16,7 +16,7 @@ namespace FSUIPC
         internal const string AddressSetting = "FSUIPC_SIMULATOR";
         private readonly TcpClient client;
         private readonly StreamReader reader;
-        private readonly StreamWriter writer;
+        private readonly NetworkStream stream;
         private readonly object sync = new object();
 
         internal static string Address =>
@@ -26,9 +26,9 @@ namespace FSUIPC
         {
             this.client = client;
             client.ReceiveTimeout = 10000;
-            NetworkStream ns = client.GetStream();
-            reader = new StreamReader(ns, new UTF8Encoding(false));
-            writer = new StreamWriter(ns, new UTF8Encoding(false)) { NewLine = "\n", AutoFlush = true };
+            client.NoDelay = true;
+            stream = client.GetStream();
+            reader = new StreamReader(stream, new UTF8Encoding(false));
         }
 
         /// <summary>Connects to the simulator; FSUIPCException FSUIPC_ERR_NOFS when nothing answers there</summary>
@@ -56,7 +56,9 @@ namespace FSUIPC
         {
             lock (sync)
             {
-                writer.WriteLine(line);
+                // the whole line in one write, so the request leaves at once
+                byte[] bytes = Encoding.UTF8.GetBytes(line + "\n");
+                stream.Write(bytes, 0, bytes.Length);
                 string reply = reader.ReadLine();
                 if (reply == null)
                     throw new IOException("The flight simulator closed the connection");
