@@ -42,7 +42,7 @@ public class MakeRwysReaderTests
         folder.Write("Runways.xml", RunwaysXml);
         folder.Write("R5.csv", "EGLL,0271,51.4649,-0.4342,83,269.7,12799,0,164,0\n");
         folder.Write("G5.csv", "EGLL,Gate,101,51.4710,-0.4500,30,90.0,9\nEGLL,Park,5,51.4720,-0.4510,15,180.0,1\n");
-        folder.Write("Helipads.csv", "EGLL,51.4730,-0.4520,83,45.0,60,60,1,1\nEGLL,51.4740,-0.4530,83,0.0,50,50,0,33\n");
+        folder.Write("Helipads.csv", "EGLL,51.4730,-0.4520,83,45.0,60,60,4,1\nEGLL,51.4740,-0.4530,83,0.0,50,50,0,33\n");
     }
 
     [Fact]
@@ -75,7 +75,7 @@ public class MakeRwysReaderTests
         Assert.All(airport.Gates, g => Assert.Equal(("EGLL", 1.0), (g.ICAO, g.MagVar)));
 
         Assert.Equal(2, airport.Helipads.Count);
-        Assert.Equal((HelipadType.H, Surface.Grass, false), (airport.Helipads[0].Type, airport.Helipads[0].Surface, airport.Helipads[0].Closed));
+        Assert.Equal((HelipadType.H, Surface.Asphalt, false), (airport.Helipads[0].Type, airport.Helipads[0].Surface, airport.Helipads[0].Closed));
         Assert.True(airport.Helipads[1].Closed);
 
         Assert.Equal(4, runway.Bounds.Count);

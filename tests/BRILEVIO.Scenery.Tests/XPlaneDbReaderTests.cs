@@ -16,7 +16,7 @@ public class XPlaneDbReaderTests
 
         1 120 0 0 X01 Meadow Strip
         1302 faa_code 0X1
-        100 18.00 2 0 0.25 0 0 0 09 47.00000000 -120.00000000 0.00 0.00 1 0 0 0 27 47.00000000 -119.99000000 0.00 0.00 1 0 0 0
+        100 18.00 3 0 0.25 0 0 0 09 47.00000000 -120.00000000 0.00 0.00 1 0 0 0 27 47.00000000 -119.99000000 0.00 0.00 1 0 0 0
 
         16 0 0 0 W01 Lake Harbor
         101 49 1 08 47.10000000 -121.00000000 26 47.10000000 -120.98000000
@@ -38,7 +38,7 @@ public class XPlaneDbReaderTests
         1302 transition_alt 18000
         1302 transition_level FL180
         100 45.72 1 0 0.25 1 2 1 16L 47.46380000 -122.30800000 100.00 0.00 2 0 0 0 34R 47.43160000 -122.30790000 0.00 0.00 2 0 0 0
-        102 H1 47.44000000 -122.30000000 90.00 15.00 15.00 1 0 0 0.25 0
+        102 H1 47.44000000 -122.30000000 45.00 15.00 15.00 2 0 0 0.25 0
         1300 47.44500000 -122.30100000 90.00 gate jets|heavy A1
         1300 47.44600000 -122.30200000 180.00 tie_down props T1
         99
@@ -84,13 +84,14 @@ public class XPlaneDbReaderTests
         Assert.Equal(r16.HeadingTrue - r16.MagVar, r16.HeadingMagnetic, 6);
         Assert.InRange(r34.HeadingMagnetic, 340, 347);
         Assert.Equal(3580, r16.Length.Meters, 0.005 * 3580);
-        Assert.Equal((45.72, Surface.Concrete), (r16.Width.Meters, r16.Surface));
+        Assert.Equal((45.72, Surface.Asphalt), (r16.Width.Meters, r16.Surface));
 
         Assert.Equal([("A1", GateType.Heavy), ("T1", GateType.Ramp)], ksea.Gates.Select(g => (g.Name, g.Type)));
         var helipad = Assert.Single(ksea.Helipads);
-        Assert.Equal(("H1", HelipadType.H, 15.0), (helipad.Name, helipad.Type, helipad.Width.Meters));
+        Assert.Equal(("H1", HelipadType.H, 15.0, 45.0, Surface.Concrete), (helipad.Name, helipad.Type, helipad.Width.Meters, helipad.HeadingTrue, helipad.Surface));
+        Assert.Equal(45, helipad.Bounds[1].BearingTo(helipad.Bounds[2]), 0.5);
 
-        Assert.Equal("Meadow Strip", airports["0X1"].Name);
+        Assert.Equal(("Meadow Strip", Surface.Grass), (airports["0X1"].Name, airports["0X1"].Runways[0].Surface));
         Assert.Equal(new LatLonPoint(47.0, -120.0), airports["0X1"].Location);
 
         var seaport = airports["W01"];

@@ -210,22 +210,22 @@ public partial class XPlaneDbReader : ISceneryReader
         switch (surface)
         {
             case 1:
-                return Surface.Concrete;
+                return Surface.Asphalt;
 
             case 2:
-                return Surface.Grass;
+                return Surface.Concrete;
 
             case 3:
-                return Surface.Dirt;
+                return Surface.Grass;
 
             case 4:
-                return Surface.Gravel;
+                return Surface.Dirt;
 
             case 5:
-                return Surface.DryLakebed;
+                return Surface.Gravel;
 
             case 12:
-                return Surface.Gravel;
+                return Surface.DryLakebed;
 
             case 13:
                 return Surface.Water;
@@ -234,7 +234,7 @@ public partial class XPlaneDbReader : ISceneryReader
                 return Surface.Snow;
 
             case 15:
-                return Surface.Dirt;
+                return Surface.NOT_CLASSIFIED;
 
             default:
                 return (Surface)99999;
@@ -416,7 +416,8 @@ public partial class XPlaneDbReader : ISceneryReader
             Type = HelipadType.H,
             Width = width,
             Length = length,
-            Surface = surface
+            Surface = surface,
+            HeadingTrue = double.Parse(match.Groups["heading"].Value, CultureInfo.InvariantCulture)
         };
 
         helipad.SetLocation(double.Parse(match.Groups["lat"].Value, CultureInfo.InvariantCulture),
