@@ -198,6 +198,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 				},
 				ToolTip = SelectedTab.Dashboard.ToStringFast(),
 				TargetPageType = typeof(Dashboard),
+				TargetPageTag = SelectedTab.Dashboard.ToStringFast(),
 				Tag = SelectedTab.Dashboard
 			},
 			new NavigationViewItem {
@@ -207,6 +208,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 					Symbol = SymbolRegular.Notebook24
 				},
 				TargetPageType = typeof(AcarsForm),
+				TargetPageTag = SelectedTab.AcarsForm.ToStringFast(),
 				Tag = SelectedTab.AcarsForm
 			},
 			new NavigationViewItem {
@@ -216,6 +218,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 					Symbol = SymbolRegular.GlobeLocation24
 				},
 				TargetPageType = typeof(FlightSearch),
+				TargetPageTag = SelectedTab.FlightSearch.ToStringFast(),
 				Tag = SelectedTab.FlightSearch
 			},
 			new NavigationViewItemSeparator(),
@@ -226,6 +229,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 					Symbol = SymbolRegular.DocumentOnePage24
 				},
 				TargetPageType = typeof(Briefing),
+				TargetPageTag = SelectedTab.Briefing.ToStringFast(),
 				Tag = SelectedTab.Briefing
 			},
 			new NavigationViewItem {
@@ -235,6 +239,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 					Symbol = SymbolRegular.GlobeLocation24
 				},
 				TargetPageType = typeof(LiveFlight),
+				TargetPageTag = SelectedTab.LiveFlight.ToStringFast(),
 				Tag = SelectedTab.LiveFlight
 			}
 		};
@@ -247,6 +252,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 				Icon = MessageIcon,
 				InfoBadge = MessageBadge,
 				TargetPageType = typeof(Messages),
+				TargetPageTag = SelectedTab.Messages.ToStringFast(),
 				Tag = SelectedTab.Messages
 			});
 
@@ -279,6 +285,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 				Symbol = SymbolRegular.DocumentOnePage24
 			},
 			TargetPageType = typeof(Summary),
+			TargetPageTag = SelectedTab.Summary.ToStringFast(),
 			Tag = SelectedTab.Summary,
 			IsEnabled = false
 		};
@@ -298,6 +305,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 					Symbol = SymbolRegular.Settings24
 				},
 				TargetPageType = typeof(Settings),
+				TargetPageTag = SelectedTab.Settings.ToStringFast(),
 				Tag = SelectedTab.Settings
 			}
 		};
