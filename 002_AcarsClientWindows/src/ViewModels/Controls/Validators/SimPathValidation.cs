@@ -32,6 +32,8 @@ public sealed class SimPathValidation : ValidationAttribute
 			SimType.XPlane => ValidateXPlanePath(pathValue),
 			SimType.MsFs2020 => ValidateRunwaysXml(pathValue),
 			SimType.MsFs2024 => ValidateRunwaysXml(pathValue),
+			SimType.Fs9 => ValidateRunwaysXml(pathValue),
+			SimType.Fsx => ValidateRunwaysXml(pathValue),
 			SimType.Prepar3d => ValidateRunwaysXml(pathValue),
 			_ => new ValidationResult("The current value is smaller than the other one")
 		};
