@@ -39,10 +39,15 @@ public class Flight
     public Dictionary<string, string>? Fields { get; set; }
 
     /// <summary>
-    /// The aircraft of all the flight's subfleets.
+    /// The aircraft of all the flight's subfleets, each with its subfleet's name and, unless it has its own, fares.
     /// </summary>
     [JsonIgnore]
-    public List<Aircraft> Aircraft => Subfleets.SelectMany(s => s.Aircraft ?? []).ToList();
+    public List<Aircraft> Aircraft => Subfleets.SelectMany(subfleet => (subfleet.Aircraft ?? []).Select(aircraft =>
+    {
+        aircraft.SubfleetName = subfleet.Name;
+        aircraft.Fares ??= subfleet.Fares;
+        return aircraft;
+    })).ToList();
 }
 
 public class Airline

@@ -36,7 +36,7 @@ public partial class Pirep
     public int FlightNumber { get; set; }
     public string FlightType { get; set; } = "";
     public string? RouteCode { get; set; }
-    public string RouteLeg { get; set; } = "";
+    public string? RouteLeg { get; set; }
     public string Route { get; set; } = "";
     public string Notes { get; set; } = "";
     public bool TodPauseOn { get; set; }
