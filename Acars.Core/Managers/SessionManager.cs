@@ -74,8 +74,18 @@ public class SessionManager(
         await LinkSimulator(session, Triggers.Connecting);
     }
 
+    /// <summary>
+    /// Carries the report on from its last stored point: its sample, the distance flown and the order numbers.
+    /// </summary>
     public async Task ResumePirep(Pirep pirep)
     {
+        if (pirep.Acars.MaxBy(a => a.Order) is { } last)
+        {
+            pirep.AcarsData = last.AcarsData;
+            pirep.ActualDistance = last.Distance;
+            pirep.TelemetryCounter = last.Order;
+        }
+
         var session = CreateSession(pirep);
         await AddLog(pirep, $"Report {pirep.RemoteId} resumed, {pirep.State}");
         await LinkSimulator(session, Triggers.Resumed);

@@ -46,7 +46,7 @@ public partial class Pirep : INotifyPropertyChanged
     /// <summary>
     /// The order number of the last telemetry point taken.
     /// </summary>
-    public int TelemetryCounter { get; private set; }
+    public int TelemetryCounter { get; set; }
 
     public List<AcarsTelemetryPoint> Acars { get; set; } = [];
 

@@ -1,8 +1,10 @@
 using Acars.ApiClient.Clients;
 using Acars.ApiClient.Dto;
+using Acars.Database.Context;
 using Acars.Models.Client.Enums;
 using Acars.Models.Remote.Enums;
 using MediatR;
+using Microsoft.EntityFrameworkCore;
 
 namespace Acars.Mediators.Api;
 
@@ -17,7 +19,7 @@ public sealed partial class SavePirepHandler : IRequestHandler<SendPirepUpdate>
 
     /// <summary>
     /// Sends the report's distance, flight time and boarding (as the server's status), then its telemetry points not sent yet, which are then marked
-    /// as exported. A failed call throws the API error.
+    /// as exported, here and in the local database. A failed call throws the API error.
     /// </summary>
     public async Task Handle(SendPirepUpdate request, CancellationToken cancellationToken)
     {
@@ -43,5 +45,9 @@ public sealed partial class SavePirepHandler : IRequestHandler<SendPirepUpdate>
         if (!positions.IsSuccessStatusCode)
             throw positions.Error!;
         points.ForEach(p => p.Exported = true);
+        await using var ctx = new MainDbContext();
+        var ids = points.Select(p => p.Id).ToList();
+        await ctx.Acars.Where(a => ids.Contains(a.Id))
+            .ExecuteUpdateAsync(s => s.SetProperty(a => a.Exported, true), cancellationToken);
     }
 }

@@ -43,6 +43,7 @@ public sealed class GetLatestPirepHandler : IRequestHandler<GetLatestPirep, Pire
         {
             var prev = await ctx.Pireps
                 .AsNoTracking()
+                .Include(p => p.Acars)
                 .AsSplitQuery()
                 .Where(p => p.Id == pirepId)
                 .FirstOrDefaultAsync(cancellationToken);
