@@ -12,7 +12,8 @@ namespace Acars.Managers;
 
 /// <summary>
 /// Reads the aircraft's state from the simulator through FSUIPC (the address comes from the FSUIPC_SIMULATOR setting)
-/// every <see cref="Interval"/>, and raises TelemetryEvent with each sample; handlers run one sample at a time.
+/// every <see cref="Interval"/>, and raises TelemetryEvent with each sample; handlers run one sample at a time. Until
+/// the simulator answers (and after it is lost), each round tries to open the link again.
 /// </summary>
 public class SimManager : ISimManager
 {
@@ -57,7 +58,6 @@ public class SimManager : ISimManager
         _engine1 = new(Group, 0x0894);
         _engine2 = new(Group, 0x092C);
         _paused = new(Group, 0x0264);
-        FSUIPCConnection.Open(0);
 
         var stop = _stop = new CancellationTokenSource();
         _ = Task.Run(async () =>
@@ -66,6 +66,7 @@ public class SimManager : ISimManager
             {
                 try
                 {
+                    FSUIPCConnection.Open(0);
                     await ReadSample();
                 }
                 catch (Exception e)
