@@ -9,8 +9,9 @@ namespace Acars.StateMachine;
 /// The flight phases of a report, kept in <see cref="Pirep.State"/>: Prefiled, Connecting (while the simulator link is
 /// made), Boarding (the simulator answers), Departing (engines running and moving on the ground), EnRoute (airborne),
 /// Arrived (on the ground again), Stopped (parked with the engines off, or the pilot stops on the ground),
-/// PIREP_ENDED while filing, Filed; Cancelled from any phase until the report is filed. Resumed (a report carried on,
-/// until the first sample) and Paused (while the simulator is paused) return to the phase the report was in.
+/// PIREP_ENDED (at once after Stopped: the flight is over, its summary shows until it is filed), Filed; Cancelled
+/// from any phase until the report is filed. Resumed (a report carried on, until the first sample) and Paused (while
+/// the simulator is paused) return to the phase the report was in.
 /// </summary>
 public class StateMachine : IStateMachine
 {
@@ -121,6 +122,8 @@ public class StateMachine : IStateMachine
         }
 
         await _machine.FireAsync(trigger);
+        if (_pirep.State == PirepState.Stopped)
+            await _machine.FireAsync(Triggers.Filing);
         return true;
     }
 }

@@ -1,5 +1,7 @@
 using System.Net;
 using Acars.ApiClient;
+using Acars.ApiClient.Clients;
+using Acars.ApiClient.Dto;
 using Acars.Configuration;
 using Acars.Database;
 using Acars.Database.Interfaces;
@@ -59,21 +61,21 @@ public sealed class FlightHost : IAsyncLifetime
     }
 
     /// <summary>
-    /// A simulator at the gate, as the stand-in's scenario sets it up.
+    /// A simulator at the gate, as the stand-in's scenario sets it up, on the port given or a free one.
     /// </summary>
-    public void NewSimulator()
+    public void NewSimulator(int port = 0)
     {
         Simulator?.Dispose();
         Simulator = new SimulatorHost(SimulatorState.Load(Path.Combine(AppContext.BaseDirectory, "scenario.txt")),
-            IPAddress.Loopback, 0);
+            IPAddress.Loopback, port);
         Environment.SetEnvironmentVariable("FSUIPC_SIMULATOR", Simulator.EndPoint.ToString());
     }
 
     /// <summary>
-    /// Plays the stand-in's flight script, 10 times faster than written (2.5 s).
+    /// Plays a flight script of the tests, 10 times faster than written.
     /// </summary>
-    public Task Fly() =>
-        FlightScript.Load(Path.Combine(AppContext.BaseDirectory, "flight.txt")).Play(Simulator.State, 10);
+    public Task Fly(string script) =>
+        FlightScript.Load(Path.Combine(AppContext.BaseDirectory, script)).Play(Simulator.State, 10);
 
     /// <summary>
     /// Services as after a start of the client; the previous ones are stopped as when the client is closed.
@@ -108,18 +110,28 @@ public sealed class FlightHost : IAsyncLifetime
     }
 
     /// <summary>
-    /// A report filled as the flight form fills it for the test pilot's bid on flight fl-1001.
+    /// The report of the first flight the search finds from Munich (fl-1002: no route leg, no SimBrief plan), filled
+    /// as the flight form fills it (LoadFlightFromSearch, LoadAircraftFaresFromFlight, PopulateToPirep): the flight's
+    /// first aircraft, and that aircraft's fares at the flight's load factor.
     /// </summary>
-    public static Pirep NewPirep()
+    public async Task<Pirep> FromSearch()
     {
+        var search = await Get<IPhpvmsClient>().GetFlights(new FlightQueryDto { DepartureIcao = "EDDM" });
+        var flight = search.Content!.Data![0];
+        var aircraft = flight.Aircraft[0];
         var pirep = new Pirep
         {
-            Airline = new Airline { RemoteId = "1", Name = "Example Air" },
-            Aircraft = new Aircraft { Ident = "D-AEXA", AirlineId = "1" },
-            DepartureIcao = "EGLL", ArrivalIcao = "EGCC", AltIcao = "EGGP", RemoteFlightId = "fl-1001",
-            FlightNumber = 1001, FlightType = "J", Route = "DCT", Notes = "test flight"
+            Airline = flight.Airline, Aircraft = aircraft, Flight = flight, RemoteFlightId = flight.RemoteId,
+            FlightNumber = flight.FlightNumber, FlightType = flight.FlightType, RouteCode = flight.RouteCode,
+            RouteLeg = flight.RouteLeg, DepartureIcao = flight.DepartureICAO, ArrivalIcao = flight.ArrivalICAO,
+            AltIcao = flight.AltICAO ?? "", Route = flight.Route ?? "", Notes = "test flight"
         };
-        pirep.Fares.Add(new Fare { RemoteId = "1", Name = "Economy", Count = 120 });
+        foreach (var fare in aircraft.Fares ?? [])
+        {
+            fare.Count = (int)Math.Round(fare.Capacity * flight.LoadFactor / 100);
+            pirep.Fares.Add(fare);
+        }
+
         return pirep;
     }
 

@@ -1,12 +1,13 @@
+using Acars.Client.Windows.ViewModels.Controls;
 using Acars.Database.Context;
 using Acars.Events;
 using Acars.Managers;
 using Acars.Managers.Interfaces;
 using Acars.Models.Client;
 using Acars.Models.Client.Enums;
-using Acars.Models.Remote.Enums;
 using Acars.Services.Interfaces;
 using Acars.SimClient.Events;
+using FlightSimulator;
 using MessagePipe;
 using Microsoft.EntityFrameworkCore;
 
@@ -15,48 +16,30 @@ namespace Acars.Core.Flight.Tests;
 [Collection("flight")]
 public class FlightJobsTests(FlightHost host)
 {
-    private const int OnGround = 0x0366, Pause = 0x0264;
+    private const int OnGround = 0x0366, Pause = 0x0264, Latitude = 0x0560, Longitude = 0x0568;
 
     private async Task<Session> Start()
     {
         host.NewSimulator();
-        await host.Sessions.StartPirep(FlightHost.NewPirep(), false);
+        // at the gate in Munich, where the flight scripts start
+        Write(Latitude, SimulatorState.Encode("lat", "48.3538"));
+        Write(Longitude, SimulatorState.Encode("lon", "11.7861"));
+        await host.Sessions.StartPirep(await host.FromSearch(), false);
         var session = host.Sessions.Session!;
         await FlightHost.WaitFor(() => session.Pirep!.State == PirepState.Boarding, "boarding");
         return session;
     }
 
-    private static List<SessionStateChange> Changes(Session session)
+    private static async Task<List<AcarsTelemetryPoint>> Stored(Pirep pirep)
     {
-        var changes = new List<SessionStateChange>();
-        session.StateChanged += (_, e) =>
-        {
-            changes.Add(e.State);
-            return Task.CompletedTask;
-        };
-        return changes;
+        await using var db = new MainDbContext();
+        return await db.Acars.Where(a => a.PirepId == pirep.Id).OrderBy(a => a.Order).ToListAsync();
     }
 
     private void Write(int offset, params byte[] value) => host.Simulator.State.Write(offset, value);
 
     [Fact]
-    public async Task Start_prefiles_the_report_on_the_server()
-    {
-        var session = await Start();
-
-        var pirep = session.Pirep!;
-        Assert.Same(session, host.Get<IAppManager>().Session);
-        var remote = host.ServerPirep(pirep.RemoteId);
-        Assert.Equal(0, (int)remote["state"]!);
-        Assert.Equal("fl-1001", (string)remote["flight_id"]!);
-        Assert.Equal("1", remote["airline_id"]!.ToString());
-        Assert.Equal("EGCC", (string)remote["arr_airport_id"]!);
-        Assert.Equal(120, (int)remote["fares"]![0]!["count"]!);
-        await host.Sessions.CancelSession(session);
-    }
-
-    [Fact]
-    public async Task The_scenario_flies_the_phases_saving_and_sending_telemetry()
+    public async Task A_flight_from_the_search_is_prefiled_with_its_fares_stored_and_its_points_stored_and_sent()
     {
         var session = await Start();
         var pirep = session.Pirep!;
@@ -68,39 +51,40 @@ public class FlightJobsTests(FlightHost host)
             lock (logged) logged.Add(e.LogItem.Message);
             return ValueTask.CompletedTask;
         });
-        var samples = 0;
-        host.Get<IAppManager>().SimManager!.TelemetryEvent += (_, e) =>
-        {
-            Interlocked.Increment(ref samples);
-            return Task.CompletedTask;
-        };
 
-        await host.Fly();
-        await FlightHost.WaitFor(() => pirep.State == PirepState.Stopped, "stopped");
+        await host.Fly("eddm-eddf-departure.txt");
+        await host.Fly("eddm-eddf-arrival.txt");
+        await FlightHost.WaitFor(() => pirep.State == PirepState.PIREP_ENDED, "the flight ended");
 
-        Assert.Equal([PirepState.Boarding, PirepState.Departing, PirepState.EnRoute, PirepState.Arrived, PirepState.Stopped],
-            states.Distinct());
-        Assert.True(samples > 10, $"{samples} samples");
-        await using var db = new MainDbContext();
-        var points = await db.Acars.Where(a => a.PirepId == pirep.Id).ToListAsync();
+        var remote = host.ServerPirep(pirep.RemoteId);
+        Assert.Equal("fl-1002", (string)remote["flight_id"]!);
+        Assert.Equal([120, 10], remote["fares"]!.AsArray().Select(f => (int)f!["count"]!));
+        Assert.True(pirep.Id > 0, "stored locally");
+        Assert.Equal([PirepState.Boarding, PirepState.Departing, PirepState.EnRoute, PirepState.Arrived, PirepState.Stopped,
+            PirepState.PIREP_ENDED], states.Distinct());
+        var points = await Stored(pirep);
         Assert.True(points.Count > 10, $"{points.Count} points saved");
         Assert.Contains(points, p => p.LogType == AcarsLogType.Info && p.Log.Contains("EnRoute -> Arrived"));
         Assert.InRange(points.Max(p => p.AcarsData.Altitude), 29000, 30000);
-        Assert.InRange(points.Max(p => p.AcarsData.GroundSpeed), 415, 425);
-        Assert.InRange(pirep.ActualDistance, 120, 200);
         Assert.Contains("Arrived -> Stopped", logged);
-        Assert.Contains(pirep.DisplayLogs, l => l.Message == "Arrived -> Stopped");
-        var remote = host.ServerPirep(pirep.RemoteId);
-        Assert.True(remote["positions"]!.AsArray().Count > 5);
-        Assert.InRange((double)remote["distance"]!, 100, 200);
+        Assert.InRange(remote["positions"]!.AsArray().Count, 10, points.Count);
+        Assert.InRange((double)remote["distance"]!, 150, 200);
         await host.Sessions.CancelSession(session);
     }
 
     [Fact]
-    public async Task Stop_is_refused_in_the_air_and_stops_the_paused_flight_on_the_ground()
+    public async Task Stop_is_refused_in_the_air_and_on_the_ground_ends_the_report_whose_summary_shows_until_filed()
     {
+        var summary = new SummaryViewModel(host.Get<IAppManager>());
+        using var active = summary.Activator.Activate();
         var session = await Start();
         var pirep = session.Pirep!;
+        var changes = new List<SessionStateChange>();
+        session.StateChanged += (_, e) =>
+        {
+            changes.Add(e.State);
+            return Task.CompletedTask;
+        };
         Write(OnGround, 0, 0);
         await FlightHost.WaitFor(() => pirep.State == PirepState.EnRoute, "airborne");
         Write(Pause, 1, 0);
@@ -113,27 +97,19 @@ public class FlightJobsTests(FlightHost host)
         Write(OnGround, 1, 0);
         await FlightHost.WaitFor(() => pirep.AcarsData!.OnGround, "on the ground");
         await session.StateMachine.Fire(Triggers.Stopped);
-        Assert.Equal(PirepState.Stopped, pirep.State);
-        await host.Sessions.CancelSession(session);
-    }
-
-    [Fact]
-    public async Task File_files_the_report_on_the_server()
-    {
-        var session = await Start();
-        var pirep = session.Pirep!;
-        var changes = Changes(session);
-        await host.Fly();
-        await FlightHost.WaitFor(() => pirep.State == PirepState.Stopped, "stopped");
+        Assert.Equal(PirepState.PIREP_ENDED, pirep.State);
+        await FlightHost.WaitFor(() => summary.PirepSummary.Contains("EDDM - EDDF"), "the summary");
+        Assert.Equal(SummaryViewModel.CreatePirepSummary(pirep), summary.PirepSummary);
+        Assert.Contains("Example Air 1002 (J)", summary.PirepSummary);
+        Assert.Contains("Economy: 120", summary.PirepSummary);
 
         await host.Sessions.FileReport(session);
 
         Assert.Equal(PirepState.Filed, pirep.State);
-        var remote = host.ServerPirep(pirep.RemoteId);
-        Assert.Equal(1, (int)remote["state"]!);
-        Assert.InRange((double)remote["distance"]!, 100, 200);
-        Assert.Equal(SessionStateChange.Cleared, changes[^1]);
-        Assert.Contains(SessionStateChange.FLIGHT_ENDED, changes);
+        Assert.Equal(1, (int)host.ServerPirep(pirep.RemoteId)["state"]!);
+        Assert.Equal([SessionStateChange.FLIGHT_ENDED, SessionStateChange.End, SessionStateChange.Deassigned,
+            SessionStateChange.Cleared], changes);
+        Assert.DoesNotContain("EDDM", summary.PirepSummary);
         Assert.Null(host.Sessions.Session);
         Assert.Null(host.Get<IAppManager>().SimManager);
     }
@@ -143,8 +119,13 @@ public class FlightJobsTests(FlightHost host)
     {
         var session = await Start();
         var pirep = session.Pirep!;
-        var changes = Changes(session);
-        var flight = host.Fly();
+        var changes = new List<SessionStateChange>();
+        session.StateChanged += (_, e) =>
+        {
+            changes.Add(e.State);
+            return Task.CompletedTask;
+        };
+        var flight = host.Fly("eddm-eddf-departure.txt");
         await FlightHost.WaitFor(() => pirep.State == PirepState.EnRoute, "en route");
 
         await host.Sessions.CancelSession(session);
@@ -160,32 +141,43 @@ public class FlightJobsTests(FlightHost host)
     }
 
     [Fact]
-    public async Task An_interrupted_flight_is_loaded_and_resumed_after_a_restart()
+    public async Task A_flight_closed_in_the_air_carries_on_after_a_restart_with_its_stored_points_and_distance()
     {
         var first = (await Start()).Pirep!;
-        await FlightHost.WaitFor(() => (string)host.ServerPirep(first.RemoteId)["status"]! == "BST", "boarding sent");
+        await host.Fly("eddm-eddf-departure.txt");
+        await FlightHost.WaitFor(() => first.AcarsData!.Altitude > 29000, "cruise");
 
         await host.RestartServices();
-        var pireps = host.Get<IPirepService>();
-        var pirep = (await pireps.LoadLastPirep())!;
+        var pirep = (await host.Get<IPirepService>().LoadLastPirep())!;
         Assert.Equal(first.RemoteId, pirep.RemoteId);
-        Assert.Equal(PirepState.Boarding, pirep.State);
-        Assert.Equal(PirepStatus.Boarding, (await pireps.GetPirepFromApi(pirep.RemoteId))!.PirepStatus);
-        var counter = pirep.TelemetryCounter;
-        var states = new List<PirepState>();
-        pirep.PropertyChanged += (_, _) => states.Add(pirep.State);
-
         await host.Sessions.ResumePirep(pirep);
-        Write(OnGround, 0, 0);
-        await FlightHost.WaitFor(() => pirep.State == PirepState.EnRoute, "airborne after the restart");
-        Write(OnGround, 1, 0);
-        await FlightHost.WaitFor(() => pirep.State == PirepState.Stopped, "stopped after the restart");
+        await host.Fly("eddm-eddf-arrival.txt");
+        await FlightHost.WaitFor(() => pirep.State == PirepState.PIREP_ENDED, "the flight ended");
+        await host.Sessions.FileReport(host.Sessions.Session!);
 
-        Assert.Equal([PirepState.Resumed, PirepState.Boarding, PirepState.Departing, PirepState.EnRoute,
-            PirepState.Arrived, PirepState.Stopped], states);
-        Assert.Same(host.Sessions.Session, host.Get<IAppManager>().Session);
-        await using var db = new MainDbContext();
-        Assert.Contains(await db.Acars.Where(a => a.PirepId == pirep.Id).ToListAsync(), p => p.Order > counter);
-        await host.Sessions.CancelSession(host.Sessions.Session!);
+        var points = await Stored(pirep);
+        Assert.Equal(Enumerable.Range(1, points.Count), points.Select(p => p.Order));
+        var remote = host.ServerPirep(pirep.RemoteId);
+        var sent = remote["positions"]!.AsArray().Select(p => (DateTime)p!["sim_time"]!).ToList();
+        // every point stored up to the last update, each once (a sample may be stored as the link stops)
+        Assert.Equal(points.Select(p => p.CreatedAt).Where(t => t <= sent.Max()), sent);
+        Assert.True(points.Count - sent.Count <= 1, $"{points.Count} stored, {sent.Count} sent");
+        Assert.Equal(points.GetDistance().NauticalMiles, (double)remote["distance"]!, 0.01);
+        Assert.InRange((double)remote["distance"]!, 150, 200);
+    }
+
+    [Fact]
+    public async Task A_flight_started_before_the_simulator_stays_connecting_and_goes_on_once_it_answers()
+    {
+        var port = host.Simulator.EndPoint.Port;
+        host.Simulator.Dispose();
+        await host.Sessions.StartPirep(await host.FromSearch(), false);
+        var session = host.Sessions.Session!;
+        await Task.Delay(300);
+        Assert.Equal(PirepState.Connecting, session.Pirep!.State);
+
+        host.NewSimulator(port);
+        await FlightHost.WaitFor(() => session.Pirep.State == PirepState.Boarding, "boarding once the simulator answers");
+        await host.Sessions.CancelSession(session);
     }
 }

@@ -43,7 +43,7 @@ public class StateMachineRulesTests
         await Sample(machine, pirep, true, 0, true);
         Assert.Equal(PirepState.Arrived, pirep.State);
         await Sample(machine, pirep, true, 0, false);
-        Assert.Equal(PirepState.Stopped, pirep.State);
+        Assert.Equal(PirepState.PIREP_ENDED, pirep.State);
     }
 
     [Fact]
@@ -84,7 +84,7 @@ public class SessionRulesTests(FlightHost host)
     public async Task Filing_before_the_flight_stopped_leaves_it_in_progress()
     {
         host.NewSimulator();
-        await host.Sessions.StartPirep(FlightHost.NewPirep(), false);
+        await host.Sessions.StartPirep(await host.FromSearch(), false);
         var session = host.Sessions.Session!;
         await FlightHost.WaitFor(() => session.Pirep!.State == PirepState.Boarding, "boarding");
 
@@ -100,7 +100,7 @@ public class SessionRulesTests(FlightHost host)
     public async Task A_report_the_server_refuses_to_file_stays_filing_and_can_be_cancelled()
     {
         host.NewSimulator();
-        await host.Sessions.StartPirep(FlightHost.NewPirep(), false);
+        await host.Sessions.StartPirep(await host.FromSearch(), false);
         var session = host.Sessions.Session!;
         var pirep = session.Pirep!;
         await FlightHost.WaitFor(() => pirep.State == PirepState.Boarding, "boarding");
