@@ -8,18 +8,19 @@ namespace Acars.Models.Client;
 
 /// <summary>
 /// What the flight form puts into a report before it is flown, and what the flight adds while it is flown: the
-/// latest sample and the log lines shown live. Objects kept in memory only are not columns of the local database.
+/// latest sample and the log lines shown live. What the form fills is stored with the report (as JSON columns), so a
+/// resumed report holds it; objects kept in memory only are not columns of the local database.
 /// </summary>
 public partial class Pirep
 {
-    [NotMapped] public Airline? Airline { get; set; }
-    [NotMapped] public Aircraft? Aircraft { get; set; }
-    [NotMapped] public Flight? Flight { get; set; }
-    [NotMapped] public Airport? DepartureAirport { get; set; }
-    [NotMapped] public Airport? ArrivalAirport { get; set; }
-    [NotMapped] public FlightPlan? FlightPlan { get; set; }
+    public Airline? Airline { get; set; }
+    public Aircraft? Aircraft { get; set; }
+    public Flight? Flight { get; set; }
+    public Airport? DepartureAirport { get; set; }
+    public Airport? ArrivalAirport { get; set; }
+    public FlightPlan? FlightPlan { get; set; }
     [NotMapped] public DataBuffer DataBuffer { get; set; } = new();
-    [NotMapped] public FareCollection Fares { get; set; } = [];
+    public FareCollection Fares { get; set; } = [];
 
     /// <summary>
     /// The latest sample read from the simulator.

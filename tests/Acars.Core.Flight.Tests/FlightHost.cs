@@ -53,6 +53,7 @@ public sealed class FlightHost : IAsyncLifetime
         _server = AirlineServerApp.Build(["--urls", "http://127.0.0.1:0"]);
         RealtimeRoutes.Map(_server);
         PirepFilingRoutes.Map(_server);
+        ProfileRoutes.Map(_server);
         await _server.StartAsync();
         AppConfig.Instance.Profile = new Profile
             { Id = "example-air", Domain = "example-air", Url = _server.Urls.First(), ApiKey = "test-api-key" };
@@ -112,7 +113,7 @@ public sealed class FlightHost : IAsyncLifetime
     /// <summary>
     /// The report of the first flight the search finds from Munich (fl-1002: no route leg, no SimBrief plan), filled
     /// as the flight form fills it (LoadFlightFromSearch, LoadAircraftFaresFromFlight, PopulateToPirep): the flight's
-    /// first aircraft, and that aircraft's fares at the flight's load factor.
+    /// first aircraft, that aircraft's fares at the flight's load factor, its airports and the generic plan.
     /// </summary>
     public async Task<Pirep> FromSearch()
     {
@@ -126,6 +127,10 @@ public sealed class FlightHost : IAsyncLifetime
             RouteLeg = flight.RouteLeg, DepartureIcao = flight.DepartureICAO, ArrivalIcao = flight.ArrivalICAO,
             AltIcao = flight.AltICAO ?? "", Route = flight.Route ?? "", Notes = "test flight"
         };
+        var airports = new AirportService(Get<IPhpvmsClient>());
+        pirep.DepartureAirport = await airports.GetAirportFromApi(flight.DepartureICAO);
+        pirep.ArrivalAirport = await airports.GetAirportFromApi(flight.ArrivalICAO);
+        pirep.FlightPlan = new FlightPlan(pirep.DepartureAirport!, pirep.ArrivalAirport!);
         foreach (var fare in aircraft.Fares ?? [])
         {
             fare.Count = (int)Math.Round(fare.Capacity * flight.LoadFactor / 100);

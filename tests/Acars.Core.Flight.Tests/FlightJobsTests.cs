@@ -150,6 +150,12 @@ public class FlightJobsTests(FlightHost host)
         await host.RestartServices();
         var pirep = (await host.Get<IPirepService>().LoadLastPirep())!;
         Assert.Equal(first.RemoteId, pirep.RemoteId);
+        // what the flight form filled comes back with the report
+        Assert.Equal((first.Airline!.Name, first.Aircraft!.Ident, first.Flight!.RemoteId), (pirep.Airline?.Name,
+            pirep.Aircraft?.Ident, pirep.Flight?.RemoteId));
+        Assert.Equal(("EDDM", "EDDF"), (pirep.DepartureAirport?.ICAO, pirep.ArrivalAirport?.ICAO));
+        Assert.Equal(first.FlightPlan!.Distance, pirep.FlightPlan?.GetWaypointsDistance() ?? 0, 0.001);
+        Assert.Equal([120, 10], pirep.Fares.Select(f => f.Count));
         await host.Sessions.ResumePirep(pirep);
         await host.Fly("eddm-eddf-arrival.txt");
         await FlightHost.WaitFor(() => pirep.State == PirepState.PIREP_ENDED, "the flight ended");

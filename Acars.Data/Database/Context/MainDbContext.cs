@@ -4,6 +4,7 @@ using Acars.Models.Client;
 using Acars.Models.SimClient;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.ChangeTracking;
+using Microsoft.EntityFrameworkCore.Metadata.Builders;
 
 namespace Acars.Database.Context;
 
@@ -50,5 +51,18 @@ public class MainDbContext : DbContext
             data => JsonSerializer.Serialize(data, DatabaseJson.Options),
             json => JsonSerializer.Deserialize<AcarsDataRequest>(json, DatabaseJson.Options)!,
             new ValueComparer<AcarsDataRequest>((a, b) => Equals(a, b), data => data.GetHashCode()));
+        // What the flight form filled is stored with the report as JSON columns, so a resumed report holds it.
+        var pirep = modelBuilder.Entity<Pirep>();
+        Json(pirep.Property(p => p.Airline));
+        Json(pirep.Property(p => p.Aircraft));
+        Json(pirep.Property(p => p.Flight));
+        Json(pirep.Property(p => p.DepartureAirport));
+        Json(pirep.Property(p => p.ArrivalAirport));
+        Json(pirep.Property(p => p.FlightPlan));
+        Json(pirep.Property(p => p.Fares));
     }
+
+    private static void Json<T>(PropertyBuilder<T> property) => property.HasConversion(
+        value => JsonSerializer.Serialize(value, DatabaseJson.Options),
+        json => JsonSerializer.Deserialize<T>(json, DatabaseJson.Options)!);
 }
