@@ -421,6 +421,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 				NavigationItems.Insert(actionItemSeparatorInserIndex, CreateSummaryItem());
 				break;
 			case PirepState.Stopped:
+			case PirepState.PIREP_ENDED:
 				if (viewItem == null) NavigationItems.Insert(actionItemSeparatorInserIndex, CreateSummaryItem());
 
 				UiStateService.NavigateToTab(SelectedTab.Summary);
