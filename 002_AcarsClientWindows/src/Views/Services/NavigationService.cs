@@ -13,7 +13,6 @@ public class NavigationService : INavigationService
 {
     private readonly IServiceProvider _serviceProvider;
     private IPageService _pageService;
-    private string _currentTab = "";
 
     public NavigationService(IServiceProvider serviceProvider)
     {
@@ -79,14 +78,12 @@ public class NavigationService : INavigationService
     {
         ThrowIfNavigationControlIsNull();
 
-        if (_currentTab == pageTag)
+        if (NavigationControl.SelectedItem?.TargetPageTag == pageTag)
         {
             return false;
         }
 
-        var rtn = NavigationControl.Navigate(pageTag);
-        _currentTab = pageTag;
-        return rtn;
+        return NavigationControl.Navigate(pageTag);
     }
 
     /// <inheritdoc />
