@@ -30,6 +30,17 @@ public class FlightJobsTests(FlightHost host)
         return session;
     }
 
+    private static List<SessionStateChange> Changes(Session session)
+    {
+        var changes = new List<SessionStateChange>();
+        session.StateChanged += (_, e) =>
+        {
+            changes.Add(e.State);
+            return Task.CompletedTask;
+        };
+        return changes;
+    }
+
     private static async Task<List<AcarsTelemetryPoint>> Stored(Pirep pirep)
     {
         await using var db = new MainDbContext();
@@ -79,12 +90,7 @@ public class FlightJobsTests(FlightHost host)
         using var active = summary.Activator.Activate();
         var session = await Start();
         var pirep = session.Pirep!;
-        var changes = new List<SessionStateChange>();
-        session.StateChanged += (_, e) =>
-        {
-            changes.Add(e.State);
-            return Task.CompletedTask;
-        };
+        var changes = Changes(session);
         Write(OnGround, 0, 0);
         await FlightHost.WaitFor(() => pirep.State == PirepState.EnRoute, "airborne");
         Write(Pause, 1, 0);
@@ -119,12 +125,7 @@ public class FlightJobsTests(FlightHost host)
     {
         var session = await Start();
         var pirep = session.Pirep!;
-        var changes = new List<SessionStateChange>();
-        session.StateChanged += (_, e) =>
-        {
-            changes.Add(e.State);
-            return Task.CompletedTask;
-        };
+        var changes = Changes(session);
         var flight = host.Fly("eddm-eddf-departure.txt");
         await FlightHost.WaitFor(() => pirep.State == PirepState.EnRoute, "en route");
 
