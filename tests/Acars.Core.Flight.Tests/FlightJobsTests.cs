@@ -1,4 +1,6 @@
+using System.Globalization;
 using Acars.Client.Windows.ViewModels.Controls;
+using Acars.Client.Windows.ViewModels.Scriban;
 using Acars.Database.Context;
 using Acars.Events;
 using Acars.Managers;
@@ -186,5 +188,34 @@ public class FlightJobsTests(FlightHost host)
         host.NewSimulator(port);
         await FlightHost.WaitFor(() => session.Pirep.State == PirepState.Boarding, "boarding once the simulator answers");
         await host.Sessions.CancelSession(session);
+    }
+}
+
+[CollectionDefinition("local time zone", DisableParallelization = true)]
+public class LocalTimeZoneCollection;
+
+[Collection("local time zone")]
+public class SummaryFormatTests
+{
+    [Fact]
+    public void A_local_time_gets_its_utc_date_and_time_in_english_under_any_culture()
+    {
+        var (culture, zone) = (CultureInfo.CurrentCulture, Environment.GetEnvironmentVariable("TZ"));
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+        Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            // 08:30 on 1 January in Tokyo
+            var local = new DateTime(2026, 12, 31, 23, 30, 0, DateTimeKind.Utc).ToLocalTime();
+            Assert.Equal("31DEC2026", Formatter.FormatDate(local));
+            Assert.Equal("2330", Formatter.FormatTime(local));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+        }
     }
 }

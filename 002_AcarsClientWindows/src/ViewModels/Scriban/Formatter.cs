@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Scriban.Runtime;
 
 namespace Acars.Client.Windows.ViewModels.Scriban;
@@ -9,7 +10,7 @@ public class Formatter : ScriptObject
     ///     Formats a DateTime to the standard Canadian aviation date format (EG; 31DEC1990)
     /// </summary>
     /// <returns>A string containing a formatted date</returns>
-    public static string FormatDate(DateTime dt) => dt.ToUniversalTime().ToString("ddMMMyyyy").ToUpper();
+    public static string FormatDate(DateTime dt) => dt.ToUniversalTime().ToString("ddMMMyyyy", CultureInfo.InvariantCulture).ToUpperInvariant();
 
     /// <summary>
     ///     Formats a DateTimeOffset to the standard Canadian aviation date format (EG; 31DEC1990)
@@ -21,7 +22,7 @@ public class Formatter : ScriptObject
     ///     Formats a DateTime to the standard Canadian aviation time format (HHmm)
     /// </summary>
     /// <returns>A string containing a formatted time</returns>
-    public static string FormatTime(DateTime dt) => dt.ToString("HHmm");
+    public static string FormatTime(DateTime dt) => dt.ToUniversalTime().ToString("HHmm");
 
     /// <summary>
     ///     Formats a DateTimeOffset to the standard Canadian aviation time format (HHmm)
