@@ -138,6 +138,9 @@ public partial class FlightSearchViewModel : ObservableRecipient, IActivatableVi
 
         if (query.GetBids)
         {
+            // The bids come in one list, without pages
+            Pagination = null;
+            PageLabel = "";
             var response = await _phpvmsClient.GetUserBids(query);
             if (!response.IsSuccessStatusCode || response.Content == null || response.Error != null)
             {
@@ -165,6 +168,9 @@ public partial class FlightSearchViewModel : ObservableRecipient, IActivatableVi
             var response = await _phpvmsClient.GetFlights(query);
             if (!response.IsSuccessStatusCode || response.Content == null)
             {
+                Flights = [];
+                Pagination = null;
+                PageLabel = "";
                 _uiStateService.CloseProgressBox();
                 return;
             }
