@@ -414,6 +414,7 @@ public sealed partial class SettingsViewModel : ObservableRecipientWithValidatio
 
         if (string.IsNullOrEmpty(Url) || string.IsNullOrEmpty(ApiKey))
         {
+            _profileSwitching = false;
             return;
         }
 
@@ -438,6 +439,7 @@ public sealed partial class SettingsViewModel : ObservableRecipientWithValidatio
         if (profiles.Count == 0)
         {
             Log.Error("No profiles found");
+            _profileSwitching = false;
             return;
         }
 
