@@ -47,9 +47,10 @@ public class NavigationService : INavigationService
     /// <inheritdoc />
     public void SetPageService(IPageService pageService)
     {
+        _pageService = pageService;
+
         if (NavigationControl == null)
         {
-            _pageService = pageService;
             return;
         }
 
