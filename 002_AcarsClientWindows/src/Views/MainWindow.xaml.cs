@@ -5,6 +5,7 @@ using System.Windows.Interop;
 using Acars.ApiClient;
 using Acars.ApiClient.Clients;
 using Acars.ApiClient.Dto;
+using Acars.ApiClient.Errors;
 using Acars.Client.Windows.ViewComponents.Snackbar;
 using Acars.Client.Windows.ViewModels;
 using Acars.Client.Windows.Views.Components;
@@ -215,8 +216,11 @@ public partial class MainWindow : INavigationWindow, IDisposable
             );
             _uiStateService.NavigateToTab(SelectedTab.Settings);
         }
+        else if (_appManager.LoadFlight == null)
+        {
+            _uiStateService.NavigateToTab(SelectedTab.Bids);
+        }
 
-        _uiStateService.NavigateToTab(SelectedTab.Bids);
         _uiStateService.CloseProgressBox();
     }
 
@@ -371,7 +375,9 @@ public partial class MainWindow : INavigationWindow, IDisposable
         IApiResponse<DataContainer<UserBid>> response = await _phpvmsClient.GetBid(bidId);
         if (!response.IsSuccessStatusCode)
         {
-            throw response.Error!;
+            Log.Error(response.Error, "Error loading bid, id=" + bidId);
+            _uiStateService.ShowSnackbarError("Bid not loaded", "Bid " + bidId + " could not be loaded", response.Error?.Message ?? "");
+            return;
         }
 
         UserBid? bid = response.Content?.Data;
@@ -397,7 +403,18 @@ public partial class MainWindow : INavigationWindow, IDisposable
     /// <param name="changeToForm">Whether to switch the view to the acars form or not.</param>
     private async Task LoadFlight(string flightId, bool changeToForm = false)
     {
-        Models.Client.Flight? flight = await _apiClient.GetFlight(flightId);
+        Models.Client.Flight? flight;
+        try
+        {
+            flight = await _apiClient.GetFlight(flightId);
+        }
+        catch (RequestErrorException ex)
+        {
+            Log.Error(ex, "Error loading flight, id=" + flightId);
+            _uiStateService.ShowSnackbarError("Flight not loaded", "Flight " + flightId + " could not be loaded", ex.Message);
+            return;
+        }
+
         if (flight == null)
         {
             Log.Information("Could not find flight, id=" + flightId);
