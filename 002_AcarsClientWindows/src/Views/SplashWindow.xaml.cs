@@ -49,7 +49,7 @@ public partial class SplashWindow : Window
             _appService.LoadingError = $"Loading error: {ex.Message}; see logs for more details";
         }
 
-        if (!string.IsNullOrEmpty(_appManager.Settings.Profile) && _appManager.Profile?.SimType != SimType.None)
+        if (!string.IsNullOrEmpty(_appManager.Settings.Profile) && _appManager.Profile is { SimType: not SimType.None })
         {
             _appManager.StartupTab = SelectedTab.Dashboard;
         }

@@ -76,7 +76,7 @@ public class SnackbarService : ISnackbarService
     {
         DispatcherHelper.RunOnMainThread(() => {
             var errorMessages = string.Join("; ", errors.Select(err => err.ErrorMessage));
-            Show("Error Saving", errorMessages, ControlAppearance.Danger,
+            Show(title, errorMessages, ControlAppearance.Danger,
                  new SymbolIcon(SymbolRegular.DismissCircle24));
         });
     }
