@@ -237,7 +237,7 @@ namespace FSUIPCWebSocketServer
 
                 //return the values of any have changed OR if they were 
                 //requested regardless of whether they changed.
-                return doAtLeastOneValueHaveChanged == true ? offsetValues : null;
+                return doAtLeastOneValueHaveChanged == true || request.changesOnly == false ? offsetValues : null;
             }   
         }
    

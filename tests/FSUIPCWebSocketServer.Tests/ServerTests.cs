@@ -120,6 +120,25 @@ namespace FSUIPCWebSocketServer.Tests
         }
 
         [Fact]
+        public void ReadOfAllValuesWithNothingChanged()
+        {
+            using (Client client = new Client(server.Url))
+            {
+                declarePosition(client, "pos");
+                client.Request(new { command = "offsets.read", name = "pos" });
+                JObject offsets = client.Request(new { command = "offsets.read", name = "pos" });
+                Assert.NotNull(offsets);
+                Assert.Equal(1, (int)offsets["data"]["onGround"]);
+
+                client.Request(new { command = "vars.declare", name = "v", vars = new[] { new { name = "A32NX_PARK_BRAKE_LEVER_POS" } } });
+                client.Request(new { command = "vars.read", name = "v" });
+                JObject vars = client.Request(new { command = "vars.read", name = "v" });
+                Assert.NotNull(vars);
+                Assert.NotNull(vars["data"]["A32NX_PARK_BRAKE_LEVER_POS"]);
+            }
+        }
+
+        [Fact]
         public void VarsListReloadAndCalc()
         {
             using (Client client = new Client(server.Url))

@@ -65,7 +65,7 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
                         command = request.command, name = request.name, interval = request.interval,
                         changesOnly = request.changesOnly, offsets = offsetDeclarations[request.name].offsets
                     };
-                    // Can be null when nothing changed since the last read.
+                    // Can be null when only changes are asked for and nothing changed since the last read.
                     response = composeOffsetValuesMessage(readRequest);
                     if (request.interval > 0) createOrAmendTimer(readRequest, request.name);
                     else stopTimer(request.name);
@@ -121,7 +121,7 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
         }
 
         /// <summary>
-        /// Processes the group and returns its values, or null when no offset changed.
+        /// Processes the group and returns its values, or null when only changes are asked for and no offset changed.
         /// </summary>
         private JSONResponseWrapper<Dictionary<string, object>> composeOffsetValuesMessage(JSONOffsetRequest request) {
             fsuipc.Process(request, listener.ID);

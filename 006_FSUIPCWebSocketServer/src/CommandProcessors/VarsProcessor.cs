@@ -70,7 +70,7 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
                 // Zero means a single read and cancels any running timer for the group; a positive
                 // interval below MinInterval is refused.
                 if (request.interval == 0 || request.interval >= Properties.Settings.Default.MinInterval) {
-                    // Can be null when nothing changed since the last read.
+                    // Can be null when only changes are asked for and nothing changed since the last read.
                     response = composeVarValuesMessage(request);
                     if (request.interval>0) createOrAmendTimer(request, request.name);
                     else stopTimer(request.name);
@@ -271,7 +271,7 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
                         values[name] = lvar.Value;
                     }
                     // With changesOnly, unchanged values are left out; otherwise all present LVars
-                    // are sent once any one has changed.
+                    // are sent.
                     if(!request.changesOnly || changedVar)changed.Add(lvar.Name, lvar.Value);
                 } else {
                     // lvar is not set, so omit
@@ -279,9 +279,9 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
             }
             message.success = true;
             message.data = changed;
-            // Returns null when no value changed, even if changesOnly is off, so unchanged groups
-            // send nothing.
-            if (numChanged > 0) return message;
+            // Returns null when only changes are asked for and no value changed, so unchanged
+            // groups send nothing.
+            if (numChanged > 0 || !request.changesOnly) return message;
             else return null;
         }
 
