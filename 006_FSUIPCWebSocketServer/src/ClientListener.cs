@@ -22,6 +22,8 @@ namespace FSUIPCWebSocketServer
         private PayloadProcessor payloadProcessor;
         private VarsProcessor varsProcessor;
         private int stopped = 0;
+        //replies and timer pushes are sent from different threads; a web socket takes one send at a time
+        private SemaphoreSlim sendLock = new SemaphoreSlim(1, 1);
 
         public event EventHandler SocketClosed;
 
@@ -169,6 +171,7 @@ namespace FSUIPCWebSocketServer
             string jsonResponse = JsonConvert.SerializeObject(sendBack, settings.FormatJSON == true ? Newtonsoft.Json.Formatting.Indented : Newtonsoft.Json.Formatting.None);
             byte[] encodedData = UnicodeEncoding.UTF8.GetBytes(jsonResponse);
             ArraySegment<byte> data = new ArraySegment<byte>(encodedData, 0, encodedData.Length);
+            await sendLock.WaitAsync();
             try
             {
                 await webSocket.SendAsync(data, WebSocketMessageType.Text, true, CancellationToken.None);
@@ -176,6 +179,10 @@ namespace FSUIPCWebSocketServer
             catch (Exception)
             {
                 Stop();
+            }
+            finally
+            {
+                sendLock.Release();
             }
 
         }
