@@ -120,8 +120,16 @@ namespace FSUIPCWebSocketServer
                             byte[] bytes = System.Text.Encoding.UTF8.GetBytes(msg);
                             response.ContentLength64 = bytes.Length;
                             Stream stream = response.OutputStream;
-                            stream.Write(bytes, 0, bytes.Length);
-                            stream.Close();
+                            try
+                            {
+                                stream.Write(bytes, 0, bytes.Length);
+                                stream.Close();
+                            }
+                            catch (Exception)
+                            {
+                                //the client went away before its reply; go on serving the others
+                                response.Abort();
+                            }
                         }
                     }
                     catch (System.ObjectDisposedException)
