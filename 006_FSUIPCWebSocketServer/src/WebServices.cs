@@ -136,6 +136,11 @@ namespace FSUIPCWebSocketServer
                     {
                         disposed = true; 
                     }
+                    catch (HttpListenerException) when (this.cancelToken.IsCancellationRequested)
+                    {
+                        //Stop stopped the listener while it waited for a request
+                        disposed = true;
+                    }
                 }
             }
             catch (System.Exception e)
