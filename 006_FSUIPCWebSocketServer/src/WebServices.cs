@@ -112,6 +112,8 @@ namespace FSUIPCWebSocketServer
                                 client.Start();
                             } catch (Exception)
                             {
+                                //e.g. the client asked for another sub-protocol: drop its connection
+                                response.Abort();
                             }
                         }
                         else
