@@ -154,6 +154,7 @@ namespace FSUIPCWebSocketServer
                         await webSocket.CloseAsync(WebSocketCloseStatus.InvalidMessageType,
                                            "Cannot accept binary frame",
                                            CancellationToken.None);
+                        Stop();
                     }
                 }
                 catch 
