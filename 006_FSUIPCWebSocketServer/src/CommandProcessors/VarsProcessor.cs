@@ -205,7 +205,7 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
                         if (VS.HVars.Exists(name)) {
                             VS.HVars[name].Set();
                         }
-                    } else if (name[1]!=':') { // Could be an A: var, or anything else, we don't support it
+                    } else if (name.Length<2 || name[1]!=':') { // Could be an A: var, or anything else, we don't support it
                          // It is an LVar
                         if (VS.LVars.Exists(name)) {
                             VS.LVars[name].SetValue(myVariable.value);
