@@ -108,7 +108,6 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
             // The group name is the key for both dictionaries and the timer, so duplicates are
             // refused rather than overwritten.
             if (!varDeclarations.ContainsKey(request.name)) {
-                varDeclarations.Add(request.name, request);
                 // Create a dictionary to hold the varvalues
                 Dictionary<string, double> values = new Dictionary<string, double>();
                 for (int i=0; i<request.vars.Length; i++) {
@@ -117,6 +116,8 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
                     values.Add(request.vars[i].name, double.NaN);
                 }
                 varValues.Add(request.name, values);
+                // Stored only once its values are, so a declaration that throws leaves no group behind
+                varDeclarations.Add(request.name, request);
                 response.success = true;
             } else {
                 response = new JSONResponseBase(request.command, request.name);
