@@ -30,33 +30,35 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
             JSONVarRequest request = Request as JSONVarRequest;
             JSONResponseBase response = new JSONResponseBase(request.command, request.name);
             if (VS.IsConnected) {
-                switch (SubCommand) {
-                    case "declare":
-                        response = declare(request);
-                        break;
-                    case "remove":
-                        response = remove(request);
-                        break;
-                    case "read":
-                        response = read(request);
-                        break;
-                    case "write":
-                        response=write(request);
-                        break;
-                    case "stop":
-                        response = stop(request);
-                        break;
-                    case "list":
-                        response = list(request);
-                        break;
-                    case "reload":
-                        response = reload(request);
-                        break;
-                    case "calc":
-                        response = calc(request);
-                        break;
-                    default:
-                        break;
+                lock (varDeclarations) {
+                    switch (SubCommand) {
+                        case "declare":
+                            response = declare(request);
+                            break;
+                        case "remove":
+                            response = remove(request);
+                            break;
+                        case "read":
+                            response = read(request);
+                            break;
+                        case "write":
+                            response=write(request);
+                            break;
+                        case "stop":
+                            response = stop(request);
+                            break;
+                        case "list":
+                            response = list(request);
+                            break;
+                        case "reload":
+                            response = reload(request);
+                            break;
+                        case "calc":
+                            response = calc(request);
+                            break;
+                        default:
+                            break;
+                    }
                 }
             } else {
                 response = getNoSimError(request, "MSFS Variables");
@@ -293,7 +295,12 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
         protected override void timer_Elapsed(object sender, ElapsedEventArgs e) {
             JSONVarRequest request = (sender as ClientTimer).Request as JSONVarRequest;
             if (ServerContext.variableServices.IsConnected) {
-                var message=composeVarValuesMessage(request);
+                JSONResponseWrapper<Dictionary<string, double>> message;
+                // The requests run on the client's thread; a tick that was due when its group was removed sends nothing
+                lock (varDeclarations) {
+                    if (!varDeclarations.ContainsKey(request.name)) return;
+                    message=composeVarValuesMessage(request);
+                }
                 if (message != null) {
                     listener.sendMessageToClient(message);
                 }
