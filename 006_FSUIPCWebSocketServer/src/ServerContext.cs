@@ -193,6 +193,7 @@ namespace FSUIPCWebSocketServer
             //clean up any connections or sockets
             fsuipcServices.Stop();
             webServices.Stop();
+            variableServices.Stop();
 
             //and dispose of it
             trayIcon.Visible = false;
