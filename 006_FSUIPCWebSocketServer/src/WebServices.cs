@@ -112,6 +112,8 @@ namespace FSUIPCWebSocketServer
                                 client.Start();
                             } catch (Exception)
                             {
+                                //e.g. the client asked for another sub-protocol: drop its connection
+                                response.Abort();
                             }
                         }
                         else
@@ -120,13 +122,26 @@ namespace FSUIPCWebSocketServer
                             byte[] bytes = System.Text.Encoding.UTF8.GetBytes(msg);
                             response.ContentLength64 = bytes.Length;
                             Stream stream = response.OutputStream;
-                            stream.Write(bytes, 0, bytes.Length);
-                            stream.Close();
+                            try
+                            {
+                                stream.Write(bytes, 0, bytes.Length);
+                                stream.Close();
+                            }
+                            catch (Exception)
+                            {
+                                //the client went away before its reply; go on serving the others
+                                response.Abort();
+                            }
                         }
                     }
                     catch (System.ObjectDisposedException)
                     {
                         disposed = true; 
+                    }
+                    catch (HttpListenerException) when (this.cancelToken.IsCancellationRequested)
+                    {
+                        //Stop stopped the listener while it waited for a request
+                        disposed = true;
                     }
                 }
             }

@@ -30,33 +30,35 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
             JSONVarRequest request = Request as JSONVarRequest;
             JSONResponseBase response = new JSONResponseBase(request.command, request.name);
             if (VS.IsConnected) {
-                switch (SubCommand) {
-                    case "declare":
-                        response = declare(request);
-                        break;
-                    case "remove":
-                        response = remove(request);
-                        break;
-                    case "read":
-                        response = read(request);
-                        break;
-                    case "write":
-                        response=write(request);
-                        break;
-                    case "stop":
-                        response = stop(request);
-                        break;
-                    case "list":
-                        response = list(request);
-                        break;
-                    case "reload":
-                        response = reload(request);
-                        break;
-                    case "calc":
-                        response = calc(request);
-                        break;
-                    default:
-                        break;
+                lock (varDeclarations) {
+                    switch (SubCommand) {
+                        case "declare":
+                            response = declare(request);
+                            break;
+                        case "remove":
+                            response = remove(request);
+                            break;
+                        case "read":
+                            response = read(request);
+                            break;
+                        case "write":
+                            response=write(request);
+                            break;
+                        case "stop":
+                            response = stop(request);
+                            break;
+                        case "list":
+                            response = list(request);
+                            break;
+                        case "reload":
+                            response = reload(request);
+                            break;
+                        case "calc":
+                            response = calc(request);
+                            break;
+                        default:
+                            break;
+                    }
                 }
             } else {
                 response = getNoSimError(request, "MSFS Variables");
@@ -70,7 +72,7 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
                 // Zero means a single read and cancels any running timer for the group; a positive
                 // interval below MinInterval is refused.
                 if (request.interval == 0 || request.interval >= Properties.Settings.Default.MinInterval) {
-                    // Can be null when nothing changed since the last read.
+                    // Can be null when only changes are asked for and nothing changed since the last read.
                     response = composeVarValuesMessage(request);
                     if (request.interval>0) createOrAmendTimer(request, request.name);
                     else stopTimer(request.name);
@@ -108,7 +110,6 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
             // The group name is the key for both dictionaries and the timer, so duplicates are
             // refused rather than overwritten.
             if (!varDeclarations.ContainsKey(request.name)) {
-                varDeclarations.Add(request.name, request);
                 // Create a dictionary to hold the varvalues
                 Dictionary<string, double> values = new Dictionary<string, double>();
                 for (int i=0; i<request.vars.Length; i++) {
@@ -117,6 +118,8 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
                     values.Add(request.vars[i].name, double.NaN);
                 }
                 varValues.Add(request.name, values);
+                // Stored only once its values are, so a declaration that throws leaves no group behind
+                varDeclarations.Add(request.name, request);
                 response.success = true;
             } else {
                 response = new JSONResponseBase(request.command, request.name);
@@ -205,7 +208,7 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
                         if (VS.HVars.Exists(name)) {
                             VS.HVars[name].Set();
                         }
-                    } else if (name[1]!=':') { // Could be an A: var, or anything else, we don't support it
+                    } else if (name.Length<2 || name[1]!=':') { // Could be an A: var, or anything else, we don't support it
                          // It is an LVar
                         if (VS.LVars.Exists(name)) {
                             VS.LVars[name].SetValue(myVariable.value);
@@ -271,7 +274,7 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
                         values[name] = lvar.Value;
                     }
                     // With changesOnly, unchanged values are left out; otherwise all present LVars
-                    // are sent once any one has changed.
+                    // are sent.
                     if(!request.changesOnly || changedVar)changed.Add(lvar.Name, lvar.Value);
                 } else {
                     // lvar is not set, so omit
@@ -279,9 +282,9 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
             }
             message.success = true;
             message.data = changed;
-            // Returns null when no value changed, even if changesOnly is off, so unchanged groups
-            // send nothing.
-            if (numChanged > 0) return message;
+            // Returns null when only changes are asked for and no value changed, so unchanged
+            // groups send nothing.
+            if (numChanged > 0 || !request.changesOnly) return message;
             else return null;
         }
 
@@ -292,7 +295,12 @@ namespace FSUIPCWebSocketServer.CommandProcessors {
         protected override void timer_Elapsed(object sender, ElapsedEventArgs e) {
             JSONVarRequest request = (sender as ClientTimer).Request as JSONVarRequest;
             if (ServerContext.variableServices.IsConnected) {
-                var message=composeVarValuesMessage(request);
+                JSONResponseWrapper<Dictionary<string, double>> message;
+                // The requests run on the client's thread; a tick that was due when its group was removed sends nothing
+                lock (varDeclarations) {
+                    if (!varDeclarations.ContainsKey(request.name)) return;
+                    message=composeVarValuesMessage(request);
+                }
                 if (message != null) {
                     listener.sendMessageToClient(message);
                 }
