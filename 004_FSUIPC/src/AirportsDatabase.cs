@@ -146,7 +146,7 @@ namespace FSUIPC
             //if the makerunways path is empty try to get it from FSUIPC
             if (string.IsNullOrWhiteSpace(makerunwaysFolder) && FSUIPCConnection.IsConnectionOpenForClass(classInstance))
             {
-                FSUIPCConnection.Process(dbInfoGroup);
+                FSUIPCConnection.Process(classInstance, dbInfoGroup);
                 makerunwaysFolder = exePath.Value;
             }
 

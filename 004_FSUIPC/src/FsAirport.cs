@@ -458,7 +458,7 @@ namespace FSUIPC
             if (FSUIPCConnection.IsConnectionOpenForClass(ClassInstance))
             {
                 AirportsDatabase adb = FSUIPCConnection.AirportsDatabaseForClass(ClassInstance);
-                FSUIPCConnection.Process(adb.dbPlayerPosGroup);
+                FSUIPCConnection.Process(ClassInstance, adb.dbPlayerPosGroup);
                 double magVar = adb.playerMagVar.Value * 360 / 65536.0;
                 double headingTrue = adb.playerHeadingTrue.Value * 360.0 / (4294967296.0);
                 setReferenceLocation(

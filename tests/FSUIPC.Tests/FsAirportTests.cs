@@ -94,6 +94,18 @@ namespace FSUIPC.Tests
         }
 
         [Fact]
+        public void SetReferenceLocationReadsThePlayerOverTheGivenClassInstance()
+        {
+            using (new Simulator())
+            {
+                FSUIPCConnection.Open(1); // only class instance 1 is open; the scenario puts the player at the airport
+                airport.SetReferenceLocation(1, AirportComponents.Runways);
+                Assert.Equal(0, airport.DistanceKilometres, 3);
+                Assert.True(airport.IsPlayerAtAirport);
+            }
+        }
+
+        [Fact]
         public void IntersectionsAndBoundsUseTheLoadedComponents()
         {
             airport.LoadComponents(All);
