@@ -25,7 +25,7 @@ namespace FSUIPC
 
         public bool ContainsPoint(FsLatLonPoint Point)
         {
-            return onSegment(P1, Point, P2);
+            return orientation(P1, Point, P2) == 0 && onSegment(P1, Point, P2);
         }
 
         // From https://www.geeksforgeeks.org/check-if-two-given-line-segments-intersect/

@@ -62,6 +62,9 @@ namespace FSUIPC.Tests
             Assert.Equal(51.0, x.Latitude.DecimalDegrees, 1);
             Assert.Null(a.GetIntersection(new FsLatLonLineSegment(51.2, 0.0, 51.5, 0.0)));
             Assert.True(a.ContainsPoint(new FsLatLonPoint(51.0, 0.5)));
+            var diagonal = new FsLatLonLineSegment(0.0, 0.0, 1.0, 1.0);
+            Assert.True(diagonal.ContainsPoint(new FsLatLonPoint(0.5, 0.5)));
+            Assert.False(diagonal.ContainsPoint(new FsLatLonPoint(0.2, 0.8))); // inside its box, off the line
 
             // a polygon's edges crossed by a line, and the nearest edge ahead of a point outside it
             var square = new FsLatLonPolygon(new[] { new FsLatLonPoint(0, 0), new FsLatLonPoint(1, 0), new FsLatLonPoint(1, 1), new FsLatLonPoint(0, 1) });
