@@ -72,10 +72,10 @@ namespace FSUIPC
                 var range = Bounds.NE.DistanceFromInMetres(Bounds.SW);
                 var ray = new FsLatLonLineSegment(Point, Point.OffsetByMetres(0, range));
 
-                // Even-odd rule: an odd number of crossed edges means inside. Because Intersects
-                // counts end points, a ray through a vertex is counted by both edges that meet
-                // there.
-                return (getIntersectingPolyLineLineSegments(ray).Length % 2 == 1);
+                // Even-odd rule: an odd number of crossed edges means inside. Intersects counts
+                // end points, so an edge counts only when one end lies east of the ray and the
+                // other not: a ray through a vertex then counts it once where the ring crosses it.
+                return (getIntersectingPolyLineLineSegments(ray).Count(l => (l.P1.Longitude.DecimalDegrees > Point.Longitude.DecimalDegrees) != (l.P2.Longitude.DecimalDegrees > Point.Longitude.DecimalDegrees)) % 2 == 1);
             }
             return false;
         }
@@ -135,7 +135,7 @@ namespace FSUIPC
                 var ray = new FsLatLonLineSegment(Point, Point.OffsetByMetres(0, range));
 
                 // Same even-odd test as ContainsPoint.
-                definitlyContainsPoint = (getIntersectingPolyLineLineSegments(ray).Length % 2 == 1);
+                definitlyContainsPoint = (getIntersectingPolyLineLineSegments(ray).Count(l => (l.P1.Longitude.DecimalDegrees > Point.Longitude.DecimalDegrees) != (l.P2.Longitude.DecimalDegrees > Point.Longitude.DecimalDegrees)) % 2 == 1);
             }
 
             // inside the shape: take the farthest intersection along the ray
