@@ -8,11 +8,12 @@ public sealed class AreCredentialsValidHandler : IRequestHandler<AreCredentialsV
 {
     public async Task<bool> Handle(AreCredentialsValid request, CancellationToken cancellationToken)
     {
-        var apiClient = RestService.For<IPhpvmsClient>(new HttpClient
+        using var httpClient = new HttpClient
         {
             BaseAddress = new Uri(request.url),
             DefaultRequestHeaders = { { "x-api-key", request.apiKey } }
-        });
+        };
+        var apiClient = RestService.For<IPhpvmsClient>(httpClient);
         var airlineConfig = await apiClient.GetAirlineConfig();
 
         if (airlineConfig.IsSuccessStatusCode)
