@@ -10,16 +10,17 @@ public class MediatorBackground(
     : IMediatorBackground
 {
     /// <summary>
-    /// Completes once the request is queued, not when it runs. The response is discarded.
+    /// Completes once the request is queued, not when it runs. The response is discarded. The request runs
+    /// with the queue's stopping token, not the caller's.
     /// </summary>
     public async ValueTask Send<TResponse>(IRequest<TResponse> request, CancellationToken cancellationToken = default)
     {
-        await backgroundTaskQueue.QueueBackgroundWorkItemAsync(async _ =>
+        await backgroundTaskQueue.QueueBackgroundWorkItemAsync(async stoppingToken =>
         {
             // Each item gets its own scope because it runs later, outside the caller's scope.
             using var scope = serviceScopeFactory.CreateScope();
             var mediator = scope.ServiceProvider.GetRequiredService<IMediator>();
-            await mediator.Send(request, cancellationToken);
+            await mediator.Send(request, stoppingToken);
         });
     }
 
@@ -27,9 +28,9 @@ public class MediatorBackground(
     /// The same for a request without a response.
     /// </summary>
     public ValueTask Send(IRequest request, CancellationToken cancellationToken = default) =>
-        backgroundTaskQueue.QueueBackgroundWorkItemAsync(async _ =>
+        backgroundTaskQueue.QueueBackgroundWorkItemAsync(async stoppingToken =>
         {
             using var scope = serviceScopeFactory.CreateScope();
-            await scope.ServiceProvider.GetRequiredService<IMediator>().Send(request, cancellationToken);
+            await scope.ServiceProvider.GetRequiredService<IMediator>().Send(request, stoppingToken);
         });
 }
