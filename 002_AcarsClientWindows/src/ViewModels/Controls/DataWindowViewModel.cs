@@ -80,13 +80,15 @@ public partial class DataWindowViewModel : ObservableObject, IActivatableViewMod
 
     private void RegisterListeners(CompositeDisposable disposable)
     {
-        // Bind the application manager's sim manager to the sim manager event.
+        // Bind the application manager's sim manager to the sim manager event, leaving the previous one's.
+        var telemetry = new SerialDisposable().DisposeWith(disposable);
         this.WhenAnyValue(x => x._appManager.SimManager)
             .WhereNotNull()
             .ObserveOn(RxApp.MainThreadScheduler)
             .Subscribe(simManager =>
             {
                 simManager.TelemetryEvent += SimManagerOnTelemetryEvent;
+                telemetry.Disposable = Disposable.Create(() => simManager.TelemetryEvent -= SimManagerOnTelemetryEvent);
             })
             .DisposeWith(disposable);
 
