@@ -297,12 +297,14 @@ public sealed partial class LiveMapViewModel : ObservableRecipient, IActivatable
             .DisposeWith(disposable);
 
         // Get data from sim and do some map actions
+        var telemetry = new SerialDisposable().DisposeWith(disposable);
         this.WhenAnyValue(x => x._appManager.SimManager)
             .WhereNotNull()
             .Subscribe(manager =>
             {
-                // Subscribe to telemetry
+                // Subscribe to telemetry, leaving the previous sim manager's
                 manager.TelemetryEvent += SimManagerOnTelemetryEvent;
+                telemetry.Disposable = Disposable.Create(() => manager.TelemetryEvent -= SimManagerOnTelemetryEvent);
             })
             .DisposeWith(disposable);
 
