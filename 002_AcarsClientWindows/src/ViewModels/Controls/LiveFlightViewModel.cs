@@ -61,12 +61,14 @@ public partial class LiveFlightViewModel : ObservableRecipient, IActivatableView
             })
             .DisposeWith(disposable);
         
+        // The list shows the report's logs once, each time the report is shown.
         this.WhenAnyValue(x => x._appManager.Session.Pirep)
             .WhereNotNull()
-            .SubscribeOnDispatcher()
+            .ObserveOn(RxApp.MainThreadScheduler)
             .Subscribe(pirep =>
             {
                 Pirep = pirep;
+                Logs.Clear();
                 foreach (var log in pirep.DisplayLogs)
                 {
                     AddLogItem(log);
