@@ -151,13 +151,16 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 			})
 			.Subscribe().DisposeWith(disposable);
 
+		var stateChanged = new SerialDisposable().DisposeWith(disposable);
 		this.WhenAnyValue(x => x._sessionManager.Session).WhereNotNull().ObserveOn(RxApp.MainThreadScheduler).Subscribe(
 				(Session session) => {
-					session.StateChanged += (_, args) => {
+					AsyncEventHandler<SessionStateChangedEventArgs> onStateChanged = (_, args) => {
 						if (args.State == SessionStateChange.Cleared) ClearFlight();
 
 						return Task.CompletedTask;
 					};
+					session.StateChanged += onStateChanged;
+					stateChanged.Disposable = Disposable.Create(() => session.StateChanged -= onStateChanged);
 				})
 			.DisposeWith(disposable);
 

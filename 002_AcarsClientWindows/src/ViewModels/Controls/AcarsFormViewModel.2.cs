@@ -197,15 +197,18 @@ public sealed partial class AcarsFormViewModel : ObservableValidator, IActivatab
             })
             .DisposeWith(disposables);
 
+        var stateChanged = new SerialDisposable().DisposeWith(disposables);
         _appManager.WhenAnyValue(x => x.Session)
             .WhereNotNull()
             .Subscribe(session =>
                 {
-                    session.StateChanged += async (_, args) =>
+                    AsyncEventHandler<SessionStateChangedEventArgs> onStateChanged = async (_, args) =>
                     {
                         if (args.State == SessionStateChange.Deassigned)
                             await ResetForm();
                     };
+                    session.StateChanged += onStateChanged;
+                    stateChanged.Disposable = Disposable.Create(() => session.StateChanged -= onStateChanged);
                 }
             ).DisposeWith(disposables);
     }

@@ -10,6 +10,7 @@ using Acars.Models.Enums;
 using Acars.SimClient.Events;
 using CommunityToolkit.Mvvm.ComponentModel;
 using MessagePipe;
+using Microsoft.VisualStudio.Threading;
 using ReactiveUI;
 using Serilog;
 using BRILEVIO.Utilities;
@@ -40,6 +41,7 @@ public partial class LiveFlightViewModel : ObservableRecipient, IActivatableView
 
     private void RegisterListeners(CompositeDisposable disposable)
     {
+        var stateChanged = new SerialDisposable().DisposeWith(disposable);
         this.WhenAnyValue(x => x._appManager.Session)
             .WhereNotNull()
             .Subscribe(session =>
@@ -49,7 +51,7 @@ public partial class LiveFlightViewModel : ObservableRecipient, IActivatableView
                     return;
                 }
 
-                session.StateChanged += (_, args) =>
+                AsyncEventHandler<SessionStateChangedEventArgs> onStateChanged = (_, args) =>
                 {
                     if (args.State == SessionStateChange.End)
                     {
@@ -58,6 +60,8 @@ public partial class LiveFlightViewModel : ObservableRecipient, IActivatableView
 
                     return Task.CompletedTask;
                 };
+                session.StateChanged += onStateChanged;
+                stateChanged.Disposable = Disposable.Create(() => session.StateChanged -= onStateChanged);
             })
             .DisposeWith(disposable);
         

@@ -9,6 +9,7 @@ using Acars.Models.Client.Enums;
 using Acars.Client.Windows.ViewModels.Scriban;
 using Acars.SimClient.Events;
 using CommunityToolkit.Mvvm.ComponentModel;
+using Microsoft.VisualStudio.Threading;
 using ReactiveUI;
 using Serilog;
 using BRILEVIO.Utilities;
@@ -68,12 +69,13 @@ public partial class SummaryViewModel : ObservableObject, IActivatableViewModel
 			.Subscribe()
 			.DisposeWith(disposable);
 
+		var stateChanged = new SerialDisposable().DisposeWith(disposable);
 		this.WhenAnyValue(x => x._appManager.Session)
 			.WhereNotNull()
 			.ObserveOn(RxApp.MainThreadScheduler)
 			.Subscribe(session =>
 			{
-				session.StateChanged += (_, args) =>
+				AsyncEventHandler<SessionStateChangedEventArgs> onStateChanged = (_, args) =>
 				{
 					if (args.State == SessionStateChange.FLIGHT_ENDED)
 					{
@@ -82,6 +84,8 @@ public partial class SummaryViewModel : ObservableObject, IActivatableViewModel
 
 					return Task.CompletedTask;
 				};
+				session.StateChanged += onStateChanged;
+				stateChanged.Disposable = Disposable.Create(() => session.StateChanged -= onStateChanged);
 			})
 			.DisposeWith(disposable);
 	}
