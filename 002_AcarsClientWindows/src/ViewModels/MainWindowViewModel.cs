@@ -164,8 +164,12 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 				})
 			.DisposeWith(disposable);
 
+		var messagesChanged = new SerialDisposable().DisposeWith(disposable);
 		this.WhenAnyValue(x => x._realtimeManager.Messages).ObserveOn(RxApp.MainThreadScheduler)
-			.Subscribe(messages => { if (messages != null) messages.CollectionChanged += MessagesOnCollectionChanged; })
+			.Subscribe(messages => {
+				if (messages != null) messages.CollectionChanged += MessagesOnCollectionChanged;
+				messagesChanged.Disposable = messages == null ? null : Disposable.Create(() => messages.CollectionChanged -= MessagesOnCollectionChanged);
+			})
 			.DisposeWith(disposable);
 	}
 

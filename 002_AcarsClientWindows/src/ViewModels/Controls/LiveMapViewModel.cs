@@ -364,7 +364,8 @@ public sealed partial class LiveMapViewModel : ObservableRecipient, IActivatable
                 MapLayersBase.UserTheme = theme;
                 MapConfig.MapLayerUpdateLightDarkMode(Map, theme);
             })
-            .Subscribe();
+            .Subscribe()
+            .DisposeWith(disposable);
     }
 
     // Placeholder for UpdateUser

@@ -45,7 +45,7 @@ public sealed partial class Dashboard : UserControl, IActivatableViewModel
             .Subscribe()
             .DisposeWith(disposable);
 
-        _evBannerLoaded.Subscribe(_ => SetBannerImage());
+        _evBannerLoaded.Subscribe(_ => SetBannerImage()).DisposeWith(disposable);
     }
 
     /// <summary>
