@@ -125,7 +125,17 @@ public partial class AcarsForm : Form
             .Where(v => !string.IsNullOrEmpty(v))
             .Select(async icao =>
             {
-                DepartureAirport = await _airportSvc.GetAirportFromApi(icao);
+                try
+                {
+                    DepartureAirport = await _airportSvc.GetAirportFromApi(icao);
+                }
+                catch (Exception e)
+                {
+                    DepartureAirport = null;
+                    Log.Error("Departure airport not loaded: {error}", e.Message);
+                    return Unit.Default;
+                }
+
                 if (DepartureAirport == null)
                 {
                     Log.Error("Departure airport not found");
@@ -144,7 +154,17 @@ public partial class AcarsForm : Form
             .Where(v => !string.IsNullOrEmpty(v))
             .SelectMany(async icao =>
             {
-                ArrivalAirport = await _airportSvc.GetAirportFromApi(icao);
+                try
+                {
+                    ArrivalAirport = await _airportSvc.GetAirportFromApi(icao);
+                }
+                catch (Exception e)
+                {
+                    ArrivalAirport = null;
+                    Log.Error("Arrival airport not loaded: {error}", e.Message);
+                    return Unit.Default;
+                }
+
                 if (ArrivalAirport == null)
                 {
                     Log.Error("Arrival airport not found");
