@@ -57,7 +57,7 @@ public class UriHandler : IUriHandler, IDisposable
         }
         catch (SocketException e)
         {
-            Console.WriteLine(e);
+            Log.Error("URI listener stopped: {error}", e.Message);
         }
         finally
         {
@@ -74,7 +74,7 @@ public class UriHandler : IUriHandler, IDisposable
 
         Log.Verbose("Calling IPC writer with {@args}", args);
         string message = JsonSerializer.Serialize(args[1..]);
-        Socket socket = new (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+        using Socket socket = new (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
         IPAddress serverAddr = IPAddress.Parse(IPAddress.Loopback.ToString());
         byte[] send_buffer = System.Text.Encoding.ASCII.GetBytes(message);
         IPEndPoint ep = new (serverAddr, listenPort);
