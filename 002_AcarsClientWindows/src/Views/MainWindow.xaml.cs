@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Reactive;
 using System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Interop;
@@ -273,8 +274,14 @@ public partial class MainWindow : INavigationWindow, IDisposable
             .WhereNotNull()
             .Subscribe(profile => { _airportRepository.SimType = profile.SimType; });
 
+        // One (un)subscription at a time, in order; a failed one is logged and the next user change tries again.
         this.WhenAnyValue(x => x._appManager.User)
-            .Select(async _ => await SubscribeToPresence())
+            .Select(_ => Observable.FromAsync(SubscribeToPresence).Catch((Exception e) =>
+            {
+                Log.Error("Realtime: presence not updated, {error}", e.Message);
+                return Observable.Empty<Unit>();
+            }))
+            .Concat()
             .Subscribe();
     }
 
@@ -642,8 +649,8 @@ public partial class MainWindow : INavigationWindow, IDisposable
     {
         if (disposing)
         {
-            _source?.Dispose();
             _source?.RemoveHook(WndProc);
+            _source?.Dispose();
         }
     }
 
