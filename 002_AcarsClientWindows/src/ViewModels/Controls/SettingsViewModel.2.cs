@@ -491,7 +491,7 @@ public sealed partial class SettingsViewModel : ObservableRecipientWithValidatio
     [RelayCommand]
     private void BrowseFolderPath(SimType simType)
     {
-        var openFolderDialog = new System.Windows.Forms.FolderBrowserDialog();
+        using var openFolderDialog = new System.Windows.Forms.FolderBrowserDialog();
         var result = openFolderDialog.ShowDialog();
 
         if (result != System.Windows.Forms.DialogResult.OK)

@@ -100,6 +100,7 @@ public partial class Briefing : UserControl, IActivatableViewModel
 
         if (string.IsNullOrEmpty(textContent))
         {
+            BriefingViewer.Document.Blocks.Clear();
             return;
         }
 
