@@ -151,18 +151,25 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 			})
 			.Subscribe().DisposeWith(disposable);
 
+		var stateChanged = new SerialDisposable().DisposeWith(disposable);
 		this.WhenAnyValue(x => x._sessionManager.Session).WhereNotNull().ObserveOn(RxApp.MainThreadScheduler).Subscribe(
 				(Session session) => {
-					session.StateChanged += (_, args) => {
+					AsyncEventHandler<SessionStateChangedEventArgs> onStateChanged = (_, args) => {
 						if (args.State == SessionStateChange.Cleared) ClearFlight();
 
 						return Task.CompletedTask;
 					};
+					session.StateChanged += onStateChanged;
+					stateChanged.Disposable = Disposable.Create(() => session.StateChanged -= onStateChanged);
 				})
 			.DisposeWith(disposable);
 
+		var messagesChanged = new SerialDisposable().DisposeWith(disposable);
 		this.WhenAnyValue(x => x._realtimeManager.Messages).ObserveOn(RxApp.MainThreadScheduler)
-			.Subscribe(messages => { if (messages != null) messages.CollectionChanged += MessagesOnCollectionChanged; })
+			.Subscribe(messages => {
+				if (messages != null) messages.CollectionChanged += MessagesOnCollectionChanged;
+				messagesChanged.Disposable = messages == null ? null : Disposable.Create(() => messages.CollectionChanged -= MessagesOnCollectionChanged);
+			})
 			.DisposeWith(disposable);
 	}
 
