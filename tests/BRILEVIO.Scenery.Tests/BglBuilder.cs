@@ -3,13 +3,15 @@ using BRILEVIO.Scenery.Scenery.BglReader.Utils;
 namespace BRILEVIO.Scenery.Tests;
 
 /// <summary>
-/// Writes small BGL files: a header, one airport section with one sub-section, and airport records.
+/// Writes small BGL files: a header, one section (airport by default) with one sub-section, and its records.
 /// </summary>
 public static class BglBuilder
 {
-    public static byte[] AirportFile(params byte[][] airportRecords)
+    public static byte[] AirportFile(params byte[][] airportRecords) => SectionFile(0x03u, airportRecords);
+
+    public static byte[] SectionFile(uint sectionType, params byte[][] records)
     {
-        var data = airportRecords.SelectMany(r => r).ToArray();
+        var data = records.SelectMany(r => r).ToArray();
         using var stream = new MemoryStream();
         using var w = new BinaryWriter(stream);
         w.Write(0x19920201u);
@@ -19,10 +21,10 @@ public static class BglBuilder
         w.Write(1);
         for (var i = 0; i < 8; i++)
             w.Write(i == 0 ? 0x16u : 0u);
-        // section: airport, 16-byte sub-section entries, one entry at 76
-        w.Write(0x03u); w.Write(1u); w.Write(1); w.Write(76u); w.Write(16u);
+        // section: its type, 16-byte sub-section entries, one entry at 76
+        w.Write(sectionType); w.Write(1u); w.Write(1); w.Write(76u); w.Write(16u);
         // sub-section entry: QMID, records, data offset, data size
-        w.Write(0x12345u); w.Write(airportRecords.Length); w.Write(92u); w.Write((uint)data.Length);
+        w.Write(0x12345u); w.Write(records.Length); w.Write(92u); w.Write((uint)data.Length);
         w.Write(data);
         return stream.ToArray();
     }
@@ -80,7 +82,40 @@ public static class BglBuilder
         return Record(0xE7, body.ToArray());
     }
 
-    private static byte[] Record(ushort id, byte[] body)
+    /// <summary>
+    /// A terrain vector record (section 0x65) of the given attribute data and shapes.
+    /// </summary>
+    public static byte[] Vectors(byte[] attributes, params byte[][] shapes)
+    {
+        var body = new MemoryStream();
+        var w = new BinaryWriter(body);
+        w.Write(6); w.Write(0x16u); w.Write(0u); w.Write((uint)shapes.Length); w.Write(attributes.Length);
+        w.Write(new byte[12]);
+        w.Write(attributes);
+        foreach (var shape in shapes)
+            w.Write(shape);
+        return body.ToArray();
+    }
+
+    /// <summary>
+    /// A vector shape naming the attribute at offset 0, with compressed (method 1) polylines of three points
+    /// from (0x100, 0x200) by steps of (0x10, 0x20) and the given delta data.
+    /// </summary>
+    public static byte[] Shape(params byte[][] compressedDeltas)
+    {
+        var body = new MemoryStream();
+        var w = new BinaryWriter(body);
+        w.Write(compressedDeltas.Length); w.Write(2u); w.Write((short)1); w.Write(0u);
+        foreach (var deltas in compressedDeltas)
+        {
+            w.Write(3); w.Write((byte)0); w.Write((byte)1);
+            w.Write(0x100u); w.Write(0x200u); w.Write(0x10u); w.Write(0x20u); w.Write(deltas.Length); w.Write(deltas);
+        }
+
+        return body.ToArray();
+    }
+
+    public static byte[] Record(ushort id, byte[] body)
     {
         var record = new byte[body.Length + 6];
         BitConverter.GetBytes(id).CopyTo(record, 0);

@@ -40,4 +40,53 @@ public class BglFileTests
             (s.ParkingName, s.ParkingType, s.Radius)));
         Assert.Equal(40.502, spots[1].Latitude, 5);
     }
+
+    [Fact]
+    public void Open_ReadsFuelTowerAndRunwayStartOfAnAirport()
+    {
+        using var folder = new TempFolder();
+        var path = folder.Path / "airport.bgl";
+        var record = BglBuilder.Airport("KTST", 40.5, -75.25, 347.5f,
+            // tower: not the default one, override size bits 0b10 (Medium)
+            BglBuilder.Record(0x66, [0, 0, 0x04, 0, .. new byte[24]]),
+            // start of runway 9L, 5 m below sea level
+            BglBuilder.Record(0x11, [9, 0x11, .. new byte[8], .. BitConverter.GetBytes(-5000), .. BitConverter.GetBytes(90f)]));
+        // fuel bytes: avgas types listed, Octane 100 available
+        record[48] = 0x30;
+        record[51] = 0x40;
+        File.WriteAllBytes(path, BglBuilder.AirportFile(record));
+
+        using var bgl = new BglFile(path);
+        bgl.Open();
+
+        var airport = (AirportRecord)bgl.Sections.Single().ChildNodes.Single().ChildNodes.Single();
+        Assert.Equal((true, false), (airport.HasAvGas, airport.HasJetFuel));
+        Assert.Equal(["Octane 100 : Yes"], airport.Fuel);
+        Assert.Equal("12.5", BglNode.FormatMagneticVariation(airport.MagneticVariation));
+        var tower = airport.ChildNodes.OfType<AirportTower>().Single();
+        Assert.Equal((false, AirportTower.OverrideSizeEnum.Medium), (tower.IsDefaultTower, tower.OverrideSize));
+        var start = airport.ChildNodes.OfType<AirportRwyStart>().Single();
+        Assert.Equal(("09L", -5.0), (start.DisplayLabel, start.Altitude));
+    }
+
+    [Fact]
+    public void Open_ReadsFuelAvailabilityOfAirportSummaries()
+    {
+        using var folder = new TempFolder();
+        var path = folder.Path / "summary.bgl";
+        // Octane 100 on prior request, Jet available, JetA1 unknown, MOGAS not available
+        var fuel = (2u << 4) | (3u << 12) | (1u << 16);
+        File.WriteAllBytes(path, BglBuilder.SectionFile(0x2C, BglBuilder.Record(0x2C, [.. new byte[34], .. BitConverter.GetBytes(fuel)])));
+
+        using var bgl = new BglFile(path);
+        bgl.Open();
+
+        var summary = (AirportSummary)bgl.Sections.Single().ChildNodes.Single().ChildNodes.Single();
+        Assert.Equal(new Dictionary<string, AirportSummary.FuelAvailabilityEnum>
+        {
+            ["Octane 100"] = AirportSummary.FuelAvailabilityEnum.PriorRequest,
+            ["Jet"] = AirportSummary.FuelAvailabilityEnum.Yes,
+            ["JetA1"] = AirportSummary.FuelAvailabilityEnum.Unknown
+        }, summary.FuelAvailability);
+    }
 }

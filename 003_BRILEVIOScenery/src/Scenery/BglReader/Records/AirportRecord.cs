@@ -287,6 +287,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                 return;
             }
 
+            HasAvGas = true;
             if ((flags[1] & 0xC) >= 0x4)
                 Fuel.Add("MOGAS : " + GetFuelAvailability((byte)(flags[1] & 0xC)));
 

@@ -74,7 +74,7 @@ public class AirportRwyStart : BglNode
 
         Longitude = Utility.LongitudeFromDword(BitConverter.ToUInt32(recordBuffer, 2));
         Latitude = Utility.LatitudeFromDword(BitConverter.ToUInt32(recordBuffer, 6));
-        Altitude = BitConverter.ToUInt32(recordBuffer, 10) / 1000.0;
+        Altitude = BitConverter.ToInt32(recordBuffer, 10) / 1000.0;
         Heading = BitConverter.ToSingle(recordBuffer, 14);
     }
 }

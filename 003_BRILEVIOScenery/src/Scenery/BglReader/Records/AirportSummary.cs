@@ -104,67 +104,67 @@ public class AirportSummary : BglNode
 
     private static void ParseFuelFlags(uint fuelFlags, ref Dictionary<string, FuelAvailabilityEnum> fuelAvailability)
     {
-        if ((fuelFlags & 0x0003) == 0x0003)
+        if ((fuelFlags & 0x0003) != 0)
         {
             fuelAvailability.Add("Octane 73", (FuelAvailabilityEnum)(fuelFlags & 0x0003));
         }
 
-        if ((fuelFlags & 0x000C) == 0x000C)
+        if ((fuelFlags & 0x000C) != 0)
         {
             fuelAvailability.Add("Octane 87", (FuelAvailabilityEnum)((fuelFlags & 0x000C) >> 2));
         }
 
-        if ((fuelFlags & 0x0030) == 0x0030)
+        if ((fuelFlags & 0x0030) != 0)
         {
             fuelAvailability.Add("Octane 100", (FuelAvailabilityEnum)((fuelFlags & 0x0030) >> 4));
         }
 
-        if ((fuelFlags & 0x00C0) == 0x00C0)
+        if ((fuelFlags & 0x00C0) != 0)
         {
             fuelAvailability.Add("Octane 130", (FuelAvailabilityEnum)((fuelFlags & 0x00C0) >> 6));
         }
 
-        if ((fuelFlags & 0x0300) == 0x0300)
+        if ((fuelFlags & 0x0300) != 0)
         {
             fuelAvailability.Add("Octane 145", (FuelAvailabilityEnum)((fuelFlags & 0x0300) >> 8));
         }
 
-        if ((fuelFlags & 0x0C00) == 0x0C00)
+        if ((fuelFlags & 0x0C00) != 0)
         {
             fuelAvailability.Add("MOGAS", (FuelAvailabilityEnum)((fuelFlags & 0x0C00) >> 10));
         }
 
-        if ((fuelFlags & 0x3000) == 0x3000)
+        if ((fuelFlags & 0x3000) != 0)
         {
             fuelAvailability.Add("Jet", (FuelAvailabilityEnum)((fuelFlags & 0x3000) >> 12));
         }
 
-        if ((fuelFlags & 0xC000) == 0xC000)
+        if ((fuelFlags & 0xC000) != 0)
         {
             fuelAvailability.Add("JetA", (FuelAvailabilityEnum)((fuelFlags & 0xC000) >> 14));
         }
 
-        if ((fuelFlags & 0x030000) == 0x030000)
+        if ((fuelFlags & 0x030000) != 0)
         {
             fuelAvailability.Add("JetA1", (FuelAvailabilityEnum)((fuelFlags & 0x030000) >> 16));
         }
 
-        if ((fuelFlags & 0x0C0000) == 0x0C0000)
+        if ((fuelFlags & 0x0C0000) != 0)
         {
             fuelAvailability.Add("JetAP", (FuelAvailabilityEnum)((fuelFlags & 0x0C0000) >> 18));
         }
 
-        if ((fuelFlags & 0x300000) == 0x300000)
+        if ((fuelFlags & 0x300000) != 0)
         {
             fuelAvailability.Add("JetB", (FuelAvailabilityEnum)((fuelFlags & 0x300000) >> 20));
         }
 
-        if ((fuelFlags & 0xC00000) == 0xC00000)
+        if ((fuelFlags & 0xC00000) != 0)
         {
             fuelAvailability.Add("Jet4", (FuelAvailabilityEnum)((fuelFlags & 0xC00000) >> 22));
         }
 
-        if ((fuelFlags & 0x3000000) == 0x3000000)
+        if ((fuelFlags & 0x3000000) != 0)
         {
             fuelAvailability.Add("Jet5", (FuelAvailabilityEnum)((fuelFlags & 0x3000000) >> 24));
         }

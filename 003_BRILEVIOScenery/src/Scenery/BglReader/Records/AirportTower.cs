@@ -50,7 +50,7 @@ public class AirportTower : BglNode
         var towerOverride = fileReader.ReadByte();
         IsDefaultTower = (towerOverride & 0x01) == 0x01;
 
-        OverrideSize = (OverrideSizeEnum)(towerOverride & 0xFE);
+        OverrideSize = (OverrideSizeEnum)(towerOverride | 0x01);
 
         OverrideLevel = fileReader.ReadByte();
         Latitude = fileReader.ReadDouble();

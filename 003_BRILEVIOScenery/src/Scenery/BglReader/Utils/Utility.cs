@@ -41,9 +41,9 @@ public class Utility
 
         var factor = Math.Pow(10, nbDecimals);
         var factored = Math.Round(val * factor);
-        var rounded = Math.Round(factored, nbDecimals);
+        var rounded = Math.Round(factored / factor, nbDecimals);
 
-        return $"{rounded}";
+        return rounded.ToString(CultureInfo.InvariantCulture);
     }
 
     public static string DwordToICAO(uint dWord, bool shifted = true)
