@@ -89,4 +89,47 @@ public class BglFileTests
             ["JetA1"] = AirportSummary.FuelAvailabilityEnum.Unknown
         }, summary.FuelAvailability);
     }
+
+    [Fact]
+    public void Open_ReadsFreewayAttributesOfVectorShapes()
+    {
+        using var folder = new TempFolder();
+        var path = folder.Path / "vectors.bgl";
+        var road = Guid.NewGuid();
+        // freeway attribute: 2 lanes, traffic from, the road segment's own GUID
+        byte[] freeway = [.. new Guid("{54B91ED8-BC02-41B7-8C3B-2B8449FF85EC}").ToByteArray(), .. BitConverter.GetBytes(18), 2, (byte)'F', .. road.ToByteArray()];
+        File.WriteAllBytes(path, BglBuilder.SectionFile(0x65, BglBuilder.Vectors(freeway, BglBuilder.Shape())));
+
+        using var bgl = new BglFile(path);
+        bgl.Open();
+
+        var shape = bgl.Sections.Single().ChildNodes.Single().ChildNodes.Single().ChildNodes.OfType<VectorShape>().Single();
+        Assert.Equal(VectorShape.VectorTypeEnum.Freeways, shape.VectorType);
+        Assert.Equal(("2", "From", $"{{{road.ToString().ToUpperInvariant()}}}"),
+            (shape.AttributeFields["NbLanes"], shape.AttributeFields["Traffic Direction"], shape.AttributeFields["Guid"]));
+    }
+
+    [Fact]
+    public void Open_DecodesCompressedPolylinesWhoseHeaderSkipsBits()
+    {
+        using var folder = new TempFolder();
+        var path = folder.Path / "vectors.bgl";
+        // header bits 1 and a skip of 23 bits (2 bytes and 7 bits), twice: with the input ending there,
+        // and with three bytes more, of which the last refills the bits
+        var shape = BglBuilder.Shape([0x01, 0x70], [0x01, 0x70, 0, 0, 0]);
+        File.WriteAllBytes(path, BglBuilder.SectionFile(0x65, BglBuilder.Vectors(new byte[20], shape)));
+
+        using var bgl = new BglFile(path);
+        Assert.True(Task.Run(bgl.Open).Wait(TimeSpan.FromSeconds(10)), "reading the polylines does not end");
+
+        var polylines = bgl.Sections.Single().ChildNodes.Single().ChildNodes.Single().ChildNodes.OfType<VectorShape>().Single()
+            .ChildNodes.Cast<VectorPolyLine>().ToList();
+        Assert.Equal(2, polylines.Count);
+        Assert.All(polylines, p =>
+        {
+            Assert.Equal(3, p.Points.Count);
+            Assert.Equal(p.Points[1].LongitudeDeg - p.Points[0].LongitudeDeg, p.Points[2].LongitudeDeg - p.Points[1].LongitudeDeg, 9);
+            Assert.Equal(p.Points[1].LatitudeDeg - p.Points[0].LatitudeDeg, p.Points[2].LatitudeDeg - p.Points[1].LatitudeDeg, 9);
+        });
+    }
 }

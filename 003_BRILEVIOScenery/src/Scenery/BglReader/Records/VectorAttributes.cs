@@ -160,10 +160,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                                 var roadGuid = new Guid(roadGuidBytes);
                                 var formattedGuid = $"{{{roadGuid.ToString().ToUpperInvariant()}}}";
 
-                                if (ShapeProperties.ContainsKey(roadGuid))
-                                {
-                                    attribValues.Add("Guid", formattedGuid);
-                                }
+                                attribValues.Add("Guid", formattedGuid);
                             }
                         }
                         else

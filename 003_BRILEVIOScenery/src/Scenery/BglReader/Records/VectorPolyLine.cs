@@ -381,7 +381,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                                 inputIndex++;
                                 skipCount = nbBytesReadSoFar;
                                 bytesRead++;
-                            } while (byteSkips != 0u);
+                            } while (--byteSkips != 0u);
                         }
 
                         if (remainderBits == 0u)
@@ -390,13 +390,13 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                         }
                         if (nbBitsRemainingToProcess < remainderBits && bytesRead < inputBuffer.Length)
                         {
+                            inputData = (inputData << 8) | inputBuffer[inputIndex];
                             inputIndex++;
                             bytesRead++;
                             nbBitsRemainingToProcess += 8;
-                            inputData = (inputData << 8) | inputBuffer[inputIndex];
                         }
 
-                        if ((uint)nbBitsRemainingToProcess < remainderBits)
+                        if ((uint)nbBitsRemainingToProcess >= remainderBits)
                         {
                             nbBitsRemainingToProcess -= (int)remainderBits;
                             inputData &= andMask[nbBitsRemainingToProcess];
