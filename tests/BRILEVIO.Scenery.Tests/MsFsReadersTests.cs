@@ -53,6 +53,19 @@ public class MsFsReadersTests
     }
 
     [Fact]
+    public void MsFs2024SceneryReader_UserCfgHeldOpenBySimulator_FindsThePackagesPath()
+    {
+        using var folder = new TempFolder();
+        var userCfg = folder.Write("UserCfg.opt", $"InstalledPackagesPath \"{folder.Path / "Packages"}\"\n");
+        using var simulator = new FileStream(userCfg, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+
+        var reader = new MsFs2024SceneryReader { InstallPaths = [folder.Path] };
+        reader.ConfigurePaths();
+
+        Assert.Equal(folder.Path / "Packages", reader.PackagesPath);
+    }
+
+    [Fact]
     public void MakeRwysXmlReader_ReadsTheMakeRwysFiles()
     {
         using var folder = new TempFolder();

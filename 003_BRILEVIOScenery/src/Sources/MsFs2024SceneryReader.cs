@@ -87,7 +87,7 @@ public class MsFs2024SceneryReader : MsFsSceneryReader
 
     private static string FindPackagesPath(AbsolutePath userOptPath)
     {
-        using var stream = File.Open(userOptPath, FileMode.Open, FileAccess.Read);
+        using var stream = File.Open(userOptPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
         using var reader = new StreamReader(stream);
 
         if (reader == null)
