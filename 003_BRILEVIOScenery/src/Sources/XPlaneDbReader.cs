@@ -462,6 +462,11 @@ public partial class XPlaneDbReader : ISceneryReader
         runway.MagVar = GetMagVar(airport, runway.StartLocation.Latitude, runway.StartLocation.Longitude);
         runway.HeadingMagnetic = Math.Round(runway.StartLocation.BearingTo(runway2.StartLocation) - runway.MagVar, 2);
 
+        if (runway.HeadingMagnetic < 0)
+        {
+            runway.HeadingMagnetic += 360;
+        }
+
         if (runway.HeadingMagnetic >= 360)
         {
             runway.HeadingMagnetic -= 360;
@@ -470,9 +475,14 @@ public partial class XPlaneDbReader : ISceneryReader
         runway2.MagVar = GetMagVar(airport, runway2.StartLocation.Latitude, runway2.StartLocation.Longitude);
         runway2.HeadingMagnetic = Math.Round(runway2.StartLocation.BearingTo(runway.StartLocation) - runway2.MagVar, 2);
 
-        if (Math.Abs(runway2.HeadingMagnetic - 360) < 0.1)
+        if (runway2.HeadingMagnetic < 0)
         {
-            runway2.HeadingMagnetic = 0;
+            runway2.HeadingMagnetic += 360;
+        }
+
+        if (runway2.HeadingMagnetic >= 360)
+        {
+            runway2.HeadingMagnetic -= 360;
         }
 
         var length = runway.StartLocation.DistanceFrom(runway2.StartLocation);
