@@ -71,12 +71,16 @@ public class BglFile : IDisposable
             throw new FileNotFoundException();
         }
 
-        // Reopening releases the previous reader first so only one handle to the file stays open.
+        // Reopening releases the previous reader first so only one handle to the file stays open, and drops the
+        // header and sections read before, so they are not read twice.
         if (FileReader != null)
         {
             FileReader.Dispose();
             FileReader = null;
         }
+
+        Nodes.Clear();
+        Sections.Clear();
 
         // FileShare.ReadWrite lets the file be opened while another process still has it open for
         // writing.

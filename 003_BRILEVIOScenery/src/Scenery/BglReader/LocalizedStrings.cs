@@ -35,7 +35,8 @@ public class LocalizedStrings
         }
 
         using var reader = new StreamReader(localisedFile);
-        json = JsonSerializer.Deserialize<JsonObject>(reader.ReadToEnd());
+        var text = reader.ReadToEnd();
+        json = string.IsNullOrWhiteSpace(text) ? null : JsonSerializer.Deserialize<JsonObject>(text);
         if (json == null)
         {
             Log.Error("Could not load string file, seems empty; {file}", localisedFile);
