@@ -62,13 +62,13 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
             if (ParkingName != AirportParkingSpot.TaxiParkingNameSpecifier.NONE)
                 DisplayLabel = ParkingName.ToStringFast() ?? "";
-            else if(Suffix != AirportParkingSpot.TaxiParkingSuffixSpecifier.NONE)
-                DisplayLabel += Suffix.ToStringFast();
             if (ParkingNumber > 0)
             {
                 if(!string.IsNullOrEmpty(DisplayLabel)) DisplayLabel += " ";
                 DisplayLabel += $"{ParkingNumber}";
             }
+            if (Suffix != AirportParkingSpot.TaxiParkingSuffixSpecifier.NONE)
+                DisplayLabel += " " + Suffix.ToStringFast();
 
             bgFile.ReadBytes(6);
 

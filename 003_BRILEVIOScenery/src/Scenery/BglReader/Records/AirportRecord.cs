@@ -202,8 +202,9 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                         ChildNodes.Add(subNode);
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Log.Warning(e, "Error reading the records of airport {icao} in bgl file: {file}", Icao, _bglFile.FilePath);
             }
             finally
             {

@@ -310,7 +310,7 @@ public class AirportRunway : BglNode
 
     private void setPattern(byte patternByte)
     {
-        PatternFlags = RunwayPatternFlags.PrimaryTakeOff;
+        PatternFlags = 0;
 
         if ((patternByte & 0x01) == 0)
         {
