@@ -1,4 +1,4 @@
-// Stand-in for the Reinforced.Typings generator, written from the callers in 005_TypescriptGenerator:
+// Stand-in for the Reinforced.Typings generator, written from the callers in TypescriptGenerator:
 // the syntax nodes the generators build and TypeScriptWriter turns into text.
 namespace Reinforced.Typings.Ast;
 

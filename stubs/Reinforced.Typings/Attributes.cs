@@ -1,4 +1,4 @@
-// Stand-in for the Reinforced.Typings generator, written from the callers in 005_TypescriptGenerator:
+// Stand-in for the Reinforced.Typings generator, written from the callers in TypescriptGenerator:
 // the attributes that mark the types Exporter writes and the methods that name their own generator.
 namespace Reinforced.Typings.Attributes;
 

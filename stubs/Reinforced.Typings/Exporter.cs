@@ -1,4 +1,4 @@
-// Stand-in for the Reinforced.Typings generator, written from the callers in 005_TypescriptGenerator:
+// Stand-in for the Reinforced.Typings generator, written from the callers in TypescriptGenerator:
 // finds the marked types of an assembly and runs their generators into one namespace.
 using System.Reflection;
 using Reinforced.Typings.Ast;

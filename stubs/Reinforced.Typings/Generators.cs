@@ -1,4 +1,4 @@
-// Stand-in for the Reinforced.Typings generator, written from the callers in 005_TypescriptGenerator:
+// Stand-in for the Reinforced.Typings generator, written from the callers in TypescriptGenerator:
 // the default generators, which build the syntax nodes from reflection.
 using System.Globalization;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// Stand-in for the Reinforced.Typings generator, written from the callers in 005_TypescriptGenerator:
+// Stand-in for the Reinforced.Typings generator, written from the callers in TypescriptGenerator:
 // prints the TypeScript of each assembly named on the command line.
 using System.Reflection;
 using Reinforced.Typings;

@@ -1,4 +1,4 @@
-// Stand-in for the Reinforced.Typings generator, written from the callers in 005_TypescriptGenerator:
+// Stand-in for the Reinforced.Typings generator, written from the callers in TypescriptGenerator:
 // turns the syntax nodes into TypeScript text.
 using System.Text;
 using Reinforced.Typings.Ast;
