@@ -25,7 +25,12 @@ namespace FSUIPC
 
         public bool ContainsPoint(FsLatLonPoint Point)
         {
-            return orientation(P1, Point, P2) == 0 && onSegment(P1, Point, P2);
+            // Colinear up to the rounding of decimal-degree input (orientation needs an exact zero): the
+            // orientation formula's value may be off zero by 1e-12 degrees times the segment's extent.
+            double val = (Point.Latitude.DecimalDegrees - P1.Latitude.DecimalDegrees) * (P2.Longitude.DecimalDegrees - Point.Longitude.DecimalDegrees) -
+                    (Point.Longitude.DecimalDegrees - P1.Longitude.DecimalDegrees) * (P2.Latitude.DecimalDegrees - Point.Latitude.DecimalDegrees);
+            double extent = Math.Abs(P2.Latitude.DecimalDegrees - P1.Latitude.DecimalDegrees) + Math.Abs(P2.Longitude.DecimalDegrees - P1.Longitude.DecimalDegrees);
+            return Math.Abs(val) <= 1e-12 * extent && onSegment(P1, Point, P2);
         }
 
         // From https://www.geeksforgeeks.org/check-if-two-given-line-segments-intersect/

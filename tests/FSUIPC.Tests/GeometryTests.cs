@@ -65,6 +65,8 @@ namespace FSUIPC.Tests
             var diagonal = new FsLatLonLineSegment(0.0, 0.0, 1.0, 1.0);
             Assert.True(diagonal.ContainsPoint(new FsLatLonPoint(0.5, 0.5)));
             Assert.False(diagonal.ContainsPoint(new FsLatLonPoint(0.2, 0.8))); // inside its box, off the line
+            var decimals = new FsLatLonLineSegment(51.000, 0.000, 51.010, 0.020);
+            Assert.True(decimals.ContainsPoint(new FsLatLonPoint(51.005, 0.010))); // its midpoint, not exact in binary
 
             // a polygon's edges crossed by a line, and the nearest edge ahead of a point outside it
             var square = new FsLatLonPolygon(new[] { new FsLatLonPoint(0, 0), new FsLatLonPoint(1, 0), new FsLatLonPoint(1, 1), new FsLatLonPoint(0, 1) });
