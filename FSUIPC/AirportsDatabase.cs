@@ -497,7 +497,7 @@ namespace FSUIPC
                                 currAirport.Location = new FsLatLonPoint(currThresholdLatitude, currThresholdLongitude);
                                 for (int i = 0; i < currAirport.Runways.Count; i++)
                                 {
-                                    FsRunway r = ((List<FsRunway>)currAirport.Runways)[i];
+                                    FsRunway r = currAirport.Runways[i];
                                     string nm = r.ID.Number.ToString("00");
                                     switch (r.ID.Designator)
                                     {
