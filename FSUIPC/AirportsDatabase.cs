@@ -431,8 +431,8 @@ namespace FSUIPC
             FsRunway currRunway = null;
             List<FsRunway> runwaysList = new List<FsRunway>();
 
-            FsLatitude currThresholdLatitude = new FsLatitude();
-            FsLongitude currThresholdLongitude = new FsLongitude();
+            FsLatitude currAirportLatitude = new FsLatitude();
+            FsLongitude currAirportLongitude = new FsLongitude();
             FsLongitude currStartLongitude = new FsLongitude();
             FsLatitude currStartLatitude = new FsLatitude();
             FsLatitude currStartThresholdLatitude = new FsLatitude();
@@ -494,7 +494,7 @@ namespace FSUIPC
                             if (currLine == "</ICAO>")
                             {
                                 isICAO = false;
-                                currAirport.Location = new FsLatLonPoint(currThresholdLatitude, currThresholdLongitude);
+                                currAirport.Location = new FsLatLonPoint(currAirportLatitude, currAirportLongitude);
                                 for (int i = 0; i < currAirport.Runways.Count; i++)
                                 {
                                     FsRunway r = currAirport.Runways[i];
@@ -742,10 +742,10 @@ namespace FSUIPC
                                         currAirport.SceneryName = tagValue;
                                         break;
                                     case "Longitude":
-                                        currThresholdLongitude = new FsLongitude(double.Parse(tagValue, CultureInfo.InvariantCulture));
+                                        currAirportLongitude = new FsLongitude(double.Parse(tagValue, CultureInfo.InvariantCulture));
                                         break;
                                     case "Latitude":
-                                        currThresholdLatitude = new FsLatitude(double.Parse(tagValue, CultureInfo.InvariantCulture));
+                                        currAirportLatitude = new FsLatitude(double.Parse(tagValue, CultureInfo.InvariantCulture));
                                         break;
                                     case "Altitude":
                                         currAirport.AltitudeFeet = double.Parse(tagValue, CultureInfo.InvariantCulture);
