@@ -178,22 +178,22 @@ namespace FSUIPC
             {
                 if (calculatedBounds is null)
                 {
-                    var pt1 = Location.Latitude;
-                    var pt2 = Location.Latitude;
-                    var pt3 = Location.Longitude;
-                    var pt4 = Location.Longitude;
+                    var north = Location.Latitude;
+                    var south = Location.Latitude;
+                    var east = Location.Longitude;
+                    var west = Location.Longitude;
 
                     for (int i= 0; i < Runways.Count;i++)
                     {
                         FsRunway r = Runways[i];
-                        if (r.Bounds.LatitudeMaximum.DecimalDegrees > pt1.DecimalDegrees)
-                            pt1 = r.Bounds.LatitudeMaximum;
-                        if (r.Bounds.LatitudeMinimum.DecimalDegrees < pt2.DecimalDegrees)
-                            pt2 = r.Bounds.LatitudeMinimum;
-                        if (r.Bounds.LongitudeMaximum.DecimalDegrees > pt3.DecimalDegrees)
-                            pt3 = r.Bounds.LongitudeMaximum;
-                        if (r.Bounds.LongitudeMinimum.DecimalDegrees < pt4.DecimalDegrees)
-                            pt4 = r.Bounds.LongitudeMinimum;
+                        if (r.Bounds.LatitudeMaximum.DecimalDegrees > north.DecimalDegrees)
+                            north = r.Bounds.LatitudeMaximum;
+                        if (r.Bounds.LatitudeMinimum.DecimalDegrees < south.DecimalDegrees)
+                            south = r.Bounds.LatitudeMinimum;
+                        if (r.Bounds.LongitudeMaximum.DecimalDegrees > east.DecimalDegrees)
+                            east = r.Bounds.LongitudeMaximum;
+                        if (r.Bounds.LongitudeMinimum.DecimalDegrees < west.DecimalDegrees)
+                            west = r.Bounds.LongitudeMinimum;
                     }
                     for (int i = 0; i < Gates.Count; i++)
                     {
@@ -202,26 +202,26 @@ namespace FSUIPC
                         FsLatitude latMin = g.Location.Latitude.Add(FsLatitudeSpan.FromMetres(-g.RadiusMetres));
                         FsLongitude lonMax = g.Location.Longitude.Add(FsLongitudeSpan.FromMetres(g.RadiusMetres, latMax));
                         FsLongitude lonMin = g.Location.Longitude.Add(FsLongitudeSpan.FromMetres(-g.RadiusMetres, latMax));
-                        if (latMax.DecimalDegrees > pt1.DecimalDegrees)
-                            pt1 = latMax;
-                        if (latMin.DecimalDegrees < pt2.DecimalDegrees)
-                            pt2 = latMin;
-                        if (lonMax.DecimalDegrees > pt3.DecimalDegrees)
-                            pt3 = lonMax;
-                        if (lonMin.DecimalDegrees < pt4.DecimalDegrees)
-                            pt4 = lonMin;
+                        if (latMax.DecimalDegrees > north.DecimalDegrees)
+                            north = latMax;
+                        if (latMin.DecimalDegrees < south.DecimalDegrees)
+                            south = latMin;
+                        if (lonMax.DecimalDegrees > east.DecimalDegrees)
+                            east = lonMax;
+                        if (lonMin.DecimalDegrees < west.DecimalDegrees)
+                            west = lonMin;
                     }
                     for (int i=0;i<Helipads.Count; i++)
                     {
                         FsHelipad h = Helipads[i];
-                        if (h.Bounds.LatitudeMaximum.DecimalDegrees > pt1.DecimalDegrees)
-                            pt1 = h.Bounds.LatitudeMaximum;
-                        if (h.Bounds.LatitudeMinimum.DecimalDegrees < pt2.DecimalDegrees)
-                            pt2 = h.Bounds.LatitudeMinimum;
-                        if (h.Bounds.LongitudeMaximum.DecimalDegrees > pt3.DecimalDegrees)
-                            pt3 = h.Bounds.LongitudeMaximum;
-                        if (h.Bounds.LongitudeMinimum.DecimalDegrees < pt4.DecimalDegrees)
-                            pt4 = h.Bounds.LongitudeMinimum;
+                        if (h.Bounds.LatitudeMaximum.DecimalDegrees > north.DecimalDegrees)
+                            north = h.Bounds.LatitudeMaximum;
+                        if (h.Bounds.LatitudeMinimum.DecimalDegrees < south.DecimalDegrees)
+                            south = h.Bounds.LatitudeMinimum;
+                        if (h.Bounds.LongitudeMaximum.DecimalDegrees > east.DecimalDegrees)
+                            east = h.Bounds.LongitudeMaximum;
+                        if (h.Bounds.LongitudeMinimum.DecimalDegrees < west.DecimalDegrees)
+                            west = h.Bounds.LongitudeMinimum;
                     }
                     for (int i=0;i<Taxiways.Count; i++)
                     {
@@ -229,27 +229,27 @@ namespace FSUIPC
                         for (int j = 0; j < t.Segments.Count; j++)
                         {
                             FsTaxiwaySegment seg = t.Segments[j];
-                            if (seg.Bounds.LatitudeMaximum.DecimalDegrees > pt1.DecimalDegrees)
-                                pt1 = seg.Bounds.LatitudeMaximum;
-                            if (seg.Bounds.LatitudeMinimum.DecimalDegrees < pt2.DecimalDegrees)
-                                pt2 = seg.Bounds.LatitudeMinimum;
-                            if (seg.Bounds.LongitudeMaximum.DecimalDegrees > pt3.DecimalDegrees)
-                                pt3 = seg.Bounds.LongitudeMaximum;
-                            if (seg.Bounds.LongitudeMinimum.DecimalDegrees < pt4.DecimalDegrees)
-                                pt4 = seg.Bounds.LongitudeMinimum;
+                            if (seg.Bounds.LatitudeMaximum.DecimalDegrees > north.DecimalDegrees)
+                                north = seg.Bounds.LatitudeMaximum;
+                            if (seg.Bounds.LatitudeMinimum.DecimalDegrees < south.DecimalDegrees)
+                                south = seg.Bounds.LatitudeMinimum;
+                            if (seg.Bounds.LongitudeMaximum.DecimalDegrees > east.DecimalDegrees)
+                                east = seg.Bounds.LongitudeMaximum;
+                            if (seg.Bounds.LongitudeMinimum.DecimalDegrees < west.DecimalDegrees)
+                                west = seg.Bounds.LongitudeMinimum;
                         }
                     }
 
                     // Add in a 200m padding
-                    pt1 = pt1.Add(FsLatitudeSpan.FromMetres(airportBoundsPaddingMetres));
-                    pt2 = pt2.Add(FsLatitudeSpan.FromMetres(-airportBoundsPaddingMetres));
-                    pt3 = pt3.Add(FsLongitudeSpan.FromMetres(airportBoundsPaddingMetres, pt1));
-                    pt4 = pt4.Add(FsLongitudeSpan.FromMetres(-airportBoundsPaddingMetres, pt1));
+                    north = north.Add(FsLatitudeSpan.FromMetres(airportBoundsPaddingMetres));
+                    south = south.Add(FsLatitudeSpan.FromMetres(-airportBoundsPaddingMetres));
+                    east = east.Add(FsLongitudeSpan.FromMetres(airportBoundsPaddingMetres, north));
+                    west = west.Add(FsLongitudeSpan.FromMetres(-airportBoundsPaddingMetres, north));
 
-                    var topLeft = new FsLatLonPoint(pt1, pt4);
-                    var topRight = new FsLatLonPoint(pt1, pt3);
-                    var bottomRight = new FsLatLonPoint(pt2, pt3);
-                    var bottomLeft = new FsLatLonPoint(pt2, pt4);
+                    var topLeft = new FsLatLonPoint(north, west);
+                    var topRight = new FsLatLonPoint(north, east);
+                    var bottomRight = new FsLatLonPoint(south, east);
+                    var bottomLeft = new FsLatLonPoint(south, west);
 
                     calculatedBounds = new FsLatLonQuadrilateral(topLeft,topRight,bottomRight,bottomLeft);
                 }
