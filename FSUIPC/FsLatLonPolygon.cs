@@ -142,24 +142,24 @@ namespace FSUIPC
             if (definitlyContainsPoint)
             {
                 var ray = new FsLatLonLineSegment(Point, Point.OffsetByMetres(HeadingTrue, RangeMetres));
-                var lls = getIntersectingPolyLineLineSegments(ray);
-                if (lls.Length > 0)
+                var segments = getIntersectingPolyLineLineSegments(ray);
+                if (segments.Length > 0)
                 {
                     // Starting at MinValue lets the first computed crossing always replace it.
                     distanceToM = double.MinValue;
-                    foreach (var lss in lls)
+                    foreach (var segment in segments)
                     {
-                        var X = lss.GetIntersection(ray);
+                        var crossing = segment.GetIntersection(ray);
                         // A crossing without a computed point is skipped and cannot become the
                         // result.
-                        if (X != null)
+                        if (crossing != null)
                         {
-                            var XpV = X.Value.DistanceFromInMetres(Point);
-                            if (XpV > distanceToM)
+                            var crossingDistance = crossing.Value.DistanceFromInMetres(Point);
+                            if (crossingDistance > distanceToM)
                             {
-                                distanceToM = XpV;
-                                intersectionPoint = X.Value;
-                                intersectLine = lss;
+                                distanceToM = crossingDistance;
+                                intersectionPoint = crossing.Value;
+                                intersectLine = segment;
                                 found = true;
                             }
                         }
@@ -175,21 +175,21 @@ namespace FSUIPC
                 // needs the full scan.
                 if (definitlyInBounds || boundsIntersectCount(ray) > 0)
                 {
-                    var lls = getIntersectingPolyLineLineSegments(ray);
-                    if (lls.Length > 0)
+                    var segments = getIntersectingPolyLineLineSegments(ray);
+                    if (segments.Length > 0)
                 {
                     distanceToM = double.MaxValue;
-                    foreach (var lss in lls)
+                    foreach (var segment in segments)
                     {
-                        var X = lss.GetIntersection(ray);
-                        if (X != null)
+                        var crossing = segment.GetIntersection(ray);
+                        if (crossing != null)
                         {
-                                var XpV = X.Value.DistanceFromInMetres(Point);
-                            if (XpV < distanceToM)
+                                var crossingDistance = crossing.Value.DistanceFromInMetres(Point);
+                            if (crossingDistance < distanceToM)
                             {
-                                distanceToM = XpV;
-                                intersectionPoint = X.Value;
-                                intersectLine = lss;
+                                distanceToM = crossingDistance;
+                                intersectionPoint = crossing.Value;
+                                intersectLine = segment;
                                     found = true;
                             }
                         }
@@ -225,18 +225,18 @@ namespace FSUIPC
 
             if (intersects)
             {
-                var lls = getIntersectingPolyLineLineSegments(Line);
+                var segments = getIntersectingPolyLineLineSegments(Line);
                 
                 var res = new List<FsLineSegmentIntersection>();
-                if (lls.Length > 0)
+                if (segments.Length > 0)
                 {
                     
-                    foreach (var lss in lls)
+                    foreach (var segment in segments)
                     {
-                        var X = lss.GetIntersection(Line);
-                        if (X != null)
+                        var crossing = segment.GetIntersection(Line);
+                        if (crossing != null)
                         {
-                            res.Add(new FsLineSegmentIntersection(lss, X.Value));
+                            res.Add(new FsLineSegmentIntersection(segment, crossing.Value));
                         }
                     }
                     rt = res.ToArray();
