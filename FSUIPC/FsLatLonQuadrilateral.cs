@@ -203,25 +203,25 @@ namespace FSUIPC
 			conversionLongitude = new FsLongitude(ThresholdCentre.Longitude.DecimalDegrees - longitudeDifference);
 			se = new FsLatLonPoint(conversionLatitude, conversionLongitude);
 
-			double longitudeDifference2;
-			// tmp is the centre of the far end of the runway, reached by moving LengthInFeet along
+			double lengthLongitudeDifference;
+			// The centre of the far end of the runway is reached by moving LengthInFeet along
 			// the heading, with cos as the northward part and sin as the eastward part.
-			double latitudeDifference2 = FsLatitudeSpan.FromFeet(Math.Cos(radianAngle) * LengthInFeet).DecimalDegrees;
-			FsLatLonPoint tmp;
+			double lengthLatitudeDifference = FsLatitudeSpan.FromFeet(Math.Cos(radianAngle) * LengthInFeet).DecimalDegrees;
+			FsLatLonPoint farEndCentre;
 
-			FsLatitude conversionLatitude2 = new FsLatitude(ThresholdCentre.Latitude.DecimalDegrees + latitudeDifference2);
-			longitudeDifference2 = FsLongitudeSpan.FromFeet(Math.Sin(radianAngle) * LengthInFeet, conversionLatitude2).DecimalDegrees;
-			FsLongitude conversionLongitude2 = new FsLongitude(ThresholdCentre.Longitude.DecimalDegrees + longitudeDifference2);
-			tmp = new FsLatLonPoint(conversionLatitude2, conversionLongitude2);
+			FsLatitude farEndLatitude = new FsLatitude(ThresholdCentre.Latitude.DecimalDegrees + lengthLatitudeDifference);
+			lengthLongitudeDifference = FsLongitudeSpan.FromFeet(Math.Sin(radianAngle) * LengthInFeet, farEndLatitude).DecimalDegrees;
+			FsLongitude farEndLongitude = new FsLongitude(ThresholdCentre.Longitude.DecimalDegrees + lengthLongitudeDifference);
+			farEndCentre = new FsLatLonPoint(farEndLatitude, farEndLongitude);
 
-			conversionLatitude = new FsLatitude(tmp.Latitude.DecimalDegrees - latitudeDifference);
+			conversionLatitude = new FsLatitude(farEndCentre.Latitude.DecimalDegrees - latitudeDifference);
 			longitudeDifference = FsLongitudeSpan.FromFeet(distance, conversionLatitude).DecimalDegrees;
-			conversionLongitude = new FsLongitude(tmp.Longitude.DecimalDegrees + longitudeDifference);
+			conversionLongitude = new FsLongitude(farEndCentre.Longitude.DecimalDegrees + longitudeDifference);
 			nw = new FsLatLonPoint(conversionLatitude, conversionLongitude);
 
-			conversionLatitude = new FsLatitude(tmp.Latitude.DecimalDegrees + latitudeDifference);
+			conversionLatitude = new FsLatitude(farEndCentre.Latitude.DecimalDegrees + latitudeDifference);
 			longitudeDifference = FsLongitudeSpan.FromFeet(distance, conversionLatitude).DecimalDegrees;
-			conversionLongitude = new FsLongitude(tmp.Longitude.DecimalDegrees - longitudeDifference);
+			conversionLongitude = new FsLongitude(farEndCentre.Longitude.DecimalDegrees - longitudeDifference);
 			sw = new FsLatLonPoint(conversionLatitude, conversionLongitude);
 
 			// Argument order does not matter because the constructor sorts the corners.
