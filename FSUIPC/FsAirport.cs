@@ -74,7 +74,7 @@ namespace FSUIPC
         {
             get
             {
-                return AltitudeFeet / 3.28084;
+                return AltitudeFeet / Geo.FeetPerMetre;
             }
         }
         /// <summary>

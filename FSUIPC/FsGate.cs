@@ -45,7 +45,7 @@ namespace FSUIPC
         /// Radius of this gate in feet of a circle representing the gate area.
         /// </summary>
         [ProtoIgnore]
-        public double RadiusFeet { get { return RadiusMetres*3.28084; } }
+        public double RadiusFeet { get { return RadiusMetres*Geo.FeetPerMetre; } }
         /// <summary>
         /// Radius of this gate in metres of a circle representing the gate area.
         /// </summary>
@@ -95,7 +95,7 @@ namespace FSUIPC
         /// Distance to this gate in feet from the last point loadReferencelocation was called with
         /// </summary>
         [ProtoIgnore]
-        public double DistanceFeet { get { return DistanceMetres * 3.28084; } }
+        public double DistanceFeet { get { return DistanceMetres * Geo.FeetPerMetre; } }
         /// <summary>
         /// Distance to this gate in metres from the last point loadReferencelocation was called with
         /// </summary>

@@ -44,7 +44,7 @@ namespace FSUIPC
         /// Elevation of the helipad in meters AMSL.
         /// </summary>
         [ProtoIgnore]
-        public double AltitudeMetres { get { return AltitudeFeet / 3.28084; } }
+        public double AltitudeMetres { get { return AltitudeFeet / Geo.FeetPerMetre; } }
         /// <summary>
         /// Magnetic heading for this helipad
         /// </summary>
@@ -64,7 +64,7 @@ namespace FSUIPC
         /// The length (X dimension) of the helipad in meters.
         /// </summary>
         [ProtoIgnore]
-        public double LengthMetres { get { return LengthFeet / 3.28084; } }
+        public double LengthMetres { get { return LengthFeet / Geo.FeetPerMetre; } }
         /// <summary>
         /// The width (Y dimension) of the helipad in feet.
         /// </summary>
@@ -74,7 +74,7 @@ namespace FSUIPC
         /// The width (Y dimension) of the helipad in meters.
         /// </summary>
         [ProtoIgnore]
-        public double WidthMetres { get { return WidthFeet / 3.28084; } }
+        public double WidthMetres { get { return WidthFeet / Geo.FeetPerMetre; } }
         /// <summary>
         /// The surface of the helipad (mostly grass or concrete)
         /// </summary>
@@ -104,7 +104,7 @@ namespace FSUIPC
         /// Distance to this helipad in feet from the last point loadReferencelocation was called with
         /// </summary>
         [ProtoIgnore]
-        public double DistanceFeet { get { return DistanceMetres * 3.28084; } }
+        public double DistanceFeet { get { return DistanceMetres * Geo.FeetPerMetre; } }
         /// <summary>
         /// Distance to this helipad in metres from the last point loadReferencelocation was called with
         /// </summary>

@@ -10,7 +10,7 @@ namespace FSUIPC
         double radiusFeet;
 
         public FsLatLonPoint Centre { get { return centre; } internal set { centre = value; } }
-        public double RadiusMetres { get { return radiusFeet / 3.28084d; } }
+        public double RadiusMetres { get { return radiusFeet / Geo.FeetPerMetre; } }
         public double RadiusFeet { get { return radiusFeet; } internal set { radiusFeet = value; } }
         public double RadiusNauticalMiles { get { return radiusFeet / 6076.12d; } }
 
@@ -20,7 +20,7 @@ namespace FSUIPC
         }
         public static FsLatLonCircle FromMetres(FsLatLonPoint Centre, double RadiusInMetres)
         {
-            return FromFeet(Centre, RadiusInMetres * 3.28084d);
+            return FromFeet(Centre, RadiusInMetres * Geo.FeetPerMetre);
         }
         public static FsLatLonCircle FromNauticalMiles(FsLatLonPoint Centre, double RadiusInNauticalMiles)
         {

@@ -111,7 +111,7 @@ namespace FSUIPC
 
         public FsPolygonIntersection GetIntersectionFromPointFeet(FsLatLonPoint Point, double HeadingTrue, double RangeFeet)
         {
-            return GetIntersectionFromPointMetres(Point, HeadingTrue, RangeFeet / 3.28084d);
+            return GetIntersectionFromPointMetres(Point, HeadingTrue, RangeFeet / Geo.FeetPerMetre);
         }
         public FsPolygonIntersection GetIntersectionFromPointNauticalMiles(FsLatLonPoint Point, double HeadingTrue, double RangeNauticalMiles)
         {
@@ -269,7 +269,7 @@ namespace FSUIPC
         /// <summary>
         /// Converts at 3.28084 ft per metre, so 100 m reads as 328.084 ft.
         /// </summary>
-        public double DistanceToFeet { get { return DistanceToMetres * 3.28084d; } }
+        public double DistanceToFeet { get { return DistanceToMetres * Geo.FeetPerMetre; } }
         public double DistanceToNauticalMiles { get { return DistanceToMetres / 1852.001d; } }
         public FsLatLonPoint Point { get; private set; }
         public FsLatLonLineSegment LineSegment { get; private set; }

@@ -134,7 +134,7 @@ namespace FSUIPC
 		public static FsLatLonQuadrilateral FromCenterFeet(FsLatLonPoint CenterPoint, double HeightFeet, double WidthFeet)
 		{
 			// 3.28084 feet per metre.
-			return FromCenterMetres(CenterPoint, HeightFeet / 3.28084, WidthFeet / 3.28084);
+			return FromCenterMetres(CenterPoint, HeightFeet / Geo.FeetPerMetre, WidthFeet / Geo.FeetPerMetre);
 		}
 
 		/// <summary>Returns a quadrilateral describing the given height/width values in nautical miles centred on given point</summary>

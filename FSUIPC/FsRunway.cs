@@ -39,7 +39,7 @@ public class FsRunway : IDataStoreObject
     /// The length of this runway, in metres.
     /// </summary>
     [ProtoIgnore]
-    public double LengthMetres => LengthFeet / 3.28084;
+    public double LengthMetres => LengthFeet / Geo.FeetPerMetre;
 
     /// <summary>
     /// The width of this runway, in feet.
@@ -51,7 +51,7 @@ public class FsRunway : IDataStoreObject
     /// The width of this runway, in metres.
     /// </summary>
     [ProtoIgnore]
-    public double WidthMetres => WidthFeet / 3.28084;
+    public double WidthMetres => WidthFeet / Geo.FeetPerMetre;
 
     /// <summary>
     /// The magnetic heading of this runway.
@@ -93,7 +93,7 @@ public class FsRunway : IDataStoreObject
     /// The number of metres the threshold of this runway is offset from the end of the runway.
     /// </summary>
     [ProtoIgnore]
-    public double ThresholdOffsetMetres => ThresholdOffsetFeet / 3.28084;
+    public double ThresholdOffsetMetres => ThresholdOffsetFeet / Geo.FeetPerMetre;
     
     /// <summary>
     /// The location of the runway threshold. For primary runways, this is equal to <see cref="ThresholdLocation" /> plus <see cref="ThresholdOffsetFeet" /> in the runway's heading direction. For reciprocal runways, this is located at the far end of the runway.
@@ -156,7 +156,7 @@ public class FsRunway : IDataStoreObject
     /// The distance from the player in feet. <see cref="double.NaN" /> if we have no data on the player aircraft.
     /// </summary>
     [ProtoIgnore]
-    public double DistanceFeet => DistanceMetres * 3.28084;
+    public double DistanceFeet => DistanceMetres * Geo.FeetPerMetre;
 
     /// <summary>
     /// The distance from the player in metres. <see cref="double.NaN" /> if we have no data on the player aircraft.

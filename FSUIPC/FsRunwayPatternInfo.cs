@@ -31,5 +31,5 @@ public class FsRunwayPatternInfo
     /// The traffic pattern's altitude in feet.
     /// </summary>
     [ProtoIgnore]
-    public double AltitudeFeet => AltitudeMetres * 3.28084;
+    public double AltitudeFeet => AltitudeMetres * Geo.FeetPerMetre;
 }

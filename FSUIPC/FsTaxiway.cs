@@ -52,7 +52,7 @@ public class FsTaxiway : IDataStoreObject
     /// The width in feet of this taxiway's narrowest point.
     /// </summary>
     [ProtoIgnore]
-    public double MinimumWidthFeet => MinimumWidthMetres * 3.28084;
+    public double MinimumWidthFeet => MinimumWidthMetres * Geo.FeetPerMetre;
 
     /// <summary>
     /// The width in metres of this taxiway's widest point.
@@ -64,7 +64,7 @@ public class FsTaxiway : IDataStoreObject
     /// The width in feet of this taxiway's widest point.
     /// </summary>
     [ProtoIgnore]
-    public double MaximumWidthFeet => MaximumWidthMetres * 3.28084;
+    public double MaximumWidthFeet => MaximumWidthMetres * Geo.FeetPerMetre;
 
     /// <summary>
     /// Whether the player aircraft is currently on this taxiway.

@@ -33,7 +33,7 @@ public class FsTaxiwaySegment
     /// The width in feet of this segment of the taxiway at its start point.
     /// </summary>
     [ProtoIgnore]
-    public double StartWidthFeet => StartWidthMetres * 3.28084;
+    public double StartWidthFeet => StartWidthMetres * Geo.FeetPerMetre;
 
     /// <summary>
     /// This taxiway segment's end point.
@@ -51,7 +51,7 @@ public class FsTaxiwaySegment
     /// The width in feet of this segment of the taxiway at its end point.
     /// </summary>
     [ProtoIgnore]
-    public double EndWidthFeet => EndWidthMetres * 3.28084;
+    public double EndWidthFeet => EndWidthMetres * Geo.FeetPerMetre;
 
     /// <summary>
     /// Cached bounds. Do not access.

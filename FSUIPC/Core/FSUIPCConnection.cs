@@ -182,7 +182,7 @@ namespace FSUIPC
             new Offset<short>(group, 0x262).Value = 1;
             new Offset<FsLatitude>(group, 0x560).Value = location.Latitude;
             new Offset<FsLongitude>(group, 0x568).Value = location.Longitude;
-            new Offset<long>(group, 0x570).Value = (long)(altitudeFeet / 3.28084 * 65536.0 * 65536.0);
+            new Offset<long>(group, 0x570).Value = (long)(altitudeFeet / Geo.FeetPerMetre * 65536.0 * 65536.0);
             new Offset<uint>(group, 0x580).Value = (uint)((headingTrue % 360 + 360) % 360 * 65536.0 * 65536.0 / 360.0);
             new Offset<short>(group, 0x262).Value = (short)(leavePaused ? 1 : 0);
             Process(group);
