@@ -248,7 +248,6 @@ namespace FSUIPCWebSocketServer
             {
                 JSONResponseBase response = new JSONResponseBase(request.command, request.name);
                 response.success = true;
-                string fullGroupName = clientID + "~" + request.name;
                 foreach (OffsetDefinition offsetValue in request.offsets)
                 {
                     if (offsets.ContainsKey(offsetValue.name) == true)

@@ -72,7 +72,6 @@ namespace FSUIPCWebSocketServer
                 this.serviceException = null;
                 this.httpListener = new HttpListener();
                 string protocol = "http";
-                string listenIP = settings.ListenIP;
                 string listenURL = Utils.GetWebSocketURL(protocol);
                 this.httpListener.Prefixes.Add(listenURL);
                 this.httpListener.Start();
