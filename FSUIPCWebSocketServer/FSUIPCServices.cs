@@ -45,7 +45,7 @@ namespace FSUIPCWebSocketServer
             //try to connect to FSUIPC and call process on the local instance
             try
             {
-                FSUIPCConnection.Open((int)FSUIPCWebSocketServer.Properties.Settings.Default.FSUIPCClassID);
+                FSUIPCConnection.Open(FSUIPCWebSocketServer.Properties.Settings.Default.FSUIPCClassID);
                 if (FSUIPCConnection.IsConnectionOpenForClass(FSUIPCWebSocketServer.Properties.Settings.Default.FSUIPCClassID) == true)
                 {
                     //stop the timer if we're connected
