@@ -51,15 +51,13 @@ namespace FSUIPCWebSocketServer.JSONDataStructures
                 case "offsets.declare":
                 case "offsets.remove":
                 case "offsets.stop":
-                    JSONOffsetRequest offsetsRequest = JsonConvert.DeserializeObject<JSONOffsetRequest>(json);
-                    request = offsetsRequest;
+                    request = JsonConvert.DeserializeObject<JSONOffsetRequest>(json);
                     break;
                 case "payload.read":
                 case "payload.write":
                 case "payload.stop":
                 case "payload.autoload":
-                    JSONPayloadRequest payloadRequest = JsonConvert.DeserializeObject<JSONPayloadRequest>(json);
-                    request = payloadRequest;
+                    request = JsonConvert.DeserializeObject<JSONPayloadRequest>(json);
                     break;
                 case "vars.read":
                 case "vars.write":
@@ -69,8 +67,7 @@ namespace FSUIPCWebSocketServer.JSONDataStructures
                 case "vars.stop":
                 case "vars.reload":
                 case "vars.calc":
-                    JSONVarRequest varRequest = JsonConvert.DeserializeObject<JSONVarRequest>(json);
-                    request = varRequest;
+                    request = JsonConvert.DeserializeObject<JSONVarRequest>(json);
                     break;
                 case "about.read":
                     request = JsonConvert.DeserializeObject<JSONRequestBase>(json);
