@@ -53,10 +53,10 @@ namespace FSUIPCWebSocketServer.GUI {
                         var version = Assembly.GetExecutingAssembly().GetName().Version;
                         // compare with the major.minor.build version of the assembly
                         string webVersion = result.Split('\n')[1].Trim().Split(':')[1];
-                        string[] vv = webVersion.Split('.');
-                        int major = int.Parse(vv[0]);
-                        int minor = int.Parse(vv[1]);
-                        int build = int.Parse(vv[2]);
+                        string[] webVersionParts = webVersion.Split('.');
+                        int major = int.Parse(webVersionParts[0]);
+                        int minor = int.Parse(webVersionParts[1]);
+                        int build = int.Parse(webVersionParts[2]);
                         bool needUpdate = false;
                         // Lexicographic compare: a lower part stops the check, so remote 1.4.9
                         // against local 1.5.0 is not an update.
