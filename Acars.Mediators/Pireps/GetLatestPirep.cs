@@ -18,7 +18,7 @@ public sealed class GetLatestPirepHandler : IRequestHandler<GetLatestPirep, Pire
     public async Task<Pirep?> Handle(GetLatestPirep request, CancellationToken cancellationToken)
     {
         // Reads from the database file named in the profile.
-        await using var ctx = new MainDbContext((string)request.Profile.DatabasePath);
+        await using var ctx = new MainDbContext(request.Profile.DatabasePath);
         // Only the id is fetched here. The full row is loaded by a second query.
         var pirepId = await ctx.Pireps
             .Where(p =>
