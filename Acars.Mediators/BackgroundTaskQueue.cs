@@ -31,8 +31,6 @@ public class BackgroundTaskQueue : IBackgroundTaskQueue
         CancellationToken cancellationToken)
     {
         // Throws OperationCanceledException if the token is cancelled while waiting.
-        var workItem = await _queue.Reader.ReadAsync(cancellationToken);
-
-        return workItem;
+        return await _queue.Reader.ReadAsync(cancellationToken);
     }
 }

@@ -41,14 +41,12 @@ public sealed class GetLatestPirepHandler : IRequestHandler<GetLatestPirep, Pire
         // Load failures are logged and returned as null instead of thrown.
         try
         {
-            var prev = await ctx.Pireps
+            return await ctx.Pireps
                 .AsNoTracking()
                 .Include(p => p.Acars)
                 .AsSplitQuery()
                 .Where(p => p.Id == pirepId)
                 .FirstOrDefaultAsync(cancellationToken);
-
-            return prev;
         }
         catch (Exception ex)
         {
