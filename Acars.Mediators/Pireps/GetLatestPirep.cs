@@ -18,7 +18,7 @@ public sealed class GetLatestPirepHandler : IRequestHandler<GetLatestPirep, Pire
     public async Task<Pirep?> Handle(GetLatestPirep request, CancellationToken cancellationToken)
     {
         // Reads from the database file named in the profile.
-        await using var ctx = new MainDbContext((string)request.Profile.DatabasePath);
+        await using var ctx = new MainDbContext(request.Profile.DatabasePath);
         // Only the id is fetched here. The full row is loaded by a second query.
         var pirepId = await ctx.Pireps
             .Where(p =>
@@ -41,14 +41,12 @@ public sealed class GetLatestPirepHandler : IRequestHandler<GetLatestPirep, Pire
         // Load failures are logged and returned as null instead of thrown.
         try
         {
-            var prev = await ctx.Pireps
+            return await ctx.Pireps
                 .AsNoTracking()
                 .Include(p => p.Acars)
                 .AsSplitQuery()
                 .Where(p => p.Id == pirepId)
                 .FirstOrDefaultAsync(cancellationToken);
-
-            return prev;
         }
         catch (Exception ex)
         {
