@@ -324,14 +324,13 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
             }
 
             Array.Clear(outputBuffer, 0, outputBuffer.Length);
-            var firstIndex = 0;
             var bytesRead = 1u;
             var bitPlaneCount = inputBuffer[0] >> 2;
 
-            var inputIndex = (uint)(firstIndex + 1);
+            var inputIndex = 1u;
             var nbBitsRemainingToProcess = 0;
 
-            var headerBits = (uint)(inputBuffer[0] & 3u);
+            var headerBits = inputBuffer[0] & 3u;
             var inputData = 0u;
             var headerData = 0u;
             if (headerBits != 0u)
@@ -360,7 +359,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                     nbBytesReadSoFar = shifted;
                 }
 
-                if (headerBits < 2147483648u)
+                if (headerBits < BIT31)
                 {
                     var iterations = headerBits + 1u;
                     for (var i = 0; i < iterations; i++)
