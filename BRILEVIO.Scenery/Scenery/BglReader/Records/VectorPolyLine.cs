@@ -11,11 +11,11 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
     {
         private struct Method1InternalStruct
         {
-            public uint Value0;
+            public uint SkipCount;
 
-            public uint Value1;
+            public uint RunLength;
 
-            public uint Value2;
+            public uint RunBitsInEighths;
         }
 
         public enum PointsAltitudeTypeEnum
@@ -454,31 +454,31 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                     }
 
                     k = 0u;
-                    state.Value0 = 0u;
-                    state.Value2 = 8u;
+                    state.SkipCount = 0u;
+                    state.RunBitsInEighths = 8u;
                     for (; k < nbRawDataWritten; k++)
                     {
                         if ((outputBuffer[k] & BIT30) != 0u)
                         {
                             continue;
                         }
-                        var nbBitsNeeded = (int)(state.Value2 / 8u);
+                        var nbBitsNeeded = (int)(state.RunBitsInEighths / 8u);
                         if (nbBitsNeeded == 0)
                         {
                             if (!writeOutputWithoutSkip(ref nbBitsRemainingToProcess, ref bytesRead, ref inputData, inputBuffer, ref inputIndex, andMask, ref state, outputBuffer, k, ref bitValue))
                             {
                                 continue;
                             }
-                            state.Value2 += 4u;
-                            if (state.Value2 <= 96)
+                            state.RunBitsInEighths += 4u;
+                            if (state.RunBitsInEighths <= 96)
                             {
                                 continue;
                             }
-                            state.Value2 = 96u;
+                            state.RunBitsInEighths = 96u;
                             continue;
                         }
 
-                        state.Value1 = 1u << (nbBitsNeeded & 65535);
+                        state.RunLength = 1u << (nbBitsNeeded & 65535);
                         var success = true;
                         if (nbBitsRemainingToProcess == 0)
                         {
@@ -511,22 +511,22 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
                                 continue;
                             }
-                            if (state.Value1 > 0u)
+                            if (state.RunLength > 0u)
                             {
-                                for (; k < nbRawDataWritten && state.Value1 > 0u; k++)
+                                for (; k < nbRawDataWritten && state.RunLength > 0u; k++)
                                 {
                                     if ((outputBuffer[k] & BIT30) == 0u)
                                     {
-                                        state.Value1--;
+                                        state.RunLength--;
                                     }
                                 }
                             }
 
                             k--;
-                            state.Value2 += 5u;
-                            if (state.Value2 > 96)
+                            state.RunBitsInEighths += 5u;
+                            if (state.RunBitsInEighths > 96)
                             {
-                                state.Value2 = 96u;
+                                state.RunBitsInEighths = 96u;
                             }
                         }
                     }
@@ -552,7 +552,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
         private static bool writeOutputWithSkip(ref int nbBitsRemainingToProcess, ref uint nbBytesReadSoFar,
             ref uint inputData, ref uint inputIndex, byte[] inputBuffer, IList<uint> andMask,
-            int nbBitsNeeded, uint outputBufferSize, ref Method1InternalStruct struct1, ref uint outputIndex, uint[] outputBuffer, uint valueToAdd)
+            int nbBitsNeeded, uint outputBufferSize, ref Method1InternalStruct state, ref uint outputIndex, uint[] outputBuffer, uint valueToAdd)
         {
             var signBit = 0u;
             if (nbBitsRemainingToProcess == 0)
@@ -617,8 +617,8 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                 }
             }
 
-            struct1.Value0 = skipCount;
-            while (struct1.Value0 > 0)
+            state.SkipCount = skipCount;
+            while (state.SkipCount > 0)
             {
                 if (outputIndex >= outputBufferSize)
                 {
@@ -626,7 +626,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                 }
                 if ((outputBuffer[outputIndex] & BIT30) == 0)
                 {
-                    struct1.Value0--;
+                    state.SkipCount--;
                 }
                 outputIndex++;
             }
@@ -640,23 +640,23 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
             {
                 outputIndex++;
             }
-            setOutputValue(outputBuffer, (int)outputIndex, valueToAdd, signBit != 0u, ref struct1, 6);
+            setOutputValue(outputBuffer, (int)outputIndex, valueToAdd, signBit != 0u, ref state, 6);
             return false;
         }
 
         private static bool writeOutputWithoutSkip(ref int nbBitsRemainingToProcess, ref uint nbBytesReadSoFar,
             ref uint inputData, IList<byte> inputBuffer, ref uint inputIndex, IList<uint> andMask,
-            ref Method1InternalStruct struct1, IList<uint> outputBuffer, uint outputIndex, ref uint valueToAdd)
+            ref Method1InternalStruct state, IList<uint> outputBuffer, uint outputIndex, ref uint valueToAdd)
         {
             var bit = 0u;
-            var flag = true;
+            var hasInput = true;
             if (nbBitsRemainingToProcess == 0)
             {
                 bit = nbBytesReadSoFar;
                 nbBitsRemainingToProcess = 8;
                 if (nbBytesReadSoFar >= inputBuffer.Count)
                 {
-                    flag = false;
+                    hasInput = false;
                 }
                 else
                 {
@@ -665,7 +665,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                     nbBytesReadSoFar++;
                 }
             }
-            if (flag)
+            if (hasInput)
             {
                 nbBitsRemainingToProcess--;
                 bit = inputData >> nbBitsRemainingToProcess;
@@ -696,11 +696,11 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                 bit = inputData >> nbBitsRemainingToProcess;
                 inputData &= andMask[nbBitsRemainingToProcess];
             }
-            setOutputValue(outputBuffer, (int)outputIndex, valueToAdd, (bit & 65535u) != 0u, ref struct1, 3);
+            setOutputValue(outputBuffer, (int)outputIndex, valueToAdd, (bit & 65535u) != 0u, ref state, 3);
             return false;
         }
 
-        private static void setOutputValue(IList<uint> outputBuffer, int outputIndex, uint valueToAdd, bool setBit31, ref Method1InternalStruct struct1, int value2Decrement)
+        private static void setOutputValue(IList<uint> outputBuffer, int outputIndex, uint valueToAdd, bool setBit31, ref Method1InternalStruct state, int runBitsDecrement)
         {
             outputBuffer[outputIndex] |= BIT30;
             if (setBit31)
@@ -708,12 +708,12 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                 outputBuffer[outputIndex] |= BIT31;
             }
             outputBuffer[outputIndex] = outputBuffer[outputIndex] | valueToAdd;
-            struct1.Value2 -= (uint)value2Decrement;
-            if (struct1.Value2 <= 2147483647u)
+            state.RunBitsInEighths -= (uint)runBitsDecrement;
+            if (state.RunBitsInEighths <= 2147483647u)
             {
                 return;
             }
-            struct1.Value2 = 0u;
+            state.RunBitsInEighths = 0u;
         }
 
         private List<Coordinates> convertToCoordinates(IReadOnlyList<uint> data)
