@@ -177,7 +177,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                     Qmid = Qmid
                 };
                 vectorPolyline.Read();
-                vectorPolyline.DisplayLabel = string.Format(CultureInfo.InvariantCulture, "PolyLine # {0}", (object)j);
+                vectorPolyline.DisplayLabel = string.Format(CultureInfo.InvariantCulture, "PolyLine # {0}", j);
                 ChildNodes.Add(vectorPolyline);
                 Box.LeftLongitude = Math.Min(Box.LeftLongitude, vectorPolyline.Box.LeftLongitude);
                 Box.RightLongitude = Math.Max(Box.RightLongitude, vectorPolyline.Box.RightLongitude);
