@@ -128,9 +128,9 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                             continue;
                         }
 
-                        if (VectorTypeByGuid.TryGetValue(tuple.Item3, out var value))
+                        if (VectorTypeByGuid.TryGetValue(tuple.Item3, out var vectorType))
                         {
-                            VectorType = value;
+                            VectorType = vectorType;
                         }
 
                         if (tuple.Item4 != null)
@@ -139,14 +139,14 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                             {
                                 if (tuple.Item3 == _textureGuid)
                                 {
-                                    var value2 = tuple.Item4[key];
-                                    if (value2 != null)
+                                    var textureGuidText = tuple.Item4[key];
+                                    if (textureGuidText != null)
                                     {
-                                        var guid = Guid.Parse(value2);
-                                        if (VectorAttributes.ShapeProperties.TryGetValue(guid, out var value3))
+                                        var guid = Guid.Parse(textureGuidText);
+                                        if (VectorAttributes.ShapeProperties.TryGetValue(guid, out var textureName))
                                         {
                                             AttributeFields.Add("TextureGuid", string.Format(CultureInfo.InvariantCulture, "{{{0}}}", guid).ToUpperInvariant());
-                                            AttributeFields.Add("TextureName", value3);
+                                            AttributeFields.Add("TextureName", textureName);
                                         }
                                         else
                                         {
@@ -163,11 +163,11 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                     }
                 }
                 SignatureOffsets.Add(new(offsetSignature, signatureGuid));
-                if (VectorAttributes.ShapeProperties.TryGetValue(signatureGuid, out var value4) &&
-                    !string.Equals(value4, "Texture", StringComparison.OrdinalIgnoreCase) &&
-                    !string.Equals(value4, "Hydro Polygons Slope", StringComparison.Ordinal))
+                if (VectorAttributes.ShapeProperties.TryGetValue(signatureGuid, out var shapeName) &&
+                    !string.Equals(shapeName, "Texture", StringComparison.OrdinalIgnoreCase) &&
+                    !string.Equals(shapeName, "Hydro Polygons Slope", StringComparison.Ordinal))
                 {
-                    DisplayLabel = " - " + value4;
+                    DisplayLabel = " - " + shapeName;
                 }
             }
             for (var j = 0; j < NbPolyLines; j++)
