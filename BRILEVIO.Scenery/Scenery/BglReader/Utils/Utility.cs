@@ -68,8 +68,7 @@ public class Utility
                 dWord = (dWord - r) / 38;
                 if (dWord < 38)
                 {
-                    var last = dWord;
-                    chars.Insert(0, last);
+                    chars.Insert(0, dWord);
                 }
             }
         }
@@ -142,9 +141,7 @@ public class Utility
     {
         var bytes = fileReader.ReadBytes(nbBytesToRead);
         var fourBytes = new byte[4];
-        byte[] toByteArray = fourBytes;
-        var length = nbBytesToRead;
-        Array.Copy(bytes, toByteArray, length);
+        Array.Copy(bytes, fourBytes, nbBytesToRead);
 
         return BitConverter.ToUInt32(fourBytes, 0);
     }
