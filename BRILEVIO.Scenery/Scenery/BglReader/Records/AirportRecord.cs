@@ -119,8 +119,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                     {
                         case 0x11:
                             {
-                                var r = new AirportRwyStart(_bglFile, this);
-                                subNode = r;
+                                subNode = new AirportRwyStart(_bglFile, this);
                                 subNode.SectionId = subRecordId2;
                                 subNode.Read();
                                 nbRunways++;
@@ -129,8 +128,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
                         case 0x19:
                             {
-                                var r = new Records.AirportName(_bglFile, this);
-                                subNode = r;
+                                subNode = new Records.AirportName(_bglFile, this);
                                 subNode.SectionId = subRecordId2;
                                 subNode.Read();
                                 break;
@@ -138,8 +136,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
                         case 0x33:
                             {
-                                var r = new AirportDelete(_bglFile, this);
-                                subNode = r;
+                                subNode = new AirportDelete(_bglFile, this);
                                 subNode.SectionId = subRecordId2;
                                 subNode.Read();
                                 break;
@@ -147,8 +144,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
                         case 0x66:
                             {
-                                var r = new AirportTower(_bglFile, this);
-                                subNode = r;
+                                subNode = new AirportTower(_bglFile, this);
                                 subNode.SectionId = subRecordId2;
                                 subNode.Read();
                                 break;
@@ -156,8 +152,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
                         case 0xCE:
                             {
-                                var r = new AirportRunway(_bglFile, this);
-                                subNode = r;
+                                subNode = new AirportRunway(_bglFile, this);
                                 subNode.SectionId = subRecordId2;
                                 subNode.Read();
                                 break;
@@ -165,8 +160,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
                         case 0xDE:
                             {
-                                var r = new AirportJetway(_bglFile, this);
-                                subNode = r;
+                                subNode = new AirportJetway(_bglFile, this);
                                 subNode.SectionId = subRecordId2;
                                 subNode.Read();
                                 nbJetways++;
@@ -174,8 +168,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                             }
                         case 0xE7:
                             {
-                                var r = new AirportTaxiWayParkings(_bglFile, this);
-                                subNode = r;
+                                subNode = new AirportTaxiWayParkings(_bglFile, this);
                                 subNode.SectionId = subRecordId2;
                                 subNode.Read();
                                 nbTaxi++;
