@@ -111,16 +111,16 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
             {
                 while (bgFile.BaseStream.Position < nextAirportPosition)
                 {
-                    var subRecordId2 = bgFile.ReadUInt16();
+                    var subRecordId = bgFile.ReadUInt16();
                     bgFile.BaseStream.Position -= 2;
 
                     BglNode? subNode = null;
-                    switch (subRecordId2)
+                    switch (subRecordId)
                     {
                         case 0x11:
                             {
                                 subNode = new AirportRwyStart(_bglFile, this);
-                                subNode.SectionId = subRecordId2;
+                                subNode.SectionId = subRecordId;
                                 subNode.Read();
                                 nbRunways++;
                                 break;
@@ -129,7 +129,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                         case 0x19:
                             {
                                 subNode = new Records.AirportName(_bglFile, this);
-                                subNode.SectionId = subRecordId2;
+                                subNode.SectionId = subRecordId;
                                 subNode.Read();
                                 break;
                             }
@@ -137,7 +137,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                         case 0x33:
                             {
                                 subNode = new AirportDelete(_bglFile, this);
-                                subNode.SectionId = subRecordId2;
+                                subNode.SectionId = subRecordId;
                                 subNode.Read();
                                 break;
                             }
@@ -145,7 +145,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                         case 0x66:
                             {
                                 subNode = new AirportTower(_bglFile, this);
-                                subNode.SectionId = subRecordId2;
+                                subNode.SectionId = subRecordId;
                                 subNode.Read();
                                 break;
                             }
@@ -153,7 +153,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                         case 0xCE:
                             {
                                 subNode = new AirportRunway(_bglFile, this);
-                                subNode.SectionId = subRecordId2;
+                                subNode.SectionId = subRecordId;
                                 subNode.Read();
                                 break;
                             }
@@ -161,7 +161,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                         case 0xDE:
                             {
                                 subNode = new AirportJetway(_bglFile, this);
-                                subNode.SectionId = subRecordId2;
+                                subNode.SectionId = subRecordId;
                                 subNode.Read();
                                 nbJetways++;
                                 break;
@@ -169,7 +169,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                         case 0xE7:
                             {
                                 subNode = new AirportTaxiWayParkings(_bglFile, this);
-                                subNode.SectionId = subRecordId2;
+                                subNode.SectionId = subRecordId;
                                 subNode.Read();
                                 nbTaxi++;
                                 break;
@@ -177,16 +177,16 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
                         default:
                             {
-                                var n = new BglNode(_bglFile)
+                                var unknownNode = new BglNode(_bglFile)
                                 {
                                     ParentNode = this,
                                     FilePosition = bgFile.BaseStream.Position,
-                                    SectionId = subRecordId2,
+                                    SectionId = subRecordId,
                                 };
                                 var recId = bgFile.ReadUInt16();
-                                n.DisplayLabel = $"Airport_SubNode_{recId:X2}";
-                                n.NodeSize = bgFile.ReadInt32();
-                                bgFile.BaseStream.Position += n.NodeSize - 6;
+                                unknownNode.DisplayLabel = $"Airport_SubNode_{recId:X2}";
+                                unknownNode.NodeSize = bgFile.ReadInt32();
+                                bgFile.BaseStream.Position += unknownNode.NodeSize - 6;
                                 break;
                             }
                     }
