@@ -94,8 +94,8 @@ public class MakeRwysReader : ISceneryReader
         Airport? currentAirport = null;
         Runway? currentRunway = null;
 
-        var iLat = 0.0;
-        var iLon = 0.0;
+        var thresholdLat = 0.0;
+        var thresholdLon = 0.0;
         Latitude fsLat = new();
         Longitude fsLon = new();
         var lightsInfo = new RunwayLightsInfo();
@@ -267,7 +267,7 @@ public class MakeRwysReader : ISceneryReader
                         }
 
                         currentRunway.StartLocation = new LatLonPoint(fsLat, fsLon);
-                        currentRunway.ThresholdLocation = new LatLonPoint(iLat, iLon);
+                        currentRunway.ThresholdLocation = new LatLonPoint(thresholdLat, thresholdLon);
 
                         continue;
                     }
@@ -327,10 +327,10 @@ public class MakeRwysReader : ISceneryReader
                             currentRunway.Length = Length.FromFeet(double.Parse(nextValue, CultureInfo.InvariantCulture));
                             break;
                         case "Lat":
-                            iLat = double.Parse(nextValue, CultureInfo.InvariantCulture);
+                            thresholdLat = double.Parse(nextValue, CultureInfo.InvariantCulture);
                             break;
                         case "Lon":
-                            iLon = double.Parse(nextValue, CultureInfo.InvariantCulture);
+                            thresholdLon = double.Parse(nextValue, CultureInfo.InvariantCulture);
                             break;
                         case "Strobes":
                             lightsInfo.StrobeCount = int.Parse(nextValue, CultureInfo.InvariantCulture);
