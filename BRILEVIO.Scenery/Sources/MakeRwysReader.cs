@@ -406,14 +406,14 @@ public class MakeRwysReader : ISceneryReader
         }
     }
 
-    private static Dictionary<string, double> RunwayData(AbsolutePath runwayXmlPath)
+    private static Dictionary<string, double> RunwayData(AbsolutePath runwaysCsvPath)
     {
         var timer =new Stopwatch();
         timer.Start();
 
         var runwayDict = new Dictionary<string, double>();
 
-        using var fileStream = new FileStream(runwayXmlPath, FileMode.Open, System.IO.FileAccess.Read, FileShare.ReadWrite, bufferSize: 4096, FileOptions.SequentialScan);
+        using var fileStream = new FileStream(runwaysCsvPath, FileMode.Open, System.IO.FileAccess.Read, FileShare.ReadWrite, bufferSize: 4096, FileOptions.SequentialScan);
         using var sr = new StreamReader(fileStream);
         while (!sr.EndOfStream)
         {
@@ -430,13 +430,13 @@ public class MakeRwysReader : ISceneryReader
                     continue;
                 }
 
-                var icaoSpan = $"{variables[0]}_{variables[1].AsSpan(1, 3)}";
-                var widthInt = double.Parse(variables[8], CultureInfo.InvariantCulture);
-                runwayDict.Add(icaoSpan, widthInt);
+                var key = $"{variables[0]}_{variables[1].AsSpan(1, 3)}";
+                var width = double.Parse(variables[8], CultureInfo.InvariantCulture);
+                runwayDict.Add(key, width);
             }
             catch (Exception e)
             {
-                Log.Error(e, "Error reading {File}", runwayXmlPath);
+                Log.Error(e, "Error reading {File}", runwaysCsvPath);
             }
         }
 
