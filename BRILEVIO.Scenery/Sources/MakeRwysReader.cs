@@ -465,7 +465,7 @@ public class MakeRwysReader : ISceneryReader
                 continue;
             }
 
-            var g = new Gate();
+            var gate = new Gate();
             var icao = variables[0];
             if (icao != lastIcao)
             {
@@ -481,14 +481,14 @@ public class MakeRwysReader : ISceneryReader
                 type = "Parking";
             }
             var typeNum = variables[2];
-            g.Name = (type.Length > 0 ? type + (type.Length > 1 ? " " : "") : "") + typeNum;
+            gate.Name = (type.Length > 0 ? type + (type.Length > 1 ? " " : "") : "") + typeNum;
             var lat = double.Parse(variables[3], CultureInfo.InvariantCulture);
             var lon = double.Parse(variables[4], CultureInfo.InvariantCulture);
-            g.SetLocation(lat, lon);
-            g.Radius = Length.FromMeters(double.Parse(variables[5], CultureInfo.InvariantCulture));
-            g.HeadingTrue = double.Parse(variables[6], CultureInfo.InvariantCulture);
-            g.Type = (GateType)int.Parse(variables[7], CultureInfo.InvariantCulture);
-            currentGateList.Add(g);
+            gate.SetLocation(lat, lon);
+            gate.Radius = Length.FromMeters(double.Parse(variables[5], CultureInfo.InvariantCulture));
+            gate.HeadingTrue = double.Parse(variables[6], CultureInfo.InvariantCulture);
+            gate.Type = (GateType)int.Parse(variables[7], CultureInfo.InvariantCulture);
+            currentGateList.Add(gate);
         }
 
         timer.Stop();
@@ -514,7 +514,7 @@ public class MakeRwysReader : ISceneryReader
                 continue;
             }
             
-            var h = new Helipad();
+            var helipad = new Helipad();
             var icao = variables[0];
             if (icao != lastIcao)
             {
@@ -524,22 +524,22 @@ public class MakeRwysReader : ISceneryReader
                 helipadNumber = 0;
             }
 
-            h.Name = helipadNumber.ToString("00", CultureInfo.InvariantCulture);
+            helipad.Name = helipadNumber.ToString("00", CultureInfo.InvariantCulture);
             var lat = double.Parse(variables[1], CultureInfo.InvariantCulture);
             var lon = double.Parse(variables[2], CultureInfo.InvariantCulture);
-            h.SetLocation(lat, lon);
-            h.AltitudeFeet = double.Parse(variables[3], CultureInfo.InvariantCulture);
-            h.HeadingTrue = double.Parse(variables[4], CultureInfo.InvariantCulture);
-            h.Length = Length.FromFeet(double.Parse(variables[5], CultureInfo.InvariantCulture));
-            h.Width = Length.FromFeet(double.Parse(variables[6], CultureInfo.InvariantCulture));
-            h.Surface = (Surface)int.Parse(variables[7], CultureInfo.InvariantCulture);
+            helipad.SetLocation(lat, lon);
+            helipad.AltitudeFeet = double.Parse(variables[3], CultureInfo.InvariantCulture);
+            helipad.HeadingTrue = double.Parse(variables[4], CultureInfo.InvariantCulture);
+            helipad.Length = Length.FromFeet(double.Parse(variables[5], CultureInfo.InvariantCulture));
+            helipad.Width = Length.FromFeet(double.Parse(variables[6], CultureInfo.InvariantCulture));
+            helipad.Surface = (Surface)int.Parse(variables[7], CultureInfo.InvariantCulture);
 
             var flags = int.Parse(variables[8], CultureInfo.InvariantCulture);
 
-            h.Type = (HelipadType)(flags & 0x0F);
-            h.Closed = (flags & 0x20) == 0x20;
+            helipad.Type = (HelipadType)(flags & 0x0F);
+            helipad.Closed = (flags & 0x20) == 0x20;
 
-            currentHelipadList.Add(h);
+            currentHelipadList.Add(helipad);
             helipadNumber += 1;
         }
 
