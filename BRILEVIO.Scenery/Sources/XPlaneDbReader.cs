@@ -118,11 +118,11 @@ public partial class XPlaneDbReader : ISceneryReader
     private static double GetMagVar(Airport airport, double lat, double lon)
     {
         var now = DateTime.Now;
-        var yearadjust = $"{now:yy}{now.DayOfYear:D3}";
-        var YearAdjust = long.Parse(yearadjust, CultureInfo.InvariantCulture);
-        double[] magvar = [0, 0, 0, 0, 0, 0];
-        var MyMagVar = new MagVar();
-        var loc = Math.Round(MyMagVar.SGMagVar(lat, lon, airport.Altitude.Kilometers, YearAdjust, 10, magvar), 4);
+        var yyDDDText = $"{now:yy}{now.DayOfYear:D3}";
+        var yyDDD = long.Parse(yyDDDText, CultureInfo.InvariantCulture);
+        double[] field = [0, 0, 0, 0, 0, 0];
+        var magVar = new MagVar();
+        var loc = Math.Round(magVar.SGMagVar(lat, lon, airport.Altitude.Kilometers, yyDDD, 10, field), 4);
 
         return loc;
     }
