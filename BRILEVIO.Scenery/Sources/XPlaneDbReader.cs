@@ -122,9 +122,7 @@ public partial class XPlaneDbReader : ISceneryReader
         var yyDDD = long.Parse(yyDDDText, CultureInfo.InvariantCulture);
         double[] field = [0, 0, 0, 0, 0, 0];
         var magVar = new MagVar();
-        var loc = Math.Round(magVar.SGMagVar(lat, lon, airport.Altitude.Kilometers, yyDDD, 10, field), 4);
-
-        return loc;
+        return Math.Round(magVar.SGMagVar(lat, lon, airport.Altitude.Kilometers, yyDDD, 10, field), 4);
     }
 
     /// <summary>
