@@ -172,19 +172,19 @@ public partial class XPlaneDbReader : ISceneryReader
                             continue;
                         }
 
-                        string[] sLocals = line.Split(delimiters, 2, StringSplitOptions.RemoveEmptyEntries);
+                        string[] parts = line.Split(delimiters, 2, StringSplitOptions.RemoveEmptyEntries);
 
-                        if (sLocals[0] == "##")
+                        if (parts[0] == "##")
                         {
                             continue;
                         }
 
-                        if (sLocals[0] != "SCENERY_PACK")
+                        if (parts[0] != "SCENERY_PACK")
                         {
                             continue;
                         }
 
-                        string dir = sLocals[1];
+                        string dir = parts[1];
 
                         if (dir == "*GLOBAL_AIRPORTS*")
                         {
@@ -629,16 +629,16 @@ public partial class XPlaneDbReader : ISceneryReader
                 break;
 
             case "transition_alt":
-                var match2 = Rows[XPlaneRow.Transition].Match(value);
-                if (match2.Groups[1].Value == "ATC")
+                var transitionAltMatch = Rows[XPlaneRow.Transition].Match(value);
+                if (transitionAltMatch.Groups[1].Value == "ATC")
                 {
                     return;
                 }
 
                 try
                 {
-                    double t = double.Parse(match2.Groups[2].Value, CultureInfo.InvariantCulture);
-                    if (match2.Groups[1].Value == "FL")
+                    double t = double.Parse(transitionAltMatch.Groups[2].Value, CultureInfo.InvariantCulture);
+                    if (transitionAltMatch.Groups[1].Value == "FL")
                     {
                         t *= 100;
                     }
@@ -653,16 +653,16 @@ public partial class XPlaneDbReader : ISceneryReader
                 break;
 
             case "transition_level":
-                var match3 = Rows[XPlaneRow.Transition].Match(value);
-                if (match3.Groups[1].Value.ToUpperInvariant().Contains("ATC", StringComparison.InvariantCultureIgnoreCase))
+                var transitionLevelMatch = Rows[XPlaneRow.Transition].Match(value);
+                if (transitionLevelMatch.Groups[1].Value.ToUpperInvariant().Contains("ATC", StringComparison.InvariantCultureIgnoreCase))
                 {
                     return;
                 }
 
                 try
                 {
-                    double t = double.Parse(match3.Groups[2].Value, CultureInfo.InvariantCulture);
-                    if (match3.Groups[1].Value == "FL")
+                    double t = double.Parse(transitionLevelMatch.Groups[2].Value, CultureInfo.InvariantCulture);
+                    if (transitionLevelMatch.Groups[1].Value == "FL")
                     {
                         t *= 100;
                     }
@@ -772,9 +772,9 @@ public partial class XPlaneDbReader : ISceneryReader
                                 FinalAirportProcessing(ref airport, airportIds);
                                 if (!Airports.TryAdd(airport.ICAO, airport))
                                 {
-                                    if (Airports.TryGetValue(airport.ICAO, out var airport2))
+                                    if (Airports.TryGetValue(airport.ICAO, out var existing))
                                     {
-                                        Airports.TryUpdate(airport.ICAO, airport, airport2);
+                                        Airports.TryUpdate(airport.ICAO, airport, existing);
                                     }
                                 }
                                 break;
@@ -793,8 +793,8 @@ public partial class XPlaneDbReader : ISceneryReader
                                 FinalAirportProcessing(ref seaport, airportIds);
                                 if (!Airports.TryAdd(seaport.ICAO, seaport))
                                 {
-                                    var airport2 = Airports[seaport.ICAO];
-                                    Airports.TryUpdate(seaport.ICAO, seaport, airport2);
+                                    var existing = Airports[seaport.ICAO];
+                                    Airports.TryUpdate(seaport.ICAO, seaport, existing);
                                 }
                                 break;
 
