@@ -43,22 +43,22 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
         public override void Read()
         {
-            var bgFile = _bglFile.FileReader;
-            if (bgFile == null)
+            var fileReader = _bglFile.FileReader;
+            if (fileReader == null)
             {
                 Log.Warning("Error reading bgl file: {file}", _bglFile.FilePath);
                 return;
             }
 
-            FilePosition = bgFile.BaseStream.Position;
+            FilePosition = fileReader.BaseStream.Position;
 
-            Id = bgFile.ReadUInt16();
-            NodeSize = Size = bgFile.ReadInt32();
-            var nextRecordPosition = bgFile.BaseStream.Position + Size - 6;
+            Id = fileReader.ReadUInt16();
+            NodeSize = Size = fileReader.ReadInt32();
+            var nextRecordPosition = fileReader.BaseStream.Position + Size - 6;
 
-            ParkingNumber = bgFile.ReadUInt16();
-            ParkingName = (AirportParkingSpot.TaxiParkingNameSpecifier)bgFile.ReadUInt16();
-            Suffix = (AirportParkingSpot.TaxiParkingSuffixSpecifier)bgFile.ReadUInt16();
+            ParkingNumber = fileReader.ReadUInt16();
+            ParkingName = (AirportParkingSpot.TaxiParkingNameSpecifier)fileReader.ReadUInt16();
+            Suffix = (AirportParkingSpot.TaxiParkingSuffixSpecifier)fileReader.ReadUInt16();
 
             if (ParkingName != AirportParkingSpot.TaxiParkingNameSpecifier.NONE)
                 DisplayLabel = ParkingName.ToStringFast() ?? "";
@@ -70,15 +70,15 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
             if (Suffix != AirportParkingSpot.TaxiParkingSuffixSpecifier.NONE)
                 DisplayLabel += " " + Suffix.ToStringFast();
 
-            bgFile.ReadBytes(6);
+            fileReader.ReadBytes(6);
 
-            while (bgFile.BaseStream.Position < nextRecordPosition)
+            while (fileReader.BaseStream.Position < nextRecordPosition)
             {
                 var bglNode = SceneryObjectRecord.GetRecord(_bglFile, this);
 
                 if (bglNode == null)
                 {
-                    _lastNullPosition = bgFile.BaseStream.Position;
+                    _lastNullPosition = fileReader.BaseStream.Position;
                     break;
                 }
                 bglNode.Read();
@@ -86,7 +86,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                 ChildNodes.Add(bglNode);
             }
 
-            bgFile.BaseStream.Position = nextRecordPosition;
+            fileReader.BaseStream.Position = nextRecordPosition;
         }
     }
 }

@@ -21,20 +21,20 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
         public override void Read()
         {
-            var bgFile = _bglFile.FileReader;
-            if (bgFile == null)
+            var fileReader = _bglFile.FileReader;
+            if (fileReader == null)
             {
                 Log.Warning("Error reading bgl file: {file}", _bglFile.FilePath);
                 return;
             }
 
-            FilePosition = bgFile.BaseStream.Position;
+            FilePosition = fileReader.BaseStream.Position;
 
-            Id = bgFile.ReadUInt16();
-            Size = bgFile.ReadInt32();
-            Name = System.Text.Encoding.UTF8.GetString(bgFile.ReadBytes(Size - 6));
+            Id = fileReader.ReadUInt16();
+            Size = fileReader.ReadInt32();
+            Name = System.Text.Encoding.UTF8.GetString(fileReader.ReadBytes(Size - 6));
             Name = Name.Replace("\0", "");
-            NodeSize = bgFile.BaseStream.Position - FilePosition;
+            NodeSize = fileReader.BaseStream.Position - FilePosition;
         }
     }
 }

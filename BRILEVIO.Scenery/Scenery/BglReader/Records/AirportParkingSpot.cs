@@ -207,46 +207,46 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
         public override void Read()
         {
-            var bgFile = _bglFile.FileReader;
-            if (bgFile == null)
+            var fileReader = _bglFile.FileReader;
+            if (fileReader == null)
             {
                 Log.Warning("Error reading bgl file: {file}", _bglFile.FilePath);
                 return;
             }
 
-            FilePosition = bgFile.BaseStream.Position;
+            FilePosition = fileReader.BaseStream.Position;
 
-            var nameAndPushback = bgFile.ReadByte();
+            var nameAndPushback = fileReader.ReadByte();
             Pushback = (TaxiParkingPushbackSpecifier)(nameAndPushback & 0xC0);
             ParkingName = (TaxiParkingNameSpecifier)(nameAndPushback & 0x3F);
-            var numberAndType = bgFile.ReadByte();
+            var numberAndType = fileReader.ReadByte();
             ParkingType = (TaxiParkingTypeSpecifier)(numberAndType & 0x0F);
             Number = (numberAndType & 0xF0) >> 4;
-            Number += bgFile.ReadByte() * 16;
-            NbAirlineCodes = bgFile.ReadByte();
-            Radius = bgFile.ReadSingle();
-            Heading = bgFile.ReadSingle();
-            TeeOffset[0] = bgFile.ReadSingle();
-            TeeOffset[1] = bgFile.ReadSingle();
-            TeeOffset[2] = bgFile.ReadSingle();
-            TeeOffset[3] = bgFile.ReadSingle();
-            Longitude = Utility.LongitudeFromDword(bgFile.ReadUInt32());
-            Latitude = Utility.LatitudeFromDword(bgFile.ReadUInt32());
-            NumberMarking = (bgFile.ReadByte() & 0x0F) > 0;
-            Suffix = (TaxiParkingSuffixSpecifier)bgFile.ReadByte();
-            Has3DMesh = bgFile.ReadByte() > 0;
-            bgFile.ReadBytes(5); //skip garbage
-            NumberBiasX = bgFile.ReadSingle();
-            NumberBiasZ = bgFile.ReadSingle();
-            NumberHeading = bgFile.ReadSingle();
+            Number += fileReader.ReadByte() * 16;
+            NbAirlineCodes = fileReader.ReadByte();
+            Radius = fileReader.ReadSingle();
+            Heading = fileReader.ReadSingle();
+            TeeOffset[0] = fileReader.ReadSingle();
+            TeeOffset[1] = fileReader.ReadSingle();
+            TeeOffset[2] = fileReader.ReadSingle();
+            TeeOffset[3] = fileReader.ReadSingle();
+            Longitude = Utility.LongitudeFromDword(fileReader.ReadUInt32());
+            Latitude = Utility.LatitudeFromDword(fileReader.ReadUInt32());
+            NumberMarking = (fileReader.ReadByte() & 0x0F) > 0;
+            Suffix = (TaxiParkingSuffixSpecifier)fileReader.ReadByte();
+            Has3DMesh = fileReader.ReadByte() > 0;
+            fileReader.ReadBytes(5); //skip garbage
+            NumberBiasX = fileReader.ReadSingle();
+            NumberBiasZ = fileReader.ReadSingle();
+            NumberHeading = fileReader.ReadSingle();
 
             if (NbAirlineCodes > 0)
                 for (var i = 0; i < NbAirlineCodes; i++)
                 {
-                    AirlineCodes.Add(System.Text.Encoding.UTF8.GetString(bgFile.ReadBytes(4)).Replace("\0", ""));
+                    AirlineCodes.Add(System.Text.Encoding.UTF8.GetString(fileReader.ReadBytes(4)).Replace("\0", ""));
                 }
 
-            NodeSize = bgFile.BaseStream.Position - FilePosition; 
+            NodeSize = fileReader.BaseStream.Position - FilePosition; 
 
             DisplayLabel = string.Format(CultureInfo.InvariantCulture, "Taxiway Parking {0} ({1}_{2}_{3})",
                                          ParkingType, ParkingName, Number, Suffix);

@@ -50,58 +50,58 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
         public override void Read()
         {
-            var bgFile = _bglFile.FileReader;
-            if (bgFile == null)
+            var fileReader = _bglFile.FileReader;
+            if (fileReader == null)
             {
                 Log.Warning("Error reading bgl file: {file}", _bglFile.FilePath);
                 return;
             }
 
-            FilePosition = bgFile.BaseStream.Position;
+            FilePosition = fileReader.BaseStream.Position;
 
-            Id = bgFile.ReadUInt16();
-            Size = bgFile.ReadInt32();
-            var nextAirportPosition = bgFile.BaseStream.Position + Size - 6;
+            Id = fileReader.ReadUInt16();
+            Size = fileReader.ReadInt32();
+            var nextAirportPosition = fileReader.BaseStream.Position + Size - 6;
 
-            NbRunways = bgFile.ReadByte();
-            NbComs = bgFile.ReadByte();
-            NbStarts = bgFile.ReadByte();
-            NbApproaches = bgFile.ReadByte();
-            NbAprons = bgFile.ReadByte();
-            NbHelipads = bgFile.ReadByte();
-            Longitude = Utility.LongitudeFromDword(bgFile.ReadUInt32());
-            Latitude = Utility.LatitudeFromDword(bgFile.ReadUInt32());
-            Altitude = bgFile.ReadInt32() / 1000.0;
-            bgFile.ReadBytes(12);
+            NbRunways = fileReader.ReadByte();
+            NbComs = fileReader.ReadByte();
+            NbStarts = fileReader.ReadByte();
+            NbApproaches = fileReader.ReadByte();
+            NbAprons = fileReader.ReadByte();
+            NbHelipads = fileReader.ReadByte();
+            Longitude = Utility.LongitudeFromDword(fileReader.ReadUInt32());
+            Latitude = Utility.LatitudeFromDword(fileReader.ReadUInt32());
+            Altitude = fileReader.ReadInt32() / 1000.0;
+            fileReader.ReadBytes(12);
 
-            MagneticVariation = bgFile.ReadSingle();
+            MagneticVariation = fileReader.ReadSingle();
             if(MagneticVariation > 180)
                 MagneticVariation -= 360;
 
-            Icao = Utility.DwordToICAO(bgFile.ReadUInt32(), true);
+            Icao = Utility.DwordToICAO(fileReader.ReadUInt32(), true);
             DisplayLabel = Icao;
 
-            RegionIdent = Utility.DwordToICAO(bgFile.ReadUInt32(), true);
+            RegionIdent = Utility.DwordToICAO(fileReader.ReadUInt32(), true);
 
-            getFuelData(bgFile.ReadBytes(4));
+            getFuelData(fileReader.ReadBytes(4));
 
-            bgFile.ReadByte();
+            fileReader.ReadByte();
 
-            TrafficScalar = bgFile.ReadByte() / 255.0f;
+            TrafficScalar = fileReader.ReadByte() / 255.0f;
 
-            var flags = bgFile.ReadByte();
+            var flags = fileReader.ReadByte();
             Closed = (flags & 0x4) == 4;
             StarAirport = (flags & 0x1) == 1;
             IsOnTIN = (flags & 0x2) == 2;
 
-            bgFile.ReadBytes(2);
+            fileReader.ReadBytes(2);
 
             //0 = normal, 1 = Only-Add-If-Replace
-            OnlyAddIfReplace = (bgFile.ReadByte() & 0x1) == 1;
+            OnlyAddIfReplace = (fileReader.ReadByte() & 0x1) == 1;
 
-            bgFile.ReadBytes(10);
+            fileReader.ReadBytes(10);
 
-            NodeSize = bgFile.BaseStream.Position - FilePosition;
+            NodeSize = fileReader.BaseStream.Position - FilePosition;
 
             int nbRunways = 0;
             int nbJetways = 0;
@@ -109,10 +109,10 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
             try
             {
-                while (bgFile.BaseStream.Position < nextAirportPosition)
+                while (fileReader.BaseStream.Position < nextAirportPosition)
                 {
-                    var subRecordId = bgFile.ReadUInt16();
-                    bgFile.BaseStream.Position -= 2;
+                    var subRecordId = fileReader.ReadUInt16();
+                    fileReader.BaseStream.Position -= 2;
 
                     BglNode? subNode = null;
                     switch (subRecordId)
@@ -180,13 +180,13 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                                 var unknownNode = new BglNode(_bglFile)
                                 {
                                     ParentNode = this,
-                                    FilePosition = bgFile.BaseStream.Position,
+                                    FilePosition = fileReader.BaseStream.Position,
                                     SectionId = subRecordId,
                                 };
-                                var recId = bgFile.ReadUInt16();
+                                var recId = fileReader.ReadUInt16();
                                 unknownNode.DisplayLabel = $"Airport_SubNode_{recId:X2}";
-                                unknownNode.NodeSize = bgFile.ReadInt32();
-                                bgFile.BaseStream.Position += unknownNode.NodeSize - 6;
+                                unknownNode.NodeSize = fileReader.ReadInt32();
+                                fileReader.BaseStream.Position += unknownNode.NodeSize - 6;
                                 break;
                             }
                     }
@@ -201,7 +201,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
             }
             finally
             {
-                bgFile.BaseStream.Position = nextAirportPosition;
+                fileReader.BaseStream.Position = nextAirportPosition;
             }
         }
 
