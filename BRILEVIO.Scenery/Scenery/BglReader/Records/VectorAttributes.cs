@@ -81,10 +81,10 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
             var remainingBytes = AttributesBuffer.Length;
 
-            var fileIndex = 0;
+            var bufferOffset = 0;
             while (remainingBytes > 0)
             { // Read attribute record
-                var attrPos = fileIndex;
+                var attrPos = bufferOffset;
 
                 if (remainingBytes < 20)
                 {
@@ -94,9 +94,9 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
 
                 // Read GUID
                 var guidBytes = new byte[16];
-                System.Array.Copy(AttributesBuffer, fileIndex, guidBytes, 0, guidBytes.Length);
+                System.Array.Copy(AttributesBuffer, bufferOffset, guidBytes, 0, guidBytes.Length);
                 var guid = new Guid(guidBytes);
-                var pos = fileIndex + 16;
+                var pos = bufferOffset + 16;
                 var count = remainingBytes - 16;
 
                 // Read data size
@@ -108,7 +108,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                     break;
                 }
 
-                fileIndex = pos + 4;
+                bufferOffset = pos + 4;
                 remainingBytes = count - 4;
                 if (size > 0)
                 {
@@ -116,7 +116,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                     {
                         // Texture exclusion : read GUID
                         var texGuidBytes = new byte[16];
-                        System.Array.Copy(AttributesBuffer, fileIndex, texGuidBytes, 0, texGuidBytes.Length);
+                        System.Array.Copy(AttributesBuffer, bufferOffset, texGuidBytes, 0, texGuidBytes.Length);
                         var texGuid = new Guid(texGuidBytes);
 
                         Attributes.Add(new Tuple<int, int, Guid, NameValueCollection>(attrPos, 20 + size, guid, new NameValueCollection { { "Guid2", $"{{{texGuid.ToString().ToUpperInvariant()}}}" } }));
@@ -124,20 +124,20 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                     else if (size == 8 && guid == slopeAttribute)
                     {
                         // Slope setting : read SlopeX & SlopeY
-                        var slopeX = System.BitConverter.ToSingle(AttributesBuffer, fileIndex);
-                        var slopeY = System.BitConverter.ToSingle(AttributesBuffer, fileIndex + 4);
+                        var slopeX = System.BitConverter.ToSingle(AttributesBuffer, bufferOffset);
+                        var slopeY = System.BitConverter.ToSingle(AttributesBuffer, bufferOffset + 4);
 
                         Attributes.Add(new Tuple<int, int, Guid, NameValueCollection>(attrPos, 20 + size, guid, new NameValueCollection { { "SlopeX", slopeX.ToString(CultureInfo.InvariantCulture) }, { "SlopeY", slopeY.ToString(CultureInfo.InvariantCulture) } }));
                     }
                     else if (guid == freewaysAttribute)
                     {
                         // Lane count (optional)
-                        var attribValues = new NameValueCollection { { "NbLanes", AttributesBuffer[fileIndex].ToString(CultureInfo.InvariantCulture) } };
+                        var attribValues = new NameValueCollection { { "NbLanes", AttributesBuffer[bufferOffset].ToString(CultureInfo.InvariantCulture) } };
 
                         if (size > 1)
                         {
                             // Get traff. dir. ('F' = from, 'T' = to)
-                            var chars = Encoding.ASCII.GetChars(AttributesBuffer, fileIndex + 1, 1);
+                            var chars = Encoding.ASCII.GetChars(AttributesBuffer, bufferOffset + 1, 1);
 
                             if (chars[0] == 'F')
                             {
@@ -156,7 +156,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                             if (size == 18)
                             {
                                 var roadGuidBytes = new byte[16];
-                                System.Array.Copy(AttributesBuffer, fileIndex + 2, roadGuidBytes, 0, roadGuidBytes.Length);
+                                System.Array.Copy(AttributesBuffer, bufferOffset + 2, roadGuidBytes, 0, roadGuidBytes.Length);
                                 var roadGuid = new Guid(roadGuidBytes);
                                 var formattedGuid = $"{{{roadGuid.ToString().ToUpperInvariant()}}}";
 
@@ -171,7 +171,7 @@ namespace BRILEVIO.Scenery.Scenery.BglReader.Records
                         Attributes.Add(new Tuple<int, int, Guid, NameValueCollection>(attrPos, 20 + size, guid, attribValues));
                     }
 
-                    fileIndex += size;
+                    bufferOffset += size;
                     remainingBytes -= size;
                 }
                 else
