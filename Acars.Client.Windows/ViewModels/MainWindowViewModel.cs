@@ -370,7 +370,7 @@ public partial class MainWindowViewModel : ObservableRecipient, IActivatableView
 	}
 
 	[RelayCommand]
-	private void TabChanged(INavigationViewItem a) {
+	private void TabChanged(INavigationViewItem selectedItem) {
 		var item = _navSvc.GetNavigationControl().SelectedItem;
 		if (item == null) return;
 

@@ -73,15 +73,15 @@ public partial class FlightSearchViewModel : ObservableRecipient, IActivatableVi
     {
         AppConfig.Instance
             .WhenAnyValue(a => a.AirlineConfig)
-            .SelectMany(async o =>
+            .SelectMany(async airlineConfig =>
             {
-                if (o == null)
+                if (airlineConfig == null)
                 {
                     return Unit.Default;
                 }
 
-                BidsOnly = o.BidsOnly;
-                ShowFlightSearch = !o.BidsOnly;
+                BidsOnly = airlineConfig.BidsOnly;
+                ShowFlightSearch = !airlineConfig.BidsOnly;
                 await FindFlights(new FlightQueryDto { GetBids = BidsOnly });
                 return Unit.Default;
             })

@@ -47,14 +47,14 @@ public partial class ThemeManagerProxy : ObservableObject
     }
 
 
-    public ApplicationTheme UserThemeToApplicationTheme(UserTheme ut)
+    public ApplicationTheme UserThemeToApplicationTheme(UserTheme theme)
     {
         // System is not mapped and throws; Apply resolves System first.
-        return ut switch
+        return theme switch
         {
             UserTheme.Light => ApplicationTheme.Light,
             UserTheme.Dark => ApplicationTheme.Dark,
-            _ => throw new ArgumentOutOfRangeException(nameof(ut), ut, null)
+            _ => throw new ArgumentOutOfRangeException(nameof(theme), theme, null)
         };
     }
 

@@ -34,11 +34,11 @@ public sealed partial class AcarsForm : UserControl, IActivatableViewModel
         control?.Focus();
     }
 
-    private T? GetFirstChildByType<T>(DependencyObject prop) where T : DependencyObject
+    private T? GetFirstChildByType<T>(DependencyObject parent) where T : DependencyObject
     {
-        for (int i = 0; i < VisualTreeHelper.GetChildrenCount(prop); i++)
+        for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
         {
-            DependencyObject child = VisualTreeHelper.GetChild(prop, i);
+            DependencyObject child = VisualTreeHelper.GetChild(parent, i);
             if (child == null) continue;
 
             var result = child as T ?? GetFirstChildByType<T>(child);

@@ -90,10 +90,10 @@ public sealed partial class Dashboard : UserControl, IActivatableViewModel
                     return;
                 }
                 
-                var calc = Images.ResizeKeepAspect(image.Size, 300, 64, false);
+                var size = Images.ResizeKeepAspect(image.Size, 300, 64, false);
                 BannerImage.Source = Images.CreateBitmapSourceFromGdiBitmap(image);
-                BannerImage.Width = calc.Width;
-                BannerImage.Height = calc.Height;
+                BannerImage.Width = size.Width;
+                BannerImage.Height = size.Height;
                 image.Dispose();
             });
         }

@@ -9,9 +9,9 @@ public sealed class SimPathValidation : ValidationAttribute
 {
 	private readonly SimType _simType;
 
-	public SimPathValidation(SimType thisFor)
+	public SimPathValidation(SimType simType)
 	{
-		_simType = thisFor;
+		_simType = simType;
 	}
 
 	protected override ValidationResult
