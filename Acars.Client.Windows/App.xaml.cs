@@ -151,7 +151,7 @@ public sealed partial class App : Application, IDisposable
     private void InitializeErrorHandlers() {
         ConfigureErrorReportingService();
         AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
-        TaskScheduler.UnobservedTaskException += CurrentDomain_UnhandledException;
+        TaskScheduler.UnobservedTaskException += TaskScheduler_UnobservedTaskException;
     }
 
     private void OnDispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e) {
@@ -174,7 +174,7 @@ public sealed partial class App : Application, IDisposable
         HandleExceptionCatch((Exception)e.ExceptionObject);
     }
 
-    private static void CurrentDomain_UnhandledException(object sender, UnobservedTaskExceptionEventArgs e) {
+    private static void TaskScheduler_UnobservedTaskException(object sender, UnobservedTaskExceptionEventArgs e) {
         HandleExceptionCatch(e.Exception);
     }
 
