@@ -40,6 +40,6 @@ public class CustomVelopackLocator : IVelopackLocator
     private sealed class LoggerAdapter(ILogger logger) : IVelopackLogger
     {
         public void Log(VelopackLogLevel logLevel, string? message, Exception? exception) =>
-            logger.Log((LogLevel)(int)logLevel, exception, "{message}", message);
+            logger.Log((LogLevel)logLevel, exception, "{message}", message);
     }
 }
