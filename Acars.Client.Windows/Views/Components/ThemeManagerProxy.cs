@@ -14,7 +14,7 @@ namespace Acars.Client.Windows.Views.Components;
 
 public partial class ThemeManagerProxy : ObservableObject
 {
-    public static Acars.Client.Windows.Views.Components.ThemeManagerProxy Current { get; } = new Acars.Client.Windows.Views.Components.ThemeManagerProxy();
+    public static ThemeManagerProxy Current { get; } = new ThemeManagerProxy();
 
     [ObservableProperty]
     private Color _accentColor;
