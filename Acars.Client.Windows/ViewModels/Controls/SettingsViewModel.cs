@@ -537,8 +537,7 @@ public sealed partial class SettingsViewModel : ObservableRecipientWithValidatio
 
         try
         {
-            var key = ApiKey;
-            return await _mediator.Send(new AreCredentialsValid(Url!, key!));
+            return await _mediator.Send(new AreCredentialsValid(Url!, ApiKey!));
         }
         catch (Exception e)
         {
@@ -623,8 +622,7 @@ public sealed partial class SettingsViewModel : ObservableRecipientWithValidatio
         var err = "";
         try
         {
-            var key = ApiKey;
-            success = await _mediator.Send(new AreCredentialsValid(Url!, key!));
+            success = await _mediator.Send(new AreCredentialsValid(Url!, ApiKey!));
         }
         catch (Exception e)
         {
