@@ -113,7 +113,7 @@ public sealed partial class AcarsFormViewModel : ObservableValidator, IActivatab
         // If the departure & arrival airports are set, enable the button to show flight path
         this.WhenAnyValue(d => d.AcarsForm.DepartureAirport,
                 a => a.AcarsForm.ArrivalAirport,
-                (a, d) => a != null && d != null)
+                (departure, arrival) => departure != null && arrival != null)
             .Where(x => x == true)
             .InvokeCommand(DisplayFlightPathCommand)
             .DisposeWith(disposables);
