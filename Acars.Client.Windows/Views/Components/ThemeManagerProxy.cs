@@ -14,7 +14,7 @@ namespace Acars.Client.Windows.Views.Components;
 
 public partial class ThemeManagerProxy : ObservableObject
 {
-    public static Acars.Client.Windows.Views.Components.ThemeManagerProxy Current { get; } = new Acars.Client.Windows.Views.Components.ThemeManagerProxy();
+    public static ThemeManagerProxy Current { get; } = new ThemeManagerProxy();
 
     [ObservableProperty]
     private Color _accentColor;
@@ -47,14 +47,14 @@ public partial class ThemeManagerProxy : ObservableObject
     }
 
 
-    public ApplicationTheme UserThemeToApplicationTheme(UserTheme ut)
+    public ApplicationTheme UserThemeToApplicationTheme(UserTheme theme)
     {
         // System is not mapped and throws; Apply resolves System first.
-        return ut switch
+        return theme switch
         {
             UserTheme.Light => ApplicationTheme.Light,
             UserTheme.Dark => ApplicationTheme.Dark,
-            _ => throw new ArgumentOutOfRangeException(nameof(ut), ut, null)
+            _ => throw new ArgumentOutOfRangeException(nameof(theme), theme, null)
         };
     }
 
